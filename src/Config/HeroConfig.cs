@@ -1,0 +1,28 @@
+/*
+ * A field-only hero configuration record: id, names, level, quality, position, four
+ * attribute/value pairs, star limit, the madeUp string and its count, and the silver cost.
+ */
+namespace KingAssist.Config
+{
+    class HeroConfig
+    {
+        public int id;
+        public string name;
+        public string nameShow;
+        public int heroLevel;
+        public string quality;
+        public int pos;
+        public string attribution1;
+        public string value1;
+        public string attribution2;
+        public string value2;
+        public string attribution3;
+        public string value3;
+        public string attribution4;
+        public string value4;
+        public int starLimit;
+        public string madeUp;
+        public int madeUpNum;
+        public int costSilver;
+    }
+}

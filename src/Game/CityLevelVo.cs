@@ -1,0 +1,13 @@
+/*
+ * Pairs a city id with that city's level as a parsed message value.
+ */
+using KingAssist.FrameWork;
+
+namespace KingAssist.Game
+{
+    class CityLevelVo : VoBase
+    {
+        public int cityId;
+        public int level;
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Notice model that carries only the mail type string.
+ */
+using KingAssist.FrameWork;
+using KingAssist.FrameWork.serializer;
+using KingAssist.FrameWork.deserializer;
+
+namespace KingAssist.Game
+{
+    class EmailNoticeVo : JsonModel
+    {
+        /// <summary>
+        /// 邮件类型
+        /// </summary>
+        public string type;
+    }
+}

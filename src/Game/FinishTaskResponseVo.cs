@@ -1,0 +1,17 @@
+/*
+ * Parsed result of Task.finishTask, which TaskMessage.finishTask returns to its callers.
+ */
+using KingAssist.FrameWork;
+using KingAssist.FrameWork.serializer;
+using KingAssist.FrameWork.deserializer;
+
+namespace KingAssist.Game
+{
+    class FinishTaskResponseVo : JsonModel
+    {
+        /// <summary>
+        /// 任务Id
+        /// </summary>
+        public int taskId;
+    }
+}

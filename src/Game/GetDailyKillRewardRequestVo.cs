@@ -1,0 +1,9 @@
+using KingAssist.FrameWork;
+
+namespace KingAssist.Game
+{
+    class GetDailyKillRewardRequestVo : JsonModel
+    {
+        public int id;
+    }
+}

@@ -1,0 +1,11 @@
+using KingAssist.FrameWork;
+
+namespace KingAssist.Game
+{
+    class HeroScoreVo : JsonModel
+    {
+        public int idx;
+        public int incVal;
+        public int totalScore;
+    }
+}

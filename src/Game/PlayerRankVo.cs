@@ -1,0 +1,13 @@
+/*
+ * A message holding one player's name and rank.
+ */
+using KingAssist.FrameWork;
+
+namespace KingAssist.Game
+{
+    class PlayerRankVo : VoBase
+    {
+        public string name;
+        public int rank;
+    }
+}

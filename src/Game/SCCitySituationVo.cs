@@ -1,0 +1,12 @@
+/*
+ * Wraps one CitySituationVo under the short field name st.
+ */
+namespace KingAssist.Game
+{
+    using KingAssist.FrameWork;
+
+    internal class SCCitySituationVo : JsonModel
+    {
+        public CitySituationVo st;
+    }
+}

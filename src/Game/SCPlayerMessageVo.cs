@@ -1,0 +1,25 @@
+/*
+ * Server-sent player message, in which cm and wm hold nested CorpsMessageVo and WorldMessageVo
+ * models.
+ */
+using KingAssist.FrameWork;
+using KingAssist.FrameWork.serializer;
+using KingAssist.FrameWork.deserializer;
+
+namespace KingAssist.Game
+{
+    class SCPlayerMessageVo : JsonModel
+    {
+        public string ch;
+
+        public CorpsMessageVo cm;
+
+        public string mk;
+
+        public string ms;
+
+        public string na;
+
+        public WorldMessageVo wm;
+    }
+}

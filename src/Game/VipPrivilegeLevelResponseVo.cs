@@ -1,0 +1,17 @@
+/*
+ * Message type carrying one level value, built on JsonModel.
+ */
+using KingAssist.FrameWork;
+
+namespace KingAssist.Game
+{
+    class VipPrivilegeLevelResponseVo : JsonModel
+    {
+        public int level;
+
+        public VipPrivilegeLevelResponseVo()
+            : base()
+        {
+        }
+    }
+}

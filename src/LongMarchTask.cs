@@ -1,0 +1,318 @@
+/*
+ * Automates the long-march expedition loop while auto-run is on. Each pass of RunLongMarch fetches
+ * hero and expedition status and claims unopened boxes up to the current station. It then builds a
+ * formation from savedFormation or a fresh one. If no usable formation exists or the last fight
+ * failed, it restarts the run; otherwise it buys supplies at shop stations and fights the next
+ * station through oui8316132.Fight. A win turns reward cards and continues; a timeout or error
+ * reschedules in 300 s, no food in an hour, and spent attempts or switching auto-run off stop the
+ * loop.
+ */
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using KingAssist.FrameWork;
+using KingAssist.Game;
+
+namespace KingAssist
+{
+	internal class LongMarchTask : KingAssist.FrameWork.WorkerBase
+	{
+		public LongMarchTask(UserSession User) : base(User)
+		{
+		}
+
+		private UserSession User
+		{
+			get
+			{
+				return this.m_User as UserSession;
+			}
+		}
+
+		public override void RunCycle()
+		{
+			if (this.m_bAutoRun)
+			{
+				this.RunLongMarch();
+			}
+		}
+
+		private void RunLongMarch()
+		{
+			// Below level 45 the method logs and returns without scheduling another run.
+			if (this.User.Player.Resources.LEVEL < 45)
+			{
+				this.User.m_Logger.LogImportant("玩家等级需45级以上才能西域远征");
+				return;
+			}
+			try
+			{
+				for (;;)
+				{
+					KingAssist.Game.HeroStatusListVo heroStatus = this.User.ewq8311171.getHeroStatus();
+					KingAssist.Game.LongMarchStatusVo myStatus = this.User.ewq8311171.getMyStatus();
+					if (myStatus.stations == null || myStatus.stations.Length == 0)
+					{
+						this.User.m_Logger.LogImportant("获取西域信息出错");
+						return;
+					}
+					this.OpenStationBoxes(myStatus);
+					this.User.ewq8311171.getBuyResetTimes();
+					KingAssist.Game.FormationVo formation = null;
+					// With no saved formation, eqw8296413 is given int.MaxValue as its power
+					// argument. A saved one is cloned because chief is overwritten further down.
+					if (this.savedFormation == null)
+					{
+						formation = this.User.eqw8296413(int.MaxValue);
+					}
+					else
+					{
+						formation = this.savedFormation.Clone();
+					}
+					formation = this.PrepareFormation(formation, heroStatus);
+					// m_isFailed carries the previous fight's loss into this pass, forcing a
+					// restart before fighting again; when leftTimes is 0 the loop ends instead.
+					if (formation == null || this.m_isFailed)
+					{
+						if (myStatus.leftTimes == 0)
+						{
+							this.User.weq8318472("西域次数已用完");
+							break;
+						}
+						myStatus = this.User.ewq8311171.restart();
+						this.User.weq8318472("重新开始西域");
+						this.m_isFailed = false;
+					}
+					else
+					{
+						KingAssist.Config.LongMarchCityConfig longMarchCityConfig = this.User.iou8291421.getLongMarchCityConfig(myStatus.curStation);
+						// Supplies are bought only at stations whose config marks a shop, after
+						// openShop.
+						if (longMarchCityConfig != null && longMarchCityConfig.hasShop)
+						{
+							this.User.ewq8311171.openShop();
+							this.BuySupplies(formation, heroStatus);
+						}
+						KingAssist.Game.EnemyFormationVo hitStatusVo = this.User.ewq8311171.challengeNext();
+						// Sets chief to -1 before the fight, which is why a saved formation is
+						// cloned first.
+						formation.chief = -1;
+						this.User.weq8318472(string.Format("开始挑战{0}第<{1}>关", KingAssist.Game.sda8303278.sda8316023("LONG_MARCH"), myStatus.curStation + 1));
+						KingAssist.Game.GameResult result = this.User.oui8316132.Fight("LONG_MARCH", hitStatusVo, formation);
+						// Any result but Success counts as a loss; Failed falls through to the
+						// pause and leads to a restart on the next pass.
+						this.m_isFailed = (result != KingAssist.Game.GameResult.Success);
+						if (result == KingAssist.Game.GameResult.Success)
+						{
+							this.TurnRewardCards();
+						}
+						else if (result == KingAssist.Game.GameResult.TimeOut || result == KingAssist.Game.GameResult.Error)
+						{
+							this.User.weq8318472("300秒后再次尝试");
+							this.Change(300000);
+							break;
+						}
+						else if (result == KingAssist.Game.GameResult.NoFood)
+						{
+							this.User.weq8318472("1小时后再次尝试");
+							this.Change(3600000);
+							break;
+						}
+						// Short pause between stations; auto-run switched off during a fight ends
+						// the loop here.
+						Thread.Sleep(500);
+						if (!this.m_bAutoRun)
+						{
+							break;
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				this.User.weq8318472("RunLongMarch: " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Claims the box at every station whose id is at most curStation and whose rwd flag is
+		/// false, pausing 500 ms between calls. Errors are logged and do not stop the run.
+		/// </summary>
+		private void OpenStationBoxes(KingAssist.Game.LongMarchStatusVo myStatusVo)
+		{
+			try
+			{
+				if (myStatusVo != null && myStatusVo.stations != null)
+				{
+					foreach (object obj in myStatusVo.stations)
+					{
+						KingAssist.Game.StationInfoVo stationInfoVo = obj as KingAssist.Game.StationInfoVo;
+						if (stationInfoVo.id <= myStatusVo.curStation && !stationInfoVo.rwd)
+						{
+							this.User.ewq8311171.openBox(stationInfoVo.id);
+							Thread.Sleep(500);
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				this.User.weq8318472("OpenStationBoxes: " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Collects at most five hero indexes. It takes the saved formation's heroes for which
+		/// pio8310672 is false first, then unused m_SupplyDict keys that pass the same check. Five
+		/// from the saved formation return it unchanged, and fewer than three in total return null
+		/// so the caller restarts. Otherwise ter8296523 builds from the list; for example, two
+		/// saved heroes plus two supply heroes make four, which is enough.
+		/// </summary>
+		private KingAssist.Game.FormationVo PrepareFormation(KingAssist.Game.FormationVo saveVo, KingAssist.Game.HeroStatusListVo heroStatusVo)
+		{
+			if (heroStatusVo.heros == null)
+			{
+				return saveVo;
+			}
+			List<int> list = new List<int>();
+			if (saveVo.heros != null)
+			{
+				foreach (object obj in saveVo.heros)
+				{
+					KingAssist.Game.HeroSlotVo slot = obj as KingAssist.Game.HeroSlotVo;
+					if (!heroStatusVo.pio8310672(slot.index))
+					{
+						list.Add(slot.index);
+					}
+				}
+			}
+			if (list.Count >= 5)
+			{
+				return saveVo;
+			}
+			foreach (int item in this.m_SupplyDict.Keys)
+			{
+				if (list.Count >= 5)
+				{
+					break;
+				}
+				if (!list.Contains(item) && !heroStatusVo.pio8310672(item))
+				{
+					list.Add(item);
+				}
+			}
+			if (list.Count < 3)
+			{
+				return null;
+			}
+			return this.User.ter8296523(list);
+		}
+
+		/// <summary>
+		/// For each formation hero with a supply option and a status, buys shop item 2 when the hp
+		/// percentage is at or below AddHpLimit, and item 3 when mor is at or below AddMorLimit. A
+		/// limit of 0 disables that purchase. Lacking XIYU_COIN for either price stops the whole
+		/// loop, not just that hero.
+		/// </summary>
+		private void BuySupplies(KingAssist.Game.FormationVo saveVo, KingAssist.Game.HeroStatusListVo heroStatusVo)
+		{
+			foreach (object obj in saveVo.heros)
+			{
+				KingAssist.Game.HeroSlotVo slot = obj as KingAssist.Game.HeroSlotVo;
+				if (this.m_SupplyDict.ContainsKey(slot.index))
+				{
+					KingAssist.Game.HeroStatusVo heroStatus = heroStatusVo.GetHeroStatusVo(slot.index);
+					if (heroStatus != null)
+					{
+						LongMarchSupplyOption longMarchSupplyOption = this.m_SupplyDict[slot.index];
+						KingAssist.Game.BattleUnitVo hero = this.User.Player.HeroManager.rte8292623(slot.index);
+						// Integer division: hp 299 of mxHp 1000 counts as 29, which triggers with
+						// AddHpLimit 30.
+						if (longMarchSupplyOption.AddHpLimit > 0 && heroStatus.hp * 100 / hero.mxHp <= longMarchSupplyOption.AddHpLimit)
+						{
+							KingAssist.Config.LongMarchShopConfig longMarchShopConfig = this.User.iou8291421.getLongMarchShopConfig(2);
+							if (this.User.Player.Resources.XIYU_COIN < longMarchShopConfig.price)
+							{
+								this.User.weq8318472("西域币不足，不再恢复兵力");
+								break;
+							}
+							this.User.weq8318472(string.Format("给英雄<{0}>恢复兵力", hero.nm));
+							this.User.ewq8311171.buy(2, slot.index);
+							Thread.Sleep(500);
+						}
+						if (longMarchSupplyOption.AddMorLimit > 0 && heroStatus.mor <= longMarchSupplyOption.AddMorLimit)
+						{
+							KingAssist.Config.LongMarchShopConfig longMarchShopConfig2 = this.User.iou8291421.getLongMarchShopConfig(3);
+							if (this.User.Player.Resources.XIYU_COIN < longMarchShopConfig2.price)
+							{
+								this.User.weq8318472("西域币不足，不再恢复士气");
+								break;
+							}
+							this.User.weq8318472(string.Format("给英雄<{0}>恢复士气", hero.nm));
+							this.User.ewq8311171.buy(3, slot.index);
+							Thread.Sleep(500);
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Enabling schedules the first run after 50 ms, and disabling calls Change(-1). A loop
+		/// already running sees the flag only at its check after a fight.
+		/// </summary>
+		public void SetAutoRun(bool bAuto)
+		{
+			this.m_bAutoRun = bAuto;
+			if (this.m_bAutoRun)
+			{
+				this.User.weq8318472("开启自动西域远征");
+				this.Change(50);
+			}
+			else
+			{
+				this.Change(-1);
+				this.User.weq8318472("关闭自动西域远征");
+			}
+		}
+
+		/// <summary>
+		/// Fetches card rewards, then turns one card maxSingleTurns times with 300 ms gaps, or uses
+		/// a single ALL turn when maxSingleTurns is 5 or more. The default of 2 turns two cards.
+		/// </summary>
+		private void TurnRewardCards()
+		{
+			this.User.ter8321280.getTurnCardRewards();
+			Thread.Sleep(700);
+			if (this.maxSingleTurns < 5)
+			{
+				for (int i = 0; i < this.maxSingleTurns; i++)
+				{
+					this.User.ter8321280.turnCard("ONE");
+					Thread.Sleep(300);
+				}
+			}
+			else
+			{
+				this.User.ter8321280.turnCard("ALL");
+			}
+		}
+
+		/// <summary>
+		/// Maps a hero index to its supply thresholds; the keys also serve as extra candidates in
+		/// PrepareFormation.
+		/// </summary>
+		public Dictionary<int, LongMarchSupplyOption> m_SupplyDict = new Dictionary<int, LongMarchSupplyOption>();
+
+		public int maxSingleTurns = 2;
+
+		private bool m_bAutoRun;
+
+		public KingAssist.Game.FormationVo savedFormation;
+
+		/// <summary>
+		/// Set after each fight and cleared on restart.
+		/// </summary>
+		private bool m_isFailed;
+	}
+}
