@@ -30,3 +30,4 @@ using System.Security.Permissions;
 //
 [assembly: AssemblyVersion("1.0.0.69")]
 [assembly: AssemblyFileVersion("1.0.0.6")]
+[assembly: InternalsVisibleTo("KingAssist.Tests")]

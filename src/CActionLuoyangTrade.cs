@@ -7,7 +7,6 @@
  */
 using System;
 using System.Windows.Forms;
-using KingAssist.Foundation;
 using KingAssist.FrameWork;
 namespace KingAssist
 {

@@ -6,7 +6,6 @@ using KingAssist.FrameWork;
 
 namespace KingAssist
 {
-    using Initialize;
     using FrameWork;    
 
     using Game;

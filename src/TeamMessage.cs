@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using KingAssist.FrameWork;
-using KingAssist.Foundation;
 using KingAssist.Game;
 using KingAssist.Config;
 

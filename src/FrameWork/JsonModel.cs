@@ -288,7 +288,7 @@ namespace KingAssist.FrameWork
                     }
                     #endregion
                 }
-                else if (GameHelper.EncryptAPI4(token, lastSymbolQuoted)) // 表示是数组
+                else if (NativeDecryptApi.EncryptAPI4(token, lastSymbolQuoted)) // 表示是数组
                 {
                     #region 解析数组
                     // The element type is looked up in m_ArrayDict under the key exactly as
@@ -568,7 +568,7 @@ namespace KingAssist.FrameWork
                         tokenValue += c;
                     }
                 }
-                else if (GameHelper.EncryptAPI3(c))
+                else if (NativeDecryptApi.EncryptAPI3(c))
                 {
                     // When GameHelper.EncryptAPI3 accepts the character, a following '/' opens a
                     // single-line comment and a following '*' a multi-line one; otherwise the
@@ -603,12 +603,12 @@ namespace KingAssist.FrameWork
                         // Outside a token, a character accepted by GameHelper.EncryptAPI1 is
                         // returned on its own, while one accepted by GameHelper.EncryptAPI2 opens
                         // a quoted string that only the same character closes.
-                        if (GameHelper.EncryptAPI1(c))
+                        if (NativeDecryptApi.EncryptAPI1(c))
                         {
                             return "" + c;
                         }
 
-                        if (GameHelper.EncryptAPI2(c))
+                        if (NativeDecryptApi.EncryptAPI2(c))
                         {
                             quoted = true;
                             quoteChar = c;

@@ -131,6 +131,14 @@ namespace KingAssist.FrameWork
             }
 		}
         
+        /// <summary>
+        /// AppendParam under the name the shop, corps and team messages use.
+        /// </summary>
+        public void AppendField(string strKey, object objData)
+        {
+            AppendParam(strKey, objData);
+        }
+
         // 添加body结束括号
         public void CloseBody()
         {

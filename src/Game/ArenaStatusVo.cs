@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class ArenaStatusVo : KingAssist.FrameWork.GameDataBase
+	internal class ArenaStatusVo : KingAssist.FrameWork.JsonModel
 	{
 		public int arena;
 

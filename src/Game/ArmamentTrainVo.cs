@@ -6,7 +6,7 @@ using System;
 
 namespace KingAssist.Game
 {
-    class ArmamentTrainVo : FrameWork.VoBase
+    class ArmamentTrainVo : KingAssist.FrameWork.JsonModel
     {
         public Array armaments;
         public int freeRefreshTime;

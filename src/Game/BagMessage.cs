@@ -7,7 +7,6 @@
 using System;
 using KingAssist.Config;
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.network;
 
 namespace KingAssist.Game
 {

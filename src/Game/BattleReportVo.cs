@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class BattleReportVo : VoBase
+    class BattleReportVo : JsonModel
     {
         public Array heroExp;
         public TrainMilitiaReportVo miliReport;

@@ -6,7 +6,7 @@ using System;
 
 namespace KingAssist.Game
 {
-	internal class BattleScenarioVo : KingAssist.FrameWork.GameDataBase
+	internal class BattleScenarioVo : KingAssist.FrameWork.JsonModel
 	{
 		public BattleScenarioVo()
 		{

@@ -8,7 +8,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class BattleStatsVo : VoBase
+    class BattleStatsVo : JsonModel
     {
         public Int32 LeftAttack;
         public Int32 Mastery;

@@ -2,8 +2,6 @@
  * Boss status made of the god flag, hpp, lv and nm, as sent by the server.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -11,7 +11,7 @@ namespace KingAssist.Game
     /// 剧情章节列表
     /// </summary>
     [Serializable]
-    class ChapterListVo : VoBase
+    class ChapterListVo : JsonModel
     {
         public Array data;
 

@@ -11,7 +11,7 @@ namespace KingAssist.Game
     /// 武将训练响应
     /// </summary>
     [Serializable]
-    class CityHeroesVo : VoBase
+    class CityHeroesVo : JsonModel
     {
         public int cityId;
         public Array heroIdx;

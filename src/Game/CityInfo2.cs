@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class CityInfo2 : VoBase
+    class CityInfo2 : JsonModel
     {
         public int cityId;
         public string cityName;

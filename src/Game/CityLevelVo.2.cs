@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class CityLevelVo : KingAssist.FrameWork.GameDataBase
+	internal class CityLevelVo : KingAssist.FrameWork.JsonModel
 	{
 		public int cityId;
 

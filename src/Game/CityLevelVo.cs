@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class CityLevelVo : VoBase
+    class CityLevelVo : JsonModel
     {
         public int cityId;
         public int level;

@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-    class CityVo : FrameWork.VoBase
+    class CityVo : KingAssist.FrameWork.JsonModel
     {
         public int cityId;
     }

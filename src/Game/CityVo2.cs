@@ -10,7 +10,7 @@ namespace KingAssist.Game
     /// 武将训练完成信息
     /// </summary>
     [Serializable]
-    class CityVo2 : VoBase
+    class CityVo2 : JsonModel
     {
         public int cityId;
 

@@ -2,8 +2,6 @@
  * Request body that selects a corps industry by cityId, together with a type string.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -2,8 +2,6 @@
  * NPC war entry in which id is a 64-bit long, while cfgId, lv and time are 32-bit.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -2,8 +2,6 @@
  * Request body that selects an encounter stage by chapter and by stage within that chapter.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

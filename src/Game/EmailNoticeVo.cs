@@ -2,8 +2,6 @@
  * Notice model that carries only the mail type string.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

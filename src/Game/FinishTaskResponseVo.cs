@@ -2,8 +2,6 @@
  * Parsed result of Task.finishTask, which TaskMessage.finishTask returns to its callers.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

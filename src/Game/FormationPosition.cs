@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class FormationPosition : VoBase
+    class FormationPosition : JsonModel
     {
         public int index;
         public int x;

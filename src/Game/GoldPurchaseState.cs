@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-    internal class GoldPurchaseState : KingAssist.FrameWork.VoBase
+    internal class GoldPurchaseState : KingAssist.FrameWork.JsonModel
     {
         public int       buyTimes;
         public int       gold;

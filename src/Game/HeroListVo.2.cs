@@ -5,7 +5,7 @@ using System;
 
 namespace KingAssist.Game
 {
-	internal class HeroListVo : KingAssist.FrameWork.GameDataBase
+	internal class HeroListVo : KingAssist.FrameWork.JsonModel
 	{
 		public HeroListVo()
 		{

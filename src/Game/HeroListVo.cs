@@ -6,7 +6,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class HeroListVo : VoBase
+    class HeroListVo : JsonModel
     {
         public System.Array heros;
 

@@ -4,7 +4,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class HeroSlotVo : KingAssist.FrameWork.GameDataBase
+	internal class HeroSlotVo : KingAssist.FrameWork.JsonModel
 	{
 		public HeroSlotVo()
 		{

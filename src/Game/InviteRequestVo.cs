@@ -2,8 +2,6 @@
  * Request body with a single field, the invitee's channel string.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -2,8 +2,6 @@
  * Request body that names the team by teamId and the slot to clear by index.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class ManorBuildingVo2 : VoBase
+    class ManorBuildingVo2 : JsonModel
     {
         public DisplayManorBuildingVo building;
     }

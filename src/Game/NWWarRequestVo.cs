@@ -2,8 +2,6 @@
  * Request body carrying a city id and a type string.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class NationWarPanelVo : KingAssist.FrameWork.GameDataBase
+	internal class NationWarPanelVo : KingAssist.FrameWork.JsonModel
 	{
 		public DisplayNationalWarVo disp;
 	}

@@ -8,7 +8,7 @@ using KingAssist.FrameWork;
 namespace KingAssist.Game
 {
     [Serializable]
-    class ParamListVo : VoBase
+    class ParamListVo : JsonModel
     {
         public int index;
         public int num;

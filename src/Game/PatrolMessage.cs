@@ -5,12 +5,9 @@
  */
 using System;
 
-using King.Game.Gamedata;
 using KingAssist.FrameWork;
 using System.Windows.Forms;
-using KingAssist.Control;
 using KingAssist.Config;
-using KingAssist.Logic;
 
 namespace KingAssist.Game
 {

@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class PlayerRankVo : VoBase
+    class PlayerRankVo : JsonModel
     {
         public string name;
         public int rank;

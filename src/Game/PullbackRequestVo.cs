@@ -2,8 +2,6 @@
  * Request body that identifies a troop by cityId and troopsId, together with a type string.
  */
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

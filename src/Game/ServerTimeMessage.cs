@@ -8,9 +8,7 @@ using System;
 using KingAssist.FrameWork;
 
 
-using KingAssist.Control;
 using KingAssist.Config;
-using KingAssist.Logic;
 
 namespace KingAssist.Game
 {

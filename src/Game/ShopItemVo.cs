@@ -6,7 +6,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class ShopItemVo : VoBase
+    class ShopItemVo : JsonModel
     {
         public int config;
         public int discount;         // 折扣

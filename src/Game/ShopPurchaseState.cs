@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class ShopPurchaseState : GameDataBase
+    class ShopPurchaseState : JsonModel
     {
         public int buyTimes;
         public int gold;

@@ -10,7 +10,7 @@ namespace KingAssist.Game
     /// <summary>
     /// 竞技场排行信息
     /// </summary>
-    class ArenaStatusVo : FrameWork.VoBase
+    class ArenaStatusVo : KingAssist.FrameWork.JsonModel
     {
         public int rank;
         public int highest;
@@ -21,7 +21,7 @@ namespace KingAssist.Game
         public int rwdRank;
     }
 
-    class DisplayRankListVo : FrameWork.VoBase
+    class DisplayRankListVo : KingAssist.FrameWork.JsonModel
     {
         public Array list;
 

@@ -6,12 +6,12 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class NationalWarInfoVo : VoBase
+    class NationalWarInfoVo : JsonModel
     {
         public DisplayNationalWarVo disp;
     }
 
-    class CampaignStatusVo2 : VoBase
+    class CampaignStatusVo2 : JsonModel
     {
         public int arena;
         public int lmarch;

@@ -5,7 +5,7 @@ using System;
 
 namespace KingAssist.Game
 {
-	internal class TaskListVo : KingAssist.FrameWork.GameDataBase
+	internal class TaskListVo : KingAssist.FrameWork.JsonModel
 	{
 		public TaskListVo()
 		{

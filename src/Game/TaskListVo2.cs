@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TaskListVo2:VoBase
+    class TaskListVo2:JsonModel
     {
         public System.Array tasks;
 

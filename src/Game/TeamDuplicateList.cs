@@ -13,7 +13,7 @@ namespace KingAssist.Game
 	/// <summary>
 	/// 争霸赛组队副本身份信息
 	/// </summary>
-	class StationLimitInfo : VoBase
+	class StationLimitInfo : JsonModel
 	{
 		/// <summary>
 		/// 构造函数
@@ -44,7 +44,7 @@ namespace KingAssist.Game
 	/// <summary>
 	/// 武将信息
 	/// </summary>
-	class HeroLimitInfo : VoBase
+	class HeroLimitInfo : JsonModel
 	{
 		public HeroVo hero;
 	}
@@ -52,7 +52,7 @@ namespace KingAssist.Game
 	/// <summary>
 	/// 城池编号信息
 	/// </summary>
-	class CityLimitInfo : VoBase
+	class CityLimitInfo : JsonModel
 	{
 		public int cityId;
 	}

@@ -11,7 +11,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TeamInfo : VoBase
+    class TeamInfo : JsonModel
     {
         public const int MaxTeamSize = 5;
 

@@ -12,7 +12,7 @@ namespace KingAssist.Game
     /// 官衙修炼完成响应
     /// </summary>
     [Serializable]
-    class TrainingResultVo : VoBase
+    class TrainingResultVo : JsonModel
     {
         public int gainExp;
         public int heroIndex;

@@ -8,7 +8,6 @@
 using System;
 using System.Windows.Forms;
 using KingAssist.FrameWork;
-using KingAssist.Foundation;
 using CommonAPI;
 namespace KingAssist.Game
 {

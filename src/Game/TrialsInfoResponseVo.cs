@@ -3,8 +3,6 @@
  */
 using System.Collections.Generic;
 using KingAssist.FrameWork;
-using KingAssist.FrameWork.serializer;
-using KingAssist.FrameWork.deserializer;
 
 namespace KingAssist.Game
 {

@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TroopListVo : VoBase
+    class TroopListVo : JsonModel
     {
         public Array TroopList;
 

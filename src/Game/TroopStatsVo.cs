@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class TroopStatsVo : KingAssist.FrameWork.GameDataBase
+	internal class TroopStatsVo : KingAssist.FrameWork.JsonModel
 	{
 		public int lAtt;
 

@@ -5,7 +5,6 @@
  * hooks are empty, so this class handles no pushed messages.
  */
 using System;
-using HttpSvr;
 using KingAssist.FrameWork;
 
 namespace KingAssist.Game

@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class WarStageVo : VoBase
+    class WarStageVo : JsonModel
     {
         public string beginDlg;
         public string endDlg;

@@ -1,30 +1,31 @@
 /*
  * Base class for one-shot timed jobs. Each task owns a System.Threading.Timer that calls the
- * owner's MyTimerCallback and passes the task itself as state. Subclasses implement Tick and
+ * owner's MyTimerCallback and passes the task itself as state. Subclasses implement OnTick and
  * re-arm the timer through Change.
  */
 namespace KingAssist.FrameWork {
     using System;
     using System.Threading;
 
-    abstract public class TimerTask : IDisposable{
-        protected BaseAssistant m_User;
+    abstract public class ScheduledAction : IDisposable{
+        protected ActionHost m_User;
         protected Timer m_Timer;
         protected bool m_bDisposed;
         protected bool m_bStoped = true;
 
-        protected TimerTask( BaseAssistant User ) {
+        protected ScheduledAction( ActionHost User ) {
             m_User = User;
             // Created disarmed, with infinite due time and period, so nothing runs until Change is
             // called.
             m_Timer = new Timer( new TimerCallback( m_User.MyTimerCallback ), this, Timeout.Infinite, Timeout.Infinite );
+            m_User.AddAction( this );
         }
 
-        ~TimerTask() {
+        ~ScheduledAction() {
             this.Dispose( false );
         }
 
-        public abstract void Tick();
+        public abstract void OnTick();
 
         protected virtual void Dispose( bool manualdispos ) {
             if ( !m_bDisposed ) {
