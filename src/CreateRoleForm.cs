@@ -200,7 +200,7 @@ namespace KingAssist
         }
         private void btnRandomName_Click(object sender, EventArgs e)
         {
-            string strRoleName = m_User.configTool.LoadNewName();
+            string strRoleName = m_User.configTool.GenerateName();
 
             m_edtRoleName.Text = strRoleName;
         }
@@ -209,11 +209,11 @@ namespace KingAssist
         {
             if (chkAlwaysRandom.Checked)
             {
-                AccountManager.Inst().ChangeLoadNewNameStatus(1);
+                AccountManager.Inst().SetAutoUpGradeNotify(1);
             }
             else
             {
-                AccountManager.Inst().ChangeLoadNewNameStatus(0);
+                AccountManager.Inst().SetAutoUpGradeNotify(0);
             }
         }
     }

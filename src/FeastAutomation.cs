@@ -205,7 +205,7 @@ namespace KingAssist
                 // Uses the first task config found for 酒宴. A missing or FIN task is logged as
                 // done. Otherwise DoJiuyan runs goal.req - goal.got times; for example, req 5 and
                 // got 2 give 3 feasts.
-                List<KingAssist.Config.PlayerTaskConfig> list = User.Config.ert4603152("酒宴");
+                List<KingAssist.Config.PlayerTaskConfig> list = User.Config.GetIndustryInfosByType("酒宴");
                 if (list == null || list.Count == 0)
                 {
                     return;

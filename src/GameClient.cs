@@ -599,14 +599,14 @@ namespace KingAssist
         {
             SCDuplicateHeroChangeVo scvo = new SCDuplicateHeroChangeVo();
             scvo.Parse(result);
-            Player.iou4572155.UpdateTeamPlayerInfo(scvo);
+            Player.m_DuplicateTeamInfo.UpdateTeamPlayerInfo(scvo);
         }
 
         private void OnSCDuplicatePlayerChange(string result)
         {
             SCDuplicatePlayerChangeVo scvo = new SCDuplicatePlayerChangeVo();
             scvo.Parse(result);
-            Player.iou4572155.UpdateTeamPlayerInfo(scvo);
+            Player.m_DuplicateTeamInfo.UpdateTeamPlayerInfo(scvo);
         }
 
         private void OnSCEnergyInfo(string result)
@@ -756,7 +756,7 @@ namespace KingAssist
             scvo.Parse(result);
 
             //修改记录
-            CityInfo city = Player.pio4572404.asd4611561(scvo.city);
+            CityInfo city = Player.pio4572404.GetCityByName(scvo.city);
             if (city != null && city.citySituationVo != null)
             {
                 city.citySituationVo.st = "IDLE";
@@ -881,7 +881,7 @@ namespace KingAssist
         /// </summary>
         private void OnSCUpdateTaskTrace(string result)
         {
-            KingAssist.Game.yut4576507 scvo = new KingAssist.Game.yut4576507();
+            KingAssist.Game.TaskListVo scvo = new KingAssist.Game.TaskListVo();
             scvo.Parse(result);
             UpdateTask(scvo.tasks);
         }
@@ -1111,7 +1111,7 @@ namespace KingAssist
                         StringBuilder sb_patchUrl = new StringBuilder(128);
                         // ResourceLoader writes the alternate address into the 128-character
                         // builder, whose capacity is passed as the size limit.
-                        ResourceLoader.iop4590064(sb_patchUrl, sb_patchUrl.Capacity);
+                        NativeDecryptApi.ReadWideText(sb_patchUrl, sb_patchUrl.Capacity);
 
                         // The dictionaries are reset again before the alternate attempt, so
                         // nothing from the failed load carries over; the alternate address then
@@ -1169,6 +1169,7 @@ namespace KingAssist
             proxyClient.Connect();
             //启动保持连接的timer
             m_KeepAliveTimer.Change(60000, 60000);
+            StartLoginThread();
         }
 
         #region 重连……
@@ -1993,7 +1994,7 @@ namespace KingAssist
         {
             // Applies the opened-city list, then raises CityUpdated with -1 because any number of
             // cities may have changed.
-            this.Player.pio4572404.eqw4608503(openCities);
+            this.Player.pio4572404.UpdateOpenedCities(openCities);
             if (this.CityUpdated != null)
             {
                 this.CityUpdated(-1);
@@ -2277,7 +2278,7 @@ namespace KingAssist
             if (tasks != null)
             {
                 bool bHaveTaskFinish = false;
-                lock (Player.oui4572498)
+                lock (Player.TaskVoList)
                 {
                     foreach (Object task in tasks)
                     {
@@ -2285,14 +2286,14 @@ namespace KingAssist
                         DisplayTaskVo dtv = task as DisplayTaskVo;
                         if (dtv != null)
                         {
-                            if (Player.oui4572498.ContainsKey(dtv.id))
+                            if (Player.TaskVoList.ContainsKey(dtv.id))
                             {
-                                Player.oui4572498[dtv.id].goal = dtv.goal;
-                                Player.oui4572498[dtv.id].status = dtv.status;
+                                Player.TaskVoList[dtv.id].goal = dtv.goal;
+                                Player.TaskVoList[dtv.id].status = dtv.status;
                             }
                             else
                             {
-                                Player.oui4572498.Add(dtv.id, dtv);
+                                Player.TaskVoList.Add(dtv.id, dtv);
                             }
                             if (dtv.status == "FIN")
                             {

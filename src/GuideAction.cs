@@ -75,18 +75,18 @@ namespace KingAssist
 		}
 
 		/// <summary>
-		/// Takes one of two paths depending on AccountManager.Inst().sda4585212. When it is 1, it
-		/// keeps trying names from pio4604650 until the server accepts one, and stops with a
+		/// Takes one of two paths depending on AccountManager.Inst().notifyFlag. When it is 1, it
+		/// keeps trying names from GenerateName until the server accepts one, and stops with a
 		/// message box on NICKNAME_UNKNOWN_ERROR. Otherwise it shows CreateRoleForm modally.
 		/// </summary>
 		private void CreateRole()
 		{
             string nickName;
-            if (AccountManager.Inst().sda4585212 == 1)
+            if (AccountManager.Inst().notifyFlag == 1)
             {
                 while (true)
                 {
-                    nickName = User.configTool.pio4604650();
+                    nickName = User.configTool.GenerateName();
                     var nameResult = User.propertiesMessage.CreateNcikname(nickName);
                     bool bMatch = false, bError = false;
                     switch (nameResult.rsesp)
@@ -146,7 +146,7 @@ namespace KingAssist
 				string[] paramArray = null;
 				// Steps that read paramArray[1] need params__ to have at least two
 				// underscore-separated parts. For example, "x_y" gives "y" as the key passed to
-				// asd4603105 and qwe4603355.
+				// GetCityByName and GetMinjuHeroByCity.
 				if (!string.IsNullOrEmpty(nextConfig.params__))
 				{
 					paramArray = nextConfig.params__.Split('_');
@@ -171,7 +171,7 @@ namespace KingAssist
 						break;
 					case "11":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);
@@ -181,7 +181,7 @@ namespace KingAssist
 						break;
 					case "13":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							var cityAttackReq = new CityLevelVo();
@@ -228,12 +228,12 @@ namespace KingAssist
                         break;
 					case "28":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);
 							var visitReq = new VisitHeroInfoRequestVo();
-							var heroDef = User.Config.qwe4603355(paramArray[1]);
+							var heroDef = User.Config.GetMinjuHeroByCity(paramArray[1]);
 							if (heroDef != null)
 							{
 								visitReq.heroName = heroDef.name;
@@ -246,7 +246,7 @@ namespace KingAssist
 						break;
 					case "30":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							var cityAttackReq = new CityLevelVo();
@@ -267,7 +267,7 @@ namespace KingAssist
 						break;
 					case "37":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							var cityAttackReq = new CityLevelVo();
@@ -299,7 +299,7 @@ namespace KingAssist
 						break;
 					case "48":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);
@@ -310,7 +310,7 @@ namespace KingAssist
 					case "49":
 					{
 						User.worldMessage.EnterCity();
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							var req = new CityRequestVo2();
@@ -343,12 +343,12 @@ namespace KingAssist
 						break;
 					case "74":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);
 							var visitReq = new VisitHeroInfoRequestVo();
-							var heroDef = User.Config.qwe4603355(paramArray[1]);
+							var heroDef = User.Config.GetMinjuHeroByCity(paramArray[1]);
 							if (heroDef != null)
 							{
 								visitReq.heroName = heroDef.name;
@@ -361,7 +361,7 @@ namespace KingAssist
 						break;
 					case "76":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							var cityAttackReq = new CityLevelVo();
@@ -467,7 +467,7 @@ namespace KingAssist
                         break;
 					case "109":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);
@@ -487,7 +487,7 @@ namespace KingAssist
 						break;
 					case "117":
 					{
-						var cityDef = User.Config.asd4603105(paramArray[1]);
+						var cityDef = User.Config.GetCityByName(paramArray[1]);
 						if (cityDef != null)
 						{
 							User.worldMessage.CitySituationDetail(cityDef.id);

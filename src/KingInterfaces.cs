@@ -69,6 +69,7 @@ namespace KingAssist
         Doing = 1,
         Paused = 2,
         Finished = 3,
+        Idle = 0, // 暂停后空闲，与 Ready 相同
     }
 
     //组队竞技

@@ -479,7 +479,7 @@ namespace KingAssist
                                     // card recharge flow for the same account.
                                     if (dlg.ResultOption == 1)
                                     {
-                                        AppHelper.GoTaobaoSite();
+                                        MainForm.GoTaobaoSite();
                                     }
                                     else
                                     {
@@ -591,7 +591,7 @@ namespace KingAssist
                     {
                         gameaccount.password = m_password;
                     }
-                    AccountManager.Inst().SetLoginSaveInfo(m_platform, gameaccount);
+                    AccountManager.Inst().SaveGameAccount(m_platform, gameaccount);
                 }
             }
             return isOk;
@@ -612,7 +612,7 @@ namespace KingAssist
                     groupBox1.Visible = true;
                     panLogin.Top = 240;
                     
-                    List<string> accountList = AccountManager.Inst().GetLoginNameList(m_platform);
+                    List<string> accountList = AccountManager.Inst().GetLoginNames(m_platform);
                     if (accountList.Count > 0)
                     {
                         AutoCompleteStringCollection account = new AutoCompleteStringCollection();
@@ -711,7 +711,7 @@ namespace KingAssist
         private void textName_TextChanged(object sender, EventArgs e)
         {
             string platform = cmbPlatform.SelectedItem as string;
-            GameAccountInfo temp = AccountManager.Inst().GetAccount(platform, textName.Text.Trim());
+            GameAccountInfo temp = AccountManager.Inst().GetGameAccount(platform, textName.Text.Trim());
             if (temp != null)
             {
                 // Saved area 0 on this platform is the test server, so item 0 of the list is
@@ -767,7 +767,7 @@ namespace KingAssist
                     {
                         if (dlg.ResultOption == 1)
                         {   
-                            AppHelper.GoTaobaoSite();
+                            MainForm.GoTaobaoSite();
                         }
                         else
                         {

@@ -143,7 +143,7 @@ namespace KingAssist
             }
          }
 
-        private void QQWebLoginGame(object url)
+        private void QQWebLoginGame(string url)
         {
             string strUrl = url as String;
             int index = strUrl.IndexOf("://") + 3;

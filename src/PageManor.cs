@@ -117,9 +117,9 @@ namespace KingAssist
 
             m_LordUser.LoadControlSettings(TabName, m_UISettingControls);
 
-            lock (m_LordUser.Player.manorVo.buildingVos)
+            lock (m_LordUser.Player.rte4572701.buildingVos)
             {
-                foreach (ManorBuilding vo in m_LordUser.Player.manorVo.buildingVos)
+                foreach (ManorBuilding vo in m_LordUser.Player.rte4572701.buildingVos)
                 {
                     vo.upTargetLevel = vo.level;
                 }
@@ -142,7 +142,7 @@ namespace KingAssist
                         int.TryParse(itemValues[0], out field);
                         int upTagLevel;
                         int.TryParse(itemValues[1], out upTagLevel);
-                        ManorBuilding targetVo = m_LordUser.Player.manorVo.GetBuildingVo(field);
+                        ManorBuilding targetVo = m_LordUser.Player.rte4572701.dsa4578598(field);
                         if (targetVo != null && upTagLevel > targetVo.level)
                         {
                             targetVo.upTargetLevel = upTagLevel;
@@ -166,7 +166,7 @@ namespace KingAssist
 
             List<string> targetUpgrades = new List<string>();
 
-            foreach (ManorBuilding vo in m_LordUser.Player.manorVo.buildingVos)
+            foreach (ManorBuilding vo in m_LordUser.Player.rte4572701.buildingVos)
             {
 
                 // Only targets above the current level are stored, in the same "field#level" form
@@ -228,8 +228,8 @@ namespace KingAssist
                 return;
             }
 
-            long svrTime = m_LordUser.Player.GetSvrTime();
-            foreach (ManorBuilding buildVo in m_LordUser.Player.manorVo.buildingVos)
+            long svrTime = m_LordUser.Player.eqw4584713();
+            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
             {
                 // Times are in milliseconds. The one-second margin lets one tick run just after an
                 // upgrade ends, so its remaining-time cell is cleared.
@@ -266,8 +266,8 @@ namespace KingAssist
         {
             lvAllBuilds.BeginUpdate();
 
-            long svrTime = m_LordUser.Player.GetSvrTime();
-            foreach (ManorBuilding buildVo in m_LordUser.Player.manorVo.buildingVos)
+            long svrTime = m_LordUser.Player.eqw4584713();
+            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
             {
                 // Returns false only when no row has this field, so each field gets at most one
                 // row.
@@ -322,7 +322,7 @@ namespace KingAssist
         {
             bool bFindBuild = false;
 
-            long svrTime = m_LordUser.Player.GetSvrTime();
+            long svrTime = m_LordUser.Player.eqw4584713();
             foreach (ListViewItem item in lvAllBuilds.Items)
             {
                 if (item.SubItems[0].Text == buildVo.field.ToString())
@@ -372,8 +372,8 @@ namespace KingAssist
         /// </summary>
         private void UpdateBuildQueueUI()
         {
-            int nCurrentCount = m_LordUser.Player.GetCurrentUpBuildCount();
-            string str = string.Format("{0} / {1}", (m_LordUser.Player.manorVo.queueNum - nCurrentCount), m_LordUser.Player.manorVo.queueNum);
+            int nCurrentCount = m_LordUser.Player.pio4578457();
+            string str = string.Format("{0} / {1}", (m_LordUser.Player.rte4572701.queueNum - nCurrentCount), m_LordUser.Player.rte4572701.queueNum);
             this.labelQueueNum.Text = str;
         }
 
@@ -407,15 +407,15 @@ namespace KingAssist
 
             try
             {
-                ManorBuilding officeBuildVo = m_LordUser.Player.manorVo.GetOfficeBuildingVo();
-                ManorBuilding buildVo = m_LordUser.Player.manorVo.GetBuildingVo(iField);
+                ManorBuilding officeBuildVo = m_LordUser.Player.rte4572701.GetOfficeBuildingVo();
+                ManorBuilding buildVo = m_LordUser.Player.rte4572701.dsa4578598(iField);
 
                 int iStartLevel = buildVo.level;
                 int iEndLevel = 0;
                 // For the office building, the cap comes from the player's level.
                 if (buildVo.type == "OFFICE")
                 {
-                    iEndLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.playerVo.LEVEL);
+                    iEndLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.weq4572311.LEVEL);
                 }
                 else
                 {
@@ -462,7 +462,7 @@ namespace KingAssist
                 ListViewItem item = this.lvAllBuilds.Items[iSel];
                 int iField = Int32.Parse(item.SubItems[0].Text);
 
-                ManorBuilding buildVo = m_LordUser.Player.manorVo.GetBuildingVo(iField);
+                ManorBuilding buildVo = m_LordUser.Player.rte4572701.dsa4578598(iField);
 
                 int iLevel = Int32.Parse(this.cmboLevels.SelectedItem as string);
                 buildVo.upTargetLevel = iLevel;
@@ -552,12 +552,12 @@ namespace KingAssist
         /// </summary>
         private void btnAddAll_Click(object sender, EventArgs e)
         {
-            ManorBuilding officeBuildVo = m_LordUser.Player.manorVo.GetOfficeBuildingVo();
+            ManorBuilding officeBuildVo = m_LordUser.Player.rte4572701.GetOfficeBuildingVo();
 
             int iOfficeCouldUpLevel = 0;
-            iOfficeCouldUpLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.playerVo.LEVEL);
+            iOfficeCouldUpLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.weq4572311.LEVEL);
 
-            foreach (ManorBuilding buildVo in m_LordUser.Player.manorVo.buildingVos)
+            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
             {
                 buildVo.upTargetLevel = iOfficeCouldUpLevel;
             }

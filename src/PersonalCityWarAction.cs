@@ -67,7 +67,7 @@ namespace KingAssist
 				SCCitySituationVo msgVo = new SCCitySituationVo();
 				msgVo.Parse(result);
 
-				CityInfo cityInfo = User.Player.Cities.GetCityInfoByID(msgVo.st.id);
+				CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(msgVo.st.id);
 				if (cityInfo != null)
 				{
 					// Only cities this action is waiting on are removed and logged; messages about
@@ -100,7 +100,7 @@ namespace KingAssist
 				SCNationalWarResultVo msgVo = new SCNationalWarResultVo();
 				msgVo.Parse(result);
 
-				CityInfo cityInfo = User.Player.Cities.GetCityByName(msgVo.city);
+				CityInfo cityInfo = User.Player.pio4572404.GetCityByName(msgVo.city);
 				if (cityInfo != null)
 				{
 					if (_currentCityList.Contains(cityInfo.id))
@@ -147,9 +147,9 @@ namespace KingAssist
 			{
 				// Example: with the default FoodLimit of 0 the pass pauses only at 0 food or less,
 				// and the retry comes after 7200*1000 ms, two hours.
-				if (User.Player.m_PlayerInfo.FOOD <= FoodLimit)
+				if (User.Player.weq4572311.FOOD <= FoodLimit)
 				{
-					string strMsg = string.Format("粮草只剩{0}了，根据设置暂停个人城战，2小时后再试", User.Player.m_PlayerInfo.FOOD);
+					string strMsg = string.Format("粮草只剩{0}了，根据设置暂停个人城战，2小时后再试", User.Player.weq4572311.FOOD);
 					User.LogInfo(strMsg);
 					Change(7200 * 1000);
 					return;
@@ -258,7 +258,7 @@ namespace KingAssist
 					foreach(string tmpCityName in listCityName)
 					{
                         // 增加筛选判断，未开启或未获得悬云状态的城市不加入列表
-                        CityInfo tmpCityInfo = User.Player.Cities.GetCityByName(tmpCityName);
+                        CityInfo tmpCityInfo = User.Player.pio4572404.GetCityByName(tmpCityName);
                         if (tmpCityInfo == null)
                             continue;
 
@@ -402,13 +402,13 @@ namespace KingAssist
 				HeroTeamVo saveVo = null;
 				if (zhenInfo == null)
 				{
-					lock (User.Player.HeroStore.HeroList)
+					lock (User.Player.iop4582700.pio4572451)
 					{
 						int n = 0;
 						List<int> list = new List<int>();
-						while (n < User.Player.HeroStore.HeroList.Count)
+						while (n < User.Player.iop4582700.pio4572451.Count)
 						{
-							HeroInfo heroInfo = User.Player.HeroStore.HeroList[n];
+							HeroInfo heroInfo = User.Player.iop4582700.pio4572451[n];
 							// A hero qualifies at level nDefLv or above, in neither the mission's
 							// dead nor alive list, and not shown in the war display; the scan
 							// stops at five, and fewer than five aborts.
@@ -434,7 +434,7 @@ namespace KingAssist
 					List<int> exceptlist = new List<int>();
 					foreach (HeroSlotVo vo in zhenInfo.PosVoList)
 					{
-						HeroInfo heroInfo = User.Player.HeroStore.FindHero(vo.index);
+						HeroInfo heroInfo = User.Player.iop4582700.tyu4578707(vo.index);
 						if (heroInfo != null)
 						{
 							// Keeps a hero that appears twice in the formation from being counted
@@ -475,7 +475,7 @@ namespace KingAssist
 					FoodPowerInfoVo vo = User.campaignMessage.evalFormation(request);
 					// evalFormation prices the troop in food, and a cost above current food aborts
 					// before anything is sent.
-					if (vo.food > User.Player.m_PlayerInfo.FOOD)
+					if (vo.food > User.Player.weq4572311.FOOD)
 					{
 						User.m_Logger.LogImportant("城战粮草不足");
 						return false;
@@ -528,7 +528,7 @@ namespace KingAssist
 					List<string> listCityName = Targets[n].GetCityNames();
 					foreach(string tmpCityName in listCityName)
 					{
-                        CityInfo tmpCityInfo = User.Player.Cities.GetCityByName(tmpCityName);
+                        CityInfo tmpCityInfo = User.Player.pio4572404.GetCityByName(tmpCityName);
                         
 						// 加入城战状态检测，城市没有在准备或进行中的不再加入列表
                         if (tmpCityInfo == null 

@@ -7,23 +7,23 @@ namespace KingAssist
 {
     class PlayerState
     {
-        public LoginResponseVo LoginInfo;
-        public YResourceBase Resource;
-        public List<BagItemVo> BagItems;
-        public CityMap Map;
+        public LoginResponseVo weq4572248;
+        public YResourceBase weq4572311;
+        public List<BagItemVo> sda4572358;
+        public CityMap pio4572404;
         public string m_guideStep;
         public int m_curChapter;
         public int m_CurCityID;
         public string m_CityState;
         public long m_TimeDis;
         public Dictionary<int, DisplayTaskVo> TaskVoList;
-        public FormationRegistry Formations;
+        public FormationRegistry iop4571749;
         protected Timer m_CheckCityTimer;
-        public DuplicateInfoManager DuplicateInfo = new DuplicateInfoManager();
-        public PlayerDataManager DataManager = new PlayerDataManager();
-        public ManorBuildingManager Buildings = new ManorBuildingManager();
+        public DuplicateInfoManager m_DuplicateTeamInfo = new DuplicateInfoManager();
+        public PlayerDataManager iop4582700 = new PlayerDataManager();
+        public ManorBuildingManager rte4572701 = new ManorBuildingManager();
         public PlayerRecordManager RecordManager = new PlayerRecordManager();
-        public CorpsManager Corps = new CorpsManager();
+        public CorpsManager opi4612153 = new CorpsManager();
         public RefreshTimesVo m_FeastInfo = new RefreshTimesVo();
         public GNationWarInfo m_NationWarInfo = new GNationWarInfo();
         public SignInRewardResponseVo m_SighInReward = new SignInRewardResponseVo();
@@ -31,6 +31,7 @@ namespace KingAssist
         public BossWarInfoResponseVo m_BossWarOpenInfo = new BossWarInfoResponseVo();
         public List<ViewCountryVo> CountryList = new List<ViewCountryVo>();
         public GEscortInfo m_EscortInfo = new GEscortInfo();
+        public EmailInbox m_EmailInfo = new EmailInbox();
 
         public static readonly DateTime BaseDate = new DateTime(1970, 1, 1);
         public static string StateMoving = "MOVING";
@@ -39,30 +40,30 @@ namespace KingAssist
 
         private PlayerState()
         {
-            LoginInfo = new LoginResponseVo();
-            Resource = new YResourceBase();
-            Map = new CityMap();
+            weq4572248 = new LoginResponseVo();
+            weq4572311 = new YResourceBase();
+            pio4572404 = new CityMap();
             TaskVoList = new Dictionary<int, DisplayTaskVo>();
-            Formations = new FormationRegistry();
-            BagItems = new List<BagItemVo>();
+            iop4571749 = new FormationRegistry();
+            sda4572358 = new List<BagItemVo>();
             m_CurCityID = 1;
             m_CheckCityTimer = new Timer(new TimerCallback(CheckCityTimerCallback), this, -1, -1);
         }
 
-        public static PlayerState Create()
+        public static PlayerState weq4593855()
         {
             PlayerState state = new PlayerState();
             return state;
         }
 
-        public int CurChapter
+        public int asd4598207
         {
             set
             {
                 if (m_curChapter != value)
                 {
                     m_curChapter = value;
-                    foreach (CityInfo city in Map.m_CityDict.Values)
+                    foreach (CityInfo city in pio4572404.m_CityDict.Values)
                     {
                         city.IsExplored = m_curChapter >= city.chapter;
                     }
@@ -78,7 +79,7 @@ namespace KingAssist
             m_TimeDis = server - now;
         }
 
-        public long GetServerTime()
+        public long eqw4584713()
         {
             TimeSpan span = DateTime.UtcNow - BaseDate;
             long time = (long)span.TotalMilliseconds + m_TimeDis;
@@ -105,11 +106,11 @@ namespace KingAssist
             return time;
         }
 
-        public int GetUpgradingBuildingCount()
+        public int pio4578457()
         {
             int count = 0;
-            long now = GetServerTime();
-            foreach (ManorBuilding building in Buildings.buildingVos)
+            long now = eqw4584713();
+            foreach (ManorBuilding building in rte4572701.buildingVos)
             {
                 if (building.LevelEndTime > now)
                 {
@@ -119,12 +120,12 @@ namespace KingAssist
             return count;
         }
 
-        public BagItemVo GetBagItemByName(string name)
+        public BagItemVo oui4578847(string name)
         {
             BagItemVo result = null;
-            lock (BagItems)
+            lock (sda4572358)
             {
-                foreach (BagItemVo item in BagItems)
+                foreach (BagItemVo item in sda4572358)
                 {
                     if (item.realName == name)
                     {
@@ -136,7 +137,7 @@ namespace KingAssist
             return result;
         }
 
-        public int GetItemCount(string realName)
+        public int eqw4610765(string realName)
         {
             int count = 0;
             BagItemVo item;
@@ -144,37 +145,37 @@ namespace KingAssist
             {
                 case "经验":
                 case "主公经验":
-                    count = Resource.EXP;
+                    count = weq4572311.EXP;
                     break;
                 case "功勋":
-                    count = Resource.EXPLOIT;
+                    count = weq4572311.EXPLOIT;
                     break;
                 case "粮草":
-                    count = Resource.FOOD;
+                    count = weq4572311.FOOD;
                     break;
                 case "黄金":
-                    count = Resource.GOLD;
+                    count = weq4572311.GOLD;
                     break;
                 case "精铁":
-                    count = Resource.IRON;
+                    count = weq4572311.IRON;
                     break;
                 case "银两":
-                    count = Resource.SILVER;
+                    count = weq4572311.SILVER;
                     break;
                 case "竞技币":
-                    count = Resource.ARENA_COIN;
+                    count = weq4572311.ARENA_COIN;
                     break;
                 case "王者币":
-                    count = Resource.CSKING_COIN;
+                    count = weq4572311.CSKING_COIN;
                     break;
                 case "远征币":
-                    count = Resource.LONGMARCH_COIN;
+                    count = weq4572311.LONGMARCH_COIN;
                     break;
                 case "西域币":
-                    count = Resource.XIYU_COIN;
+                    count = weq4572311.XIYU_COIN;
                     break;
                 default:
-                    item = GetBagItemByName(realName);
+                    item = oui4578847(realName);
                     if (item != null)
                     {
                         count = item.Number;
@@ -213,7 +214,7 @@ namespace KingAssist
             int now = GetServerSecondTime();
             int nextCheck = 36000;
             int left;
-            foreach (CityInfo city in Map.m_CityDict.Values)
+            foreach (CityInfo city in pio4572404.m_CityDict.Values)
             {
                 if (city.citySituationVo != null && !string.IsNullOrEmpty(city.citySituationVo.attCorps))
                 {
@@ -237,7 +238,7 @@ namespace KingAssist
 
         public int GetCountryId()
         {
-            if (Corps.corpsInfo == null)
+            if (opi4612153.iop4591951 == null)
             {
                 return 0;
             }
@@ -252,7 +253,7 @@ namespace KingAssist
                     foreach (object o in country.corpsList)
                     {
                         corps = o as ViewCountryCorpsVo;
-                        if (corps.corpsId == Corps.corpsInfo.corpsId)
+                        if (corps.corpsId == opi4612153.iop4591951.corpsId)
                         {
                             found = true;
                             break;

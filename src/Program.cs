@@ -31,7 +31,7 @@ namespace KingAssist
                     loginForm.InitGame(args[0]);
                 }
 
-                FrameRect rect = AccountManager.Inst().GetWindowRect();
+                FrameRect rect = AccountManager.Inst().GetFrameRect();
                 if (!rect.IsEmpty())
                 {
                     loginForm.Size = new System.Drawing.Size(rect.Width, rect.Height);

@@ -21,10 +21,10 @@ using KingAssist.Game;
 namespace KingAssist
 {
     // 设置类
-    class SettingStore
+    class AccountManager
     {
         // Singleton
-        private static SettingStore _inst;
+        private static AccountManager _inst;
 
         /// <summary>
         /// The parsed document; every save writes all of it back, not just the element that
@@ -81,7 +81,7 @@ namespace KingAssist
         public string m_LastOtherPlatUrl;
 
 
-        public SettingStore()
+        public AccountManager()
         {
             // Must exist before LoadSetting runs, since LoadSetting waits on it.
             m_SettingMutex = new Mutex();
@@ -100,11 +100,11 @@ namespace KingAssist
         /// <summary>
         /// Creates the shared instance on first use; that first call reads Setting.xml.
         /// </summary>
-        public static SettingStore Inst()
+        public static AccountManager Inst()
         {
             if (_inst == null)
             {
-                _inst = new SettingStore();
+                _inst = new AccountManager();
             }
 
             return _inst;
@@ -122,7 +122,7 @@ namespace KingAssist
                 m_SettingFilePath = Application.ExecutablePath;
                 // Keeps the executable's directory including the trailing backslash, e.g.
                 // C:\App\a.exe gives C:\App\Setting.xml.
-                m_SettingFilePath = m_SettingFilePath.Substring(0, m_SettingFilePath.LastIndexOf("\\")+1) + "Setting.xml";
+                m_SettingFilePath = m_SettingFilePath.Substring(0, m_SettingFilePath.LastIndexOf(Path.DirectorySeparatorChar)+1) + "Setting.xml";
                 m_SettingDoc = new XmlDocument();
                 // With no resolver, the loader does not fetch external DTDs or entities.
                 m_SettingDoc.XmlResolver = null;
@@ -507,9 +507,9 @@ namespace KingAssist
                     else
                     {
                         // For a login that is already stored, the new and cached records are
-                        // passed to AccountMerger.iop16262683 instead of replacing the cached
+                        // passed to GameUtils.CopyMatchingMembers instead of replacing the cached
                         // entry.
-                        AccountMerger.iop16262683(gameAccount, gameAccounts[platName][gameAccount.loginName]);
+                        GameUtils.CopyMatchingMembers(gameAccount, gameAccounts[platName][gameAccount.loginName]);
                     }
                     
                     // loginName is only updated in this branch; in the null branch the previous

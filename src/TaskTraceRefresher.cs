@@ -63,7 +63,7 @@ namespace KingAssist
                 FinishTaskResponseVo responseVo = User.m_MessageTask.finishTask(id);
                 if (responseVo.taskId == id)
                 {
-                    PlayerTaskConfig config = User.Config.GetTaskConfigById(id);
+                    PlayerTaskConfig config = User.Config.GetIndustryInfoById(id);
                     User.LogInfo(string.Format("{0}任务：{1}完成，自动领取奖励", config.mainType, config.name));
                 }
             }

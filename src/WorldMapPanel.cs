@@ -85,7 +85,7 @@ namespace KingAssist
             cityMap.Focus();
         }
 
-        public void SetCurrentCity(int id)
+        public void qwe4599455(int id)
         {
             cityMap.CurCity = id;
         }

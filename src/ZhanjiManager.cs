@@ -31,7 +31,7 @@ namespace KingAssist
 
 	internal class DuplicateInfoManager
 	{
-		public void UpdateDuplicateList(DuplicateListResponseVo dupListVo)
+		public void UpdateDuplicateList(DuplicateListResponse dupListVo)
 		{
 			// Copied before the null check, so a response without items still records its refresh
 			// count and leaves the list empty.
@@ -49,7 +49,7 @@ namespace KingAssist
 			}
 		}
 
-		public void UpdateDuplicateTeamInfo(DuplicateTeamResponseVo respVo)
+		public void UpdateDuplicateTeamInfo(DuplicateTeamResponse respVo)
 		{
 			this.DuplicateTeamInfo.playerList.Clear();
 			this.DuplicateTeamInfo.teamId = respVo.teamId;

@@ -38,7 +38,7 @@ namespace KingAssist.Config
         public AdventureMapShopItemConfigLoader()
         {
             StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.reverseString("tnevdapaMerutIpohSlbt.me", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("tnevdapaMerutIpohSlbt.me", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         public override Array Parse()

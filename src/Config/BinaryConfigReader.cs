@@ -78,14 +78,14 @@ namespace KingAssist.Config
 			byte[] buff = new byte[4];
             m_offset += m_FileStream.Read(buff, 0, 2);
 
-            return ConfigEntryBinder.CovertBytesToShort(buff, 0);
+            return NativeDecryptApi.ReadShortFromBytes(buff, 0);
 		}
 		public int ReadInt32()
 		{
             byte[] buff = new byte[4];
             m_offset += m_FileStream.Read(buff, 0, 4);
 
-            return ConfigEntryBinder.CovertBytesToInt(buff, 0);
+            return NativeDecryptApi.ReadIntFromBytes(buff, 0);
 		}
 
         public byte ReadByte()
@@ -93,7 +93,7 @@ namespace KingAssist.Config
             byte[] buff = new byte[4];
             m_offset += m_FileStream.Read(buff, 0, 1);
 
-            return ConfigEntryBinder.CovertBytesToByte(buff, 0);
+            return NativeDecryptApi.ReadByteFromBytes(buff, 0);
 		}
 
 		public string ReadString (short nBytes)

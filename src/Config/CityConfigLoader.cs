@@ -55,7 +55,7 @@ namespace KingAssist.Config
             : base()
         {
             StringBuilder name = new StringBuilder(64);
-            ConfigEntryBinder.ResolveEntryName("iCnepofnoCytlbt.gi", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("iCnepofnoCytlbt.gi", name, name.Capacity);
             EntryName = name.ToString();
         }
 

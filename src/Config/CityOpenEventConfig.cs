@@ -29,7 +29,7 @@ namespace KingAssist.Config
         public CityOpenEventLoader()
         {
             StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.transLate("poyticnevenelbt.t", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("poyticnevenelbt.t", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         override public Array Parse()

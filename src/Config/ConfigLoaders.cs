@@ -9,7 +9,7 @@ namespace KingAssist.Config
         public MainGuideConfigLoader()
         {
             StringBuilder entryName = new StringBuilder(64);
-            ConfigEntryBinder.GetEntryName("uGniaMtaDedilbt.a", entryName, entryName.Capacity);
+            NativeDecryptApi.DecryptToBuffer("uGniaMtaDedilbt.a", entryName, entryName.Capacity);
             EntryName = entryName.ToString();
         }
 
@@ -53,7 +53,7 @@ namespace KingAssist.Config
         public LongMarchShopConfigLoader()
         {
             StringBuilder entryName = new StringBuilder(64);
-            ConfigEntryBinder.GetEntryName("aMgnolohShcrlbt.p", entryName, entryName.Capacity);
+            NativeDecryptApi.DecryptToBuffer("aMgnolohShcrlbt.p", entryName, entryName.Capacity);
             EntryName = entryName.ToString();
         }
 
@@ -82,7 +82,7 @@ namespace KingAssist.Config
         public EliteFBGroup2ConfigLoader()
         {
             StringBuilder entryName = new StringBuilder(64);
-            ConfigEntryBinder.GetEntryName("FetilepuorGBlbt.2", entryName, entryName.Capacity);
+            NativeDecryptApi.DecryptToBuffer("FetilepuorGBlbt.2", entryName, entryName.Capacity);
             EntryName = entryName.ToString();
         }
 
@@ -117,7 +117,7 @@ namespace KingAssist.Config
         public KillBanditDropConfigLoader()
         {
             StringBuilder entryName = new StringBuilder(64);
-            ConfigEntryBinder.GetEntryName("aBllikrDtidnlbt.po", entryName, entryName.Capacity);
+            NativeDecryptApi.DecryptToBuffer("aBllikrDtidnlbt.po", entryName, entryName.Capacity);
             EntryName = entryName.ToString();
         }
 

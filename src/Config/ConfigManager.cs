@@ -48,7 +48,7 @@ namespace KingAssist.Config
 		/// <summary>
 		/// Receives load and parse error messages through LogInfo.
 		/// </summary>
-		public PlayerContext User;
+		public KingAssist.FrameWork.ActionHost User;
 
 		public ConfigManager( )
 		{
@@ -273,7 +273,7 @@ namespace KingAssist.Config
 				while ( ( theEntry = oZipIn.GetNextEntry( ) ) != null )
 				{
 					string strFileName = Path.GetFileName( theEntry.Name );
-					if ( !string.IsNullOrEmpty( strFileName ) && ConfigEntryBinder.IsXmlFile(strFileName, true) )
+					if ( !string.IsNullOrEmpty( strFileName ) && NativeDecryptApi.VerifyStringFlag(strFileName, true) )
 					{
 						// The entry's reported length sizes the buffer, and one Read call is used
 						// to fill it.

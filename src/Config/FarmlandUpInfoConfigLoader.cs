@@ -33,7 +33,7 @@ namespace KingAssist.Config
         {
             System.Text.StringBuilder name = new System.Text.StringBuilder(64);
             // The buffer's capacity is passed as the size limit for the resolved name.
-            ConfigEntryBinder.ResolveEntryName("almrafnIpUdnlbt.of", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("almrafnIpUdnlbt.of", name, name.Capacity);
             EntryName = name.ToString();
         }
 

@@ -47,7 +47,7 @@ namespace KingAssist.Config {
     internal class FuncGuideDataConfigLoader : BinaryConfigReader {
         public FuncGuideDataConfigLoader() {
             StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.reverseString("uGcnuFtaDedilbt.a", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("uGcnuFtaDedilbt.a", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         public override Array Parse() {

@@ -6,7 +6,7 @@
  */
 namespace KingAssist.Config
 {
-    class HeroConfig2
+    class HeroConfig
     {
         public string nameId;
         public string sex;

@@ -16,7 +16,7 @@ namespace KingAssist.Config
         public IronDepotUpInfoConfigLoader()
         {
             StringBuilder sb = new StringBuilder(0x40);
-            ConfigEntryBinder.RunOnStringBuilder("eDnoriIpUtopbt.ofnl", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("eDnoriIpUtopbt.ofnl", sb, sb.Capacity);
             this.EntryName = sb.ToString();
         }
 

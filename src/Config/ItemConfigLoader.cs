@@ -67,7 +67,7 @@ namespace KingAssist.Config
             : base()
         {
             StringBuilder name = new StringBuilder(64);
-            ConfigEntryBinder.ResolveEntryName("metilbt.", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("metilbt.", name, name.Capacity);
             EntryName = name.ToString();
         }
 

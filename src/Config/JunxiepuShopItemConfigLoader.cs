@@ -16,7 +16,7 @@ namespace KingAssist.Config
         public JunxiepuShopItemConfigLoader()
         {
             StringBuilder sb = new StringBuilder(0x40);
-            ConfigEntryBinder.RunOnStringBuilder("eixnujpohSupoCmetIt.gifnlb", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("eixnujpohSupoCmetIt.gifnlb", sb, sb.Capacity);
             this.EntryName = sb.ToString();
         }
 

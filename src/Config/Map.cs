@@ -15,7 +15,7 @@ namespace KingAssist.Config
     /// <summary>
     /// 地图坐标点配置
     /// </summary>
-    class MapPointConfig
+    class CityPosConfig
     {
         public int id;
 
@@ -164,9 +164,9 @@ namespace KingAssist.Config
     /// <summary>
     /// 城池配置读取
     /// </summary>
-    class CityConfigReader : StreamEntryReader
+    class CityConfigLoader : BinaryConfigReader
     {
-        public CityConfigReader()
+        public CityConfigLoader()
         {
             // The 64-character capacity is also passed as the output limit in the next call.
             StringBuilder sb = new StringBuilder(Convert.ToInt32(64));

@@ -16,7 +16,7 @@ namespace KingAssist.Config
         public NWScoreRewardsConfigLoader()
         {
             StringBuilder sb = new StringBuilder(0x40);
-            ConfigEntryBinder.RunOnStringBuilder("Rerocssdrawelbt.", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("Rerocssdrawelbt.", sb, sb.Capacity);
             this.EntryName = sb.ToString();
         }
 

@@ -32,7 +32,7 @@ namespace KingAssist.Config
             : base()
         {
             StringBuilder name = new StringBuilder(64);
-            ConfigEntryBinder.ResolveEntryName("liKweNidnaBllbt.t", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("liKweNidnaBllbt.t", name, name.Capacity);
             EntryName = name.ToString();
         }
 

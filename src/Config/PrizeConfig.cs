@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Config
 {
-    internal class PrizeConfig {
+    internal class EliteFbRewardConfig {
         public int id;
         public string prize;
 

@@ -41,7 +41,7 @@ namespace KingAssist.Config
         public ShopUpgradeCapConfigLoader()
         {
             StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.reverseString("pUnrabt.ofnIlb", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("pUnrabt.ofnIlb", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         public override Array Parse()

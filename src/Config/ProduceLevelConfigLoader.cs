@@ -32,7 +32,7 @@ namespace KingAssist.Config
             : base()
         {
             System.Text.StringBuilder name = new System.Text.StringBuilder(64);
-            ConfigEntryBinder.ResolveEntryName("Uesuoh.ofnIplbt", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("Uesuoh.ofnIplbt", name, name.Capacity);
             EntryName = name.ToString();
         }
 

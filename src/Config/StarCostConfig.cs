@@ -4,7 +4,7 @@
  */
 namespace KingAssist.Config
 {
-    class StarCostConfig
+    class HeroGetUpCostConfig
     {
         public int starLevel;            // 星级
         public int getCost;              // 获得的雄心

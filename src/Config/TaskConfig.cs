@@ -9,7 +9,7 @@ namespace KingAssist.Config
     /// <summary>
     /// 任务配置
     /// </summary>
-    class TaskConfig
+    class PlayerTaskConfig
     {
         public int id;
 

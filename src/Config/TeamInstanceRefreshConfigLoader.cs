@@ -63,7 +63,7 @@ namespace KingAssist.Config
             : base()
         {
             StringBuilder name = new StringBuilder(64);
-            ConfigEntryBinder.ResolveEntryName("nImaetecnatsserfeRlbt.h", name, name.Capacity);
+            NativeDecryptApi.DecryptToBuffer("nImaetecnatsserfeRlbt.h", name, name.Capacity);
             EntryName = name.ToString();
         }
 

@@ -34,7 +34,7 @@ namespace KingAssist.Config {
             StringBuilder sb = new StringBuilder(64);
             // EntryName takes the text that reverseString writes into the 64-capacity buffer, with
             // that capacity passed as the limit.
-            ConfigEntryBinder.reverseString("anruothStnemmetIpogifnoClbt.", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("anruothStnemmetIpogifnoClbt.", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         public override Array Parse() {

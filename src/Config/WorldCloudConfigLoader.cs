@@ -17,7 +17,7 @@ namespace KingAssist.Config
         public WorldCloudConfigLoader()
         {
             StringBuilder sb = new StringBuilder(0x40);
-            ConfigEntryBinder.RunOnStringBuilder("cdlrowt.duollb", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("cdlrowt.duollb", sb, sb.Capacity);
             this.EntryName = sb.ToString();
         }
 

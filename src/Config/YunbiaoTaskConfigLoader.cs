@@ -15,7 +15,7 @@ namespace KingAssist.Config
 		public YunbiaoTaskConfigLoader()
         {
             StringBuilder str = new StringBuilder(64);
-            ConfigEntryBinder.GetStr("aibnuy.ksaTolbt", str, str.Capacity);
+            NativeDecryptApi.DecryptToBuffer("aibnuy.ksaTolbt", str, str.Capacity);
             this.EntryName = str.ToString();
 		}
 

@@ -18,7 +18,7 @@ namespace KingAssist.Config
             StringBuilder entryName = new StringBuilder(64);
             // ConfigEntryBinder.weq4571250 writes the entry name into a 64-character buffer, with
             // the buffer's capacity passed as the limit, and the result becomes EntryName.
-            ConfigEntryBinder.weq4571250("pUpmact.ofnIlb", entryName, entryName.Capacity);
+            NativeDecryptApi.DecryptToBuffer("pUpmact.ofnIlb", entryName, entryName.Capacity);
             this.EntryName = entryName.ToString();
         }
 
@@ -55,7 +55,7 @@ namespace KingAssist.Config
     }
 
 
-    class StageRewardConfig
+    class EliteFBDetail2Config
     {
         public int fbid;
         public string name;

@@ -32,7 +32,7 @@ namespace KingAssist.Config
             StringBuilder sb = new StringBuilder(64);
             // The name is written into a StringBuilder whose capacity of 64 is passed to transLate
             // as the buffer size.
-            ConfigEntryBinder.transLate("Uhcnar.ofnIplbt", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("Uhcnar.ofnIplbt", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         override public Array Parse()

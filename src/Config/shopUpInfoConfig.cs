@@ -41,7 +41,7 @@ namespace KingAssist.Config {
     internal class shopUpInfoConfigLoader : BinaryConfigReader {
         public shopUpInfoConfigLoader() {
             StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.reverseString("pUpohst.ofnIlb", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("pUpohst.ofnIlb", sb, sb.Capacity);
             EntryName = sb.ToString();
         }
         public override Array Parse() {

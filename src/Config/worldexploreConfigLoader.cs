@@ -15,7 +15,7 @@ namespace KingAssist.Config
         public worldexploreConfigLoader()
         {
             StringBuilder sb = new StringBuilder(0x40);
-            ConfigEntryBinder.RunOnStringBuilder("edlrowerolpxlbt.", sb, sb.Capacity);
+            NativeDecryptApi.DecryptToBuffer("edlrowerolpxlbt.", sb, sb.Capacity);
             this.EntryName = sb.ToString();
         }
 

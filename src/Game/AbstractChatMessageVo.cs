@@ -56,6 +56,10 @@ namespace KingAssist.Game
         public string rn;
         public string mg;
         public string ty;
+
+        public string MessageType { get { return ty; } }
+        public int DialogId { get { return did; } }
+        public bool IsDouble { get { return dbl; } }
         
         public AbstractChatMessageVo()
             : base()

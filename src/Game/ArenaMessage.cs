@@ -11,7 +11,7 @@ namespace KingAssist.Game
 {
     internal class ArenaMessage : HTTPMessage
     {
-       public ArenaMessage(GameUser user)
+       public ArenaMessage(GameClient user)
             :base(user)
        {
            

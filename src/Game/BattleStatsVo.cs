@@ -14,6 +14,6 @@ namespace KingAssist.Game
         public Int32 Mastery;
         public Int32 RightAttack;
         public Int32 RightDefense;
-        public Int32 RightDefenseLevel;
+        public Int32 rightDefenseLevel;
     }
 }

@@ -7,7 +7,7 @@ using KingAssist.Config;
 
 namespace KingAssist.Game
 {
-    class BuildingTypes
+    class BuildingNames
     {
         public const string BMY = "BMY";
 

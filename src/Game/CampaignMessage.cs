@@ -12,7 +12,7 @@ namespace KingAssist.Game
 
     internal class CampaignMessage : HTTPMessage
     {
-        public CampaignMessage(GameUser user) : base(user)
+        public CampaignMessage(GameClient user) : base(user)
         {
         }
 

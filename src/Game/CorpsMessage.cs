@@ -4,15 +4,15 @@
  * base. It then either parses and returns the reply itself or leaves the parsing to a registered
  * handler. RegisterHTTPParse must run before the three handler-based actions work, because their
  * public methods drop Send's return. For those actions, only the registered On* handlers write
- * results into GameContext.Player.corpsVo.
+ * results into GameContext.Player.opi4612153.
  */
 namespace KingAssist.Game {
     using System;
     using KingAssist.FrameWork;
 
     // 军团消息
-    internal class CorpsMessage : HTTPMessage {
-        public CorpsMessage(GameUser user)
+    internal class CorpsHttpMessage : HTTPMessage {
+        public CorpsHttpMessage(GameClient user)
             : base(user) {
         }
 
@@ -22,9 +22,9 @@ namespace KingAssist.Game {
         /// registered and are handled entirely inside their own public methods.
         /// </summary>
         public override void RegisterHTTPParse() {
-            this.GameContext.AddActionHandler("Corps.getJoinedCorps", new HttpParser.MessageHandler(this.OngetJoinedCorps));
-            this.GameContext.AddActionHandler("Corps.getCorpsMessageNum", new HttpParser.MessageHandler(this.OngetCorpsMessageNum));
-            this.GameContext.AddActionHandler("Corps.corpsOccupyCities", new HttpParser.MessageHandler(this.OncorpsOccupyCities));
+            this.GameContext.RegisterHandler("Corps.getJoinedCorps", new ResponseHandlers.ResponseCallback(this.OngetJoinedCorps));
+            this.GameContext.RegisterHandler("Corps.getCorpsMessageNum", new ResponseHandlers.ResponseCallback(this.OngetCorpsMessageNum));
+            this.GameContext.RegisterHandler("Corps.corpsOccupyCities", new ResponseHandlers.ResponseCallback(this.OncorpsOccupyCities));
         }
 
         public override void UnRegisterHTTPParse() {
@@ -42,7 +42,7 @@ namespace KingAssist.Game {
         private void OngetJoinedCorps(string result) {
             JoinedCorpsResponseVo vo = new JoinedCorpsResponseVo();
             vo.Parse(result);
-            GameContext.Player.corpsVo.UpdateJoinedCorps( vo );
+            GameContext.Player.opi4612153.UpdateJoinedCorps( vo );
         }
 
         // 获取军团消息数量
@@ -62,7 +62,7 @@ namespace KingAssist.Game {
             CorpsMessageNumResponseVo vo = new CorpsMessageNumResponseVo();
             vo.Parse(result);
             // Overwrites the stored total with the latest num rather than adding to it.
-            GameContext.Player.corpsVo._messageCountAll = vo.num;
+            GameContext.Player.opi4612153._messageCountAll = vo.num;
         }
 
         // 获取军团占领的城池
@@ -78,7 +78,7 @@ namespace KingAssist.Game {
         private void OncorpsOccupyCities(string result) {
             CorpsOccupyCitiesResponseVo vo2 = new CorpsOccupyCitiesResponseVo();
             vo2.Parse(result);
-            this.GameContext.Player.corpsVo.UpdateOccupyCities(vo2);
+            this.GameContext.Player.opi4612153.UpdateOccupyCities(vo2);
         }
         // 获取捐赠信息
         public DonateInfoResponseVo getDonateInfo() {

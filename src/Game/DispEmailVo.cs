@@ -39,6 +39,8 @@ namespace KingAssist.Game
         public string status;
         public string subject;
         public string type;
+
+        public int EmailId { get { return id; } }
         
         public DispEmailVo()
             : base()

@@ -27,6 +27,10 @@ namespace KingAssist.Game
         public int n;
         public string nm;
         public bool us;
+
+        public int Number { get { return n; } set { n = value; } }
+        public string DisplayName { get { return nm; } set { nm = value; } }
+        public bool IsUsed { get { return us; } set { us = value; } }
         
         public DisplayItemVo()
             : base()

@@ -12,7 +12,7 @@ namespace KingAssist.Game
 
     internal class EmailMessage : HTTPMessage
     {
-        public EmailMessage(GameUser user) : base(user)
+        public EmailMessage(GameClient user) : base(user)
         {
         }
 
@@ -36,7 +36,7 @@ namespace KingAssist.Game
         {
             OpenInBoxResponseVo vailport = new OpenInBoxResponseVo();
             vailport.Parse(result);
-            GameContext.Player.EmailStore.UpdateToEmailIst(vailport);
+            GameContext.Player.m_EmailInfo.UpdateToEmailIst(vailport);
         }
 
         public ReadResponseVo read(int emId)

@@ -24,14 +24,14 @@ namespace KingAssist.Game
         /// <summary>
         /// 计算阵型中上阵英雄的总战力
         /// </summary>
-        public int GetPower(GameUser _user)
+        public int GetPower(GameClient _user)
         {
             int totalPower = 0;
             foreach (HeroSlotVo posVo in PosVoList)
             {
                 // A null result, meaning no such team hero, adds nothing, so an empty or stale
                 // formation gives 0.
-                HeroInfo heroVo = _user.Player.TeamHeroManager.GetTeamHero(posVo.index);
+                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;
@@ -91,13 +91,13 @@ namespace KingAssist.Game
         }
 
 
-        public string GetTipsText(GameUser _user)
+        public string GetTipsText(GameClient _user)
         {
             int totalPower = 0;
             List<string> nameList = new List<string>();
             foreach (HeroSlotVo posVo in PosVoList)
             {
-                HeroInfo heroVo = _user.Player.TeamHeroManager.GetTeamHero(posVo.index);
+                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;
@@ -109,13 +109,13 @@ namespace KingAssist.Game
             return string.Format("上阵英雄：{0}   战力：{1}", string.Join(", ", nameList.ToArray()), totalPower);
         }
 
-        public string GetHeroNames(GameUser _user)
+        public string GetHeroNames(GameClient _user)
         {
             int totalPower = 0;
             List<string> nameList = new List<string>();
             foreach (HeroSlotVo posVo in PosVoList)
             {
-                HeroInfo heroVo = _user.Player.TeamHeroManager.GetTeamHero(posVo.index);
+                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;

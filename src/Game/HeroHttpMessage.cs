@@ -41,7 +41,7 @@ namespace KingAssist.Game
         public static string upgradeHeroStar = "Hero.upgradeHeroStar";
         public static string visitHero = "Hero.visitHero";
 
-        public HeroHttpMessage(GameUser user)
+        public HeroHttpMessage(GameClient user)
             : base(user)
         {
 
@@ -131,7 +131,7 @@ namespace KingAssist.Game
             msg.Parse(result);
             // Pushes the single refreshed hero into HeroManager, the same path the colour and star
             // upgrade handlers use.
-            GameContext.Player.HeroManager.UpdateHeroes(msg.hero);
+            GameContext.Player.iop4582700.uty4593901(msg.hero);
         }
 
         /**
@@ -239,7 +239,7 @@ namespace KingAssist.Game
         {
             UpgradeHeroColorResponseVo upgradeHero = new UpgradeHeroColorResponseVo();
             upgradeHero.Parse(result);
-            GameContext.Player.HeroManager.UpdateHeroes(upgradeHero.hero);
+            GameContext.Player.iop4582700.uty4593901(upgradeHero.hero);
         }
 
         /**
@@ -265,7 +265,7 @@ namespace KingAssist.Game
             heroes.Parse(result);
             // Hands the whole parsed hero list to HeroManager, unlike the upgrade handlers, which
             // pass a single hero.
-            GameContext.Player.HeroManager.UpdateHeroes(heroes);
+            GameContext.Player.iop4582700.uty4593901(heroes);
         }
 
         private void OnGetVisitHeroInfoList(string result)
@@ -278,7 +278,7 @@ namespace KingAssist.Game
         {
             UpgradeHeroStarResponseVo msg = new UpgradeHeroStarResponseVo();
             msg.Parse(result);
-            this.GameContext.Player.HeroManager.UpdateHeroes(msg.hero);
+            this.GameContext.Player.iop4582700.uty4593901(msg.hero);
         }
 
         public WineInfoResponseVo getWineInfo()

@@ -1,6 +1,6 @@
 /*
  * Formation slot holding a hero index and an x/y position. Clone copies all three values, and
- * IsSameAs compares all three, returning false for null.
+ * IsSameSlot compares all three, returning false for null.
  */
 namespace KingAssist.Game
 {
@@ -22,7 +22,7 @@ namespace KingAssist.Game
 			return new HeroSlotVo(this.x, this.y, this.index);
 		}
 
-		public bool IsSameAs(HeroSlotVo a)
+		public bool IsSameSlot(HeroSlotVo a)
 		{
 			return a != null && a.x == this.x && a.y == this.y && a.index == this.index;
 		}

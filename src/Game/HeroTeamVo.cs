@@ -100,13 +100,13 @@ namespace KingAssist.Game
         /// Each slot's index is looked up in the player's hero list. The names come out in slot
         /// order, joined with ", ".
         /// </summary>
-        public string GetHeroNames(GameUser _user)
+        public string GetHeroNames(GameClient _user)
         {
             List<string> vs = new List<string>(); 
             foreach (Object heroObj in this.heros)
             {
                 HeroSlotVo posVo = heroObj as HeroSlotVo;
-                HeroInfo heroVo = _user.Player.m_propertyHeroVo.GetHeroVoById(posVo.index);
+                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
 
                 vs.Add(heroVo.nm);
             }

@@ -141,7 +141,7 @@ namespace KingAssist
         /// <summary>
         /// Heroes stationed in buildings, keyed by heroIndex; every entry is built with type 1.
         /// </summary>
-        public Dictionary<int, KingAssist.Game.SCManorHeroVo> HeroesByIndex = new Dictionary<int, KingAssist.Game.SCManorHeroVo>();
+        public Dictionary<int, KingAssist.Game.SCManorHeroVo> ewq4593964 = new Dictionary<int, KingAssist.Game.SCManorHeroVo>();
 
         /// <summary>
         /// Returns the first building whose type is exactly "OFFICE", or null when none has been
@@ -164,7 +164,7 @@ namespace KingAssist
         /// <summary>
         /// Linear search by plot number; returns the first match or null.
         /// </summary>
-        public ManorBuilding GetBuildingByField(int nField)
+        public ManorBuilding dsa4578598(int nField)
         {
             ManorBuilding findBuildVo = null;
             foreach (ManorBuilding buildingVo in buildingVos)
@@ -187,7 +187,7 @@ namespace KingAssist
             // Floors and heroes are fully replaced, but buildings are merged, so a building
             // missing from this response keeps its old data.
             fiefFloors.Clear();
-            HeroesByIndex.Clear();
+            ewq4593964.Clear();
 
             if (respVo.fields != null)
             {
@@ -252,7 +252,7 @@ namespace KingAssist
                             heroVo.field = bld.field;
                             heroVo.heroIndex = bld.heroIndex;
                             heroVo.type = 1;
-                            HeroesByIndex.Add(heroVo.heroIndex, heroVo);
+                            ewq4593964.Add(heroVo.heroIndex, heroVo);
                         }
                     }
 
@@ -306,13 +306,13 @@ namespace KingAssist
                         // Unlike the full update, this adds a hero only if the index is absent, so
                         // an existing entry is never replaced and no duplicate error can occur.
                         // Heroes who have left are not removed here.
-                        if (buildVo.heroIndex > 0 && !HeroesByIndex.ContainsKey(buildVo.heroIndex))
+                        if (buildVo.heroIndex > 0 && !ewq4593964.ContainsKey(buildVo.heroIndex))
                         {
                             KingAssist.Game.SCManorHeroVo heroVo = new KingAssist.Game.SCManorHeroVo();
                             heroVo.field = buildVo.field;
                             heroVo.heroIndex = buildVo.heroIndex;
                             heroVo.type = 1;
-                            HeroesByIndex.Add(buildVo.heroIndex, heroVo);
+                            ewq4593964.Add(buildVo.heroIndex, heroVo);
                         }
                         break;
                     }
@@ -1087,7 +1087,7 @@ namespace KingAssist.Game
 
         public static string worldSituation = "World.worldSituation";
 
-        public WorldMessage(GameUser user): base(user)
+        public WorldMessage(GameClient user): base(user)
         {
         }
 
@@ -1221,9 +1221,9 @@ namespace KingAssist.Game
                     // Each entry is expected to be a CitySituationVo; c.id is read right after the
                     // cast.
                     CitySituationVo c = o as CitySituationVo;
-                    if (GameContext.Player.CityMap.m_CityDict.ContainsKey(c.id))
+                    if (GameContext.Player.pio4572404.m_CityDict.ContainsKey(c.id))
                     {
-                        GameContext.Player.CityMap.m_CityDict[c.id].citySituationVo = c;
+                        GameContext.Player.pio4572404.m_CityDict[c.id].citySituationVo = c;
                     }
                 }
 
@@ -1395,7 +1395,7 @@ namespace KingAssist.Game
         /// Wraps the city actions: entering a city returns its parsed reply, and player city info
         /// arrives through the handler registered below.
         /// </summary>
-        public CityMessage(GameUser user): base(user)
+        public CityMessage(GameClient user): base(user)
         {
         }
 
@@ -1444,207 +1444,4 @@ namespace KingAssist.Game
             GameContext.UpdatePlayerCityInfo(resVo.curCity, resVo.state);
         }
     }
-}
-
-
-namespace KingAssist.Config
-{
-    /// <summary>
-    /// One row of the team instance table, holding a single count read as one 32-bit integer.
-    /// </summary>
-    class TeamInstanceTimesConfig
-    {
-        /// <summary>
-        /// 副本的进入次数配置
-        /// </summary>
-        public int times;
-    }
-
-    class TeamInstanceTimesConfigLoader : BinaryConfigReader
-    {
-        /// <summary>
-        /// The entry name is produced by KeyReMap into a builder of capacity 64, so the result must
-        /// fit in that space.
-        /// </summary>
-        public TeamInstanceTimesConfigLoader()
-        {
-            StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.KeyReMap("nImaetecnats.semiTlbt", sb, sb.Capacity);
-            EntryName = sb.ToString();
-        }
-
-        /// <summary>
-        /// Reads one 32-bit integer per record until no bytes remain, so the table length must be a
-        /// whole number of records.
-        /// </summary>
-        public override Array Parse()
-        {
-            List<TeamInstanceTimesConfig> list = new List<TeamInstanceTimesConfig>();
-            while (bytesAvailable)
-            {
-                TeamInstanceTimesConfig info = new TeamInstanceTimesConfig();
-                info.times = ReadInt32();
-                list.Add(info);
-            }
-
-            return list.ToArray();
-        }
-    }
-}
-//FILE:WFConfig/longMarchItemShopItemConfig.as
-namespace KingAssist.Config
-{
-    //FILE:WFConfig/LongMarchItemShopItemConfig.as
-    class LongMarchItemShopItemConfig : ShopItemConfig
-    {
-        /// <summary>
-        /// Adds no members; all columns are inherited from ShopItemConfig and filled by the loader
-        /// below.
-        /// </summary>
-        public LongMarchItemShopItemConfig()
-        {
-        }
-    }
-
-    //FILE:WFConfig/LongMarchItemShopItemConfigLoader.as
-    class LongMarchItemShopItemConfigLoader : BinaryConfigReader
-    {
-        /// <summary>
-        /// Builds the entry name the same way as the other loaders, through KeyReMap into a
-        /// 64-character buffer.
-        /// </summary>
-        public LongMarchItemShopItemConfigLoader()
-        {
-            StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.KeyReMap("aMgnoLetIhcrIpohSmnoCmetbt.gifl", sb, sb.Capacity);
-            EntryName = sb.ToString();
-        }
-
-        /// <summary>
-        /// Reads records in a fixed column order until the stream runs out; a change to the table
-        /// layout needs the same change here.
-        /// </summary>
-        public override Array Parse()
-        {
-            List<LongMarchItemShopItemConfig> list = new List<LongMarchItemShopItemConfig>();
-            while (bytesAvailable)
-            {
-                LongMarchItemShopItemConfig info = new LongMarchItemShopItemConfig();
-                info.key = ReadInt32();
-                // Each string is preceded by its length as a 16-bit integer, which is read first
-                // and passed to ReadString.
-                info.name = ReadString(ReadInt16());
-                info.type = ReadString(ReadInt16());
-                info.cost = ReadString(ReadInt16());
-                info.num = ReadInt32();
-                info.discount = ReadInt32();
-                list.Add(info);
-            }
-
-            return list.ToArray();
-        }
-    }
-}
-
-//FILE:WFConfig/LongMarchCityConfig.as
-namespace KingAssist.Config
-{
-    /// <summary>
-    /// One row of the long march city table; the loader fills every field in declaration order.
-    /// </summary>
-    class LongMarchCityConfig
-    {
-        public int id;
-
-        public string name;
-
-        public string battleName;
-
-        public string reward1;
-
-        public string reward2;
-
-        public string reward3;
-
-        public string reward4;
-
-        /// <summary>
-        /// Stored on disk as a single byte, where any nonzero value means true.
-        /// </summary>
-        public bool hasGoldBox;
-
-        public string dropId;
-
-        public int silverBase;
-
-        public int foodBase;
-
-        public bool hasShop;
-
-        public string traderIcon;
-
-        public string traderName;
-
-        public int totalPrice;
-
-        public int price1;
-
-        public int price2;
-
-        public int price3;
-    }
-
-    //FILE:WFConfig/LongMarchCityConfigLoader.as
-    class LongMarchCityConfigLoader : BinaryConfigReader
-    {
-        /// <summary>
-        /// Entry name comes from KeyReMap like the other loaders.
-        /// </summary>
-        public LongMarchCityConfigLoader()
-        {
-            StringBuilder sb = new StringBuilder(64);
-            ConfigEntryBinder.KeyReMap("aMgnoltiChcrlbt.y", sb, sb.Capacity);
-            EntryName = sb.ToString();
-        }
-
-        /// <summary>
-        /// Reads records until no bytes remain. Each record holds integers, length-prefixed strings
-        /// and byte flags in field order, so one column out of order shifts every later value.
-        /// </summary>
-        public override Array Parse()
-        {
-            List<LongMarchCityConfig> list = new List<LongMarchCityConfig>();
-            while (bytesAvailable)
-            {
-                LongMarchCityConfig info = new LongMarchCityConfig();
-                info.id = ReadInt32();
-                info.name = ReadString(ReadInt16());
-                info.battleName = ReadString(ReadInt16());
-                info.reward1 = ReadString(ReadInt16());
-                info.reward2 = ReadString(ReadInt16());
-                info.reward3 = ReadString(ReadInt16());
-                info.reward4 = ReadString(ReadInt16());
-                // A flag takes one byte, not four, so it must be read with ReadByte to keep the
-                // following columns aligned.
-                info.hasGoldBox = ReadByte() != 0;
-                info.dropId = ReadString(ReadInt16());
-                info.silverBase = ReadInt32();
-                info.foodBase = ReadInt32();
-                info.hasShop = ReadByte() != 0;
-                info.traderIcon = ReadString(ReadInt16());
-                info.traderName = ReadString(ReadInt16());
-                info.totalPrice = ReadInt32();
-                info.price1 = ReadInt32();
-                info.price2 = ReadInt32();
-                // The last three integers are the three prices; the record ends here, and the next
-                // loop pass starts the next city.
-                info.price3 = ReadInt32();
-                list.Add(info);
-            }
-
-            return list.ToArray();
-        }
-
-    }
-
 }

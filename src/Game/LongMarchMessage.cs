@@ -10,7 +10,7 @@ namespace KingAssist.Game
 {
     internal class LongMarchMessage : HTTPMessage
     {
-        public LongMarchMessage(GameUser user)
+        public LongMarchMessage(GameClient user)
             : base(user)
         {
         }

@@ -14,7 +14,7 @@ namespace KingAssist.Game {
     //-------------------------------------------------
     internal class MonthSignInMessage : HTTPMessage {
 
-        public MonthSignInMessage(GameUser user) : base(user) {
+        public MonthSignInMessage(GameClient user) : base(user) {
 
         }
 

@@ -7,7 +7,7 @@ namespace KingAssist.Game
 {
     class NationalWarMessage : HTTPMessage
     {
-        public NationalWarMessage(GameUser user)
+        public NationalWarMessage(GameClient user)
             : base(user)
         {
         }
@@ -26,7 +26,7 @@ namespace KingAssist.Game
 
         void OngetMyTroops(string result)
         {
-            GetMyTroopsResponseVo vo = new GetMyTroopsResponseVo();
+            SCMyTroopsVo vo = new SCMyTroopsVo();
             vo.Parse(result);
             GameContext.Player.m_NationWarInfo.UpdateTroops(vo);
         }

@@ -13,15 +13,15 @@ namespace KingAssist.Game
     /// <summary>
     /// 行军守城相关处理
     /// </summary>
-    class NorthMarchMessage : HTTPMessage
+    class ReserveMessage : HTTPMessage
     {
-        public NorthMarchMessage(GameUser user) : base(user)
+        public ReserveMessage(GameClient user) : base(user)
         {
         }
         public override void RegisterHandlers()
         {
             // The name must match the action sent by northCitySituation for the handler to run.
-            GameContext.AddActionHandler("NorthMarch.northCitySituation", OnNorthCitySituation);
+            GameContext.RegisterHandler("NorthMarch.northCitySituation", OnNorthCitySituation);
         }
         public MarchProgressResponseVo marchProgress()
         {
@@ -34,13 +34,13 @@ namespace KingAssist.Game
 
             return resp;
         }
-        public NationalWarInfoVo enterWar()
+        public NationalWarEnterResponseVo enterWar()
         {
             RequestMessage message = new RequestMessage();
             message.Action = "NorthMarch.enterWar";
             string result = this.Send(message);
 
-            NationalWarInfoVo resp = new NationalWarInfoVo();
+            NationalWarEnterResponseVo resp = new NationalWarEnterResponseVo();
             resp.Parse(result);
 
             return resp;
@@ -90,11 +90,11 @@ namespace KingAssist.Game
             NorthCitySituationResponseVo vo = new NorthCitySituationResponseVo();
             vo.Parse(result);
             // GetCityInfoByID must return a city, since its citySituationVo is dereferenced.
-            CityInfo city = GameContext.Player.yut16245756.GetCityInfoByID(129);
+            CityInfo city = GameContext.Player.pio4572404.GetCityInfoByID(129);
             // The parsed st data is passed together with the cached city situation to
-            // AccountMerger.iop16262683. The player's city status is then recomputed, and
+            // GameUtils.CopyMatchingMembers. The player's city status is then recomputed, and
             // listeners are notified with the city's id.
-            AccountMerger.iop16262683(vo.st, city.citySituationVo);
+            GameUtils.CopyMatchingMembers(vo.st, city.citySituationVo);
             GameContext.Player.UpdateCityStatus();
 
             GameContext.NotifyCitySituationUpdated(city.id);

@@ -19,7 +19,7 @@ namespace KingAssist.Game
 		public static string drawPatrolCreditsRewards = "Patrol.drawPatrolCreditsRewards";
 		public static string patrolEvent = "Patrol.patrolEvent";
 
-		public PatrolMessage(GameUser user)
+		public PatrolMessage(GameClient user)
 			: base(user)
 		{
 		}
@@ -45,7 +45,7 @@ namespace KingAssist.Game
             return responseVo;
 		}
 
-		public FightResponseVo DealPatroledEvent(CityIdRequestVo request)
+		public FightResponseVo DealPatroledEvent(CityRequestVo request)
 		{
 			RequestMessage data = new RequestMessage();
 

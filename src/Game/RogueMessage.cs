@@ -7,7 +7,7 @@ namespace KingAssist.Game
 {
     class RogueMessage : HTTPMessage
     {
-        public RogueMessage(GameUser user) : base(user) { }
+        public RogueMessage(GameClient user) : base(user) { }
 
         public RogueInfoResponseVo takeRogueInfo(int cityId)
         {

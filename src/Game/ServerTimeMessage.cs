@@ -19,7 +19,7 @@ namespace KingAssist.Game
 	{
 		public static string ping = "System.ping";
 
-		public ServerTimeMessage(GameUser user)
+		public ServerTimeMessage(GameClient user)
 			: base(user)
 		{
 

@@ -1,9 +1,9 @@
 /*
  * Tracks one shop's counters and listings and decides whether a server refresh changed them.
- * UpdateInfo first passes the response and this object to AccountMerger.iop16262683. It then
+ * UpdateInfo first passes the response and this object to GameUtils.CopyMatchingMembers. It then
  * compares incoming items position by position with IsSame. Only a changed count or a changed item
  * rebuilds ItemList through the user's Config lookups, and IsNew records whether that happened.
- * GetTargetItemsList matches listings against wanted slots, and ToDisplayString formats them.
+ * GetTargetItemsList matches listings against wanted slots, and GetListInfo formats them.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace KingAssist.Game
     /// <summary>
     /// 商场信息
     /// </summary>
-    class ShopInfo
+    class ShopInventory
     {
         /// <summary>
         /// True before the first update. Afterwards it means the last UpdateInfo rebuilt the list.
@@ -28,7 +28,7 @@ namespace KingAssist.Game
         public int refreshTimes; //剩余可刷新次数
         public int todayTimes; //已购买次数
 
-        public ShopInfo()
+        public ShopInventory()
         {
             IsNew = true;
             ItemList = new List<ShopItemEntry>();
@@ -38,9 +38,9 @@ namespace KingAssist.Game
         /// 服务器有刷新
         /// </summary>
         /// <param name="respVo"></param>
-        public void UpdateInfo(ShopInfoResponseVo respVo, GameUser _user)
+        public void UpdateInfo(ShopInfoResponseVo respVo, GameClient _user)
         {
-            AccountMerger.iop16262683(respVo, this);
+            GameUtils.CopyMatchingMembers(respVo, this);
 
             // Reset before the comparison, so an unchanged response leaves it false.
             IsNew = false;
@@ -84,7 +84,7 @@ namespace KingAssist.Game
                     // Items with no ItemInfo or no ItemConfig are skipped. ItemList can then be
                     // shorter than respVo.items, so the next update sees a different count and
                     // rebuilds again.
-                    KingAssist.Config.ItemInfo detail = _user.Config.weq16274507(respVo.type, itemDetail.config);
+                    KingAssist.Config.ShopItemConfig detail = _user.Config.GetShopItem(respVo.type, itemDetail.config);
                     if (detail != null)
                     {
                         KingAssist.Config.ItemConfig itemBasic = _user.Config.getItemByItemID(detail.name);
@@ -99,11 +99,11 @@ namespace KingAssist.Game
             }
         }
 
-        public string ToDisplayString()
+        public string GetListInfo()
         {
             StringBuilder b = new StringBuilder();
             // Entry texts from das16274913 are appended with no separator between them.
-            b.AppendFormat("<{0}>商品列表：", AccountMerger.GetShopName(type));
+            b.AppendFormat("<{0}>商品列表：", GameUtils.GetShopName(type));
             foreach (ShopItemEntry item in ItemList)
             {
                 b.Append(item.das16274913());
@@ -115,15 +115,15 @@ namespace KingAssist.Game
         /// 获取列表中出现的可购买物品和数量
         /// </summary>
         /// <returns></returns>
-        public Dictionary<int, ShopSlotVo> GetTargetItemsList(List<ShopSlotVo> shopItemList)
+        public Dictionary<int, ShopItemInfo> GetTargetItemsList(List<ShopItemInfo> shopItemList)
         {
             // Keys are positions in ItemList. Each listing takes the first slot it matches. The
             // result is empty when nothing matches.
-            Dictionary<int, ShopSlotVo> resultList = new Dictionary<int, ShopSlotVo>();
+            Dictionary<int, ShopItemInfo> resultList = new Dictionary<int, ShopItemInfo>();
             for (int i = 0; i < ItemList.Count; i++)
             {
                 ShopItemEntry item = ItemList[i];
-                foreach (ShopSlotVo detail in shopItemList)
+                foreach (ShopItemInfo detail in shopItemList)
                 {
                     if (item.IsTargetShopItem(detail))
                     {

@@ -1,5 +1,5 @@
 /*
- * Shop reply whose items array is parsed as DisplayShopItemVo entries, a type registered in the
+ * Shop reply whose items array is parsed as ShopItemVo entries, a type registered in the
  * constructor. refreshTimes starts at 999 before any parsing, while the other counters start at
  * zero.
  */
@@ -19,7 +19,7 @@ namespace KingAssist.Game
 
         public ShopInfoResponseVo()
         {
-            this.m_ArrayDict.Add("items", typeof(DisplayShopItemVo));
+            this.m_ArrayDict.Add("items", typeof(ShopItemVo));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace KingAssist.Game
         /// 构造函数
         /// </summary>
         /// <param name="user"></param>
-        public ShopMessage(GameUser user) : base(user)
+        public ShopMessage(GameClient user) : base(user)
         {
         }
 

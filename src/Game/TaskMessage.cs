@@ -12,7 +12,7 @@ namespace KingAssist.Game
 {
     class TaskMessage : HTTPMessage
     {
-        public TaskMessage(GameUser _user)
+        public TaskMessage(GameClient _user)
             : base(_user)
         { }
 

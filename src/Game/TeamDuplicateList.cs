@@ -1,7 +1,7 @@
 /*
  * Wraps team-dungeon server actions and declares small value objects for their data. Some methods
  * only send, and a handler registered in RegisterHTTPParse parses the reply into
- * GameContext.Player.iop16245507. The other methods parse the string that Send returns, or reduce
+ * GameContext.Player.m_DuplicateTeamInfo. The other methods parse the string that Send returns, or reduce
  * it to an okay check.
  */
 using System;
@@ -13,12 +13,12 @@ namespace KingAssist.Game
 	/// <summary>
 	/// 争霸赛组队副本身份信息
 	/// </summary>
-	class StationLimitInfo : JsonModel
+	class TravelStationsResponseVo : JsonModel
 	{
 		/// <summary>
 		/// 构造函数
 		/// </summary>
-		public StationLimitInfo()
+		public TravelStationsResponseVo()
 		{
 			// Registers StationInfoVo under the key "stations", matching the stations array field.
 			m_ArrayDict.Add("stations", typeof(StationInfoVo));
@@ -67,7 +67,7 @@ namespace KingAssist.Game
 		/// 构造函数
 		/// </summary>
 		/// <param name="user"></param>
-		public TeamDuplicateMessage(GameUser user) : base(user)
+		public TeamDuplicateMessage(GameClient user) : base(user)
 		{
 		}
 
@@ -78,12 +78,12 @@ namespace KingAssist.Game
 		{
 			// Only these six actions get handlers. teamList, heroInBattle, battlePrepared,
 			// battleStart and invite read the result of Send instead.
-			GameContext.sda16244462("TeamDuplicate.teamDuplicateFreeTimes", OnteamDuplicateFreeTimes);
-			GameContext.sda16244462("TeamDuplicate.duplicateList", OnduplicateList);
-			GameContext.sda16244462("TeamDuplicate.refreshDuplicate", OnrefreshDuplicate);
-			GameContext.sda16244462("TeamDuplicate.createTeamDuplicate", OncreateTeamDuplicate);
-			GameContext.sda16244462("TeamDuplicate.joinTeam", OnjoinTeam);
-			GameContext.sda16244462("TeamDuplicate.exitTeam", OnexitTeam);
+			GameContext.RegisterHandler("TeamDuplicate.teamDuplicateFreeTimes", OnteamDuplicateFreeTimes);
+			GameContext.RegisterHandler("TeamDuplicate.duplicateList", OnduplicateList);
+			GameContext.RegisterHandler("TeamDuplicate.refreshDuplicate", OnrefreshDuplicate);
+			GameContext.RegisterHandler("TeamDuplicate.createTeamDuplicate", OncreateTeamDuplicate);
+			GameContext.RegisterHandler("TeamDuplicate.joinTeam", OnjoinTeam);
+			GameContext.RegisterHandler("TeamDuplicate.exitTeam", OnexitTeam);
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace KingAssist.Game
 
 			// Returns whatever nDoneTimes holds after Send. OnteamDuplicateFreeTimes is what sets
 			// it.
-			return GameContext.Player.iop16245507.nDoneTimes;
+			return GameContext.Player.m_DuplicateTeamInfo.nDoneTimes;
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace KingAssist.Game
 			vo.Parse(result);
 
 			// The times value from the reply overwrites the stored count.
-			GameContext.Player.iop16245507.nDoneTimes = vo.times;
+			GameContext.Player.m_DuplicateTeamInfo.nDoneTimes = vo.times;
 		}
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace KingAssist.Game
 			dupMissionInfo.Parse(result);
 
 			// The dungeon list is stored on the player, not returned to the caller.
-			GameContext.Player.iop16245507.UpdateDuplicateList(dupMissionInfo);
+			GameContext.Player.m_DuplicateTeamInfo.UpdateDuplicateList(dupMissionInfo);
 		}
 
 		/// <summary>
@@ -167,7 +167,7 @@ namespace KingAssist.Game
 
 			// Replies to create and join are parsed the same way and stored with
 			// UpdateDuplicateTeamInfo.
-			GameContext.Player.iop16245507.UpdateDuplicateTeamInfo(vo);
+			GameContext.Player.m_DuplicateTeamInfo.UpdateDuplicateTeamInfo(vo);
 		}
 
 		/// <summary>
@@ -191,7 +191,7 @@ namespace KingAssist.Game
 			DuplicateListResponse dupMissionInfo = new DuplicateListResponse();
 			dupMissionInfo.Parse(result);
 			// The reset reply is parsed as a dungeon list, the same as OnduplicateList.
-			GameContext.Player.iop16245507.UpdateDuplicateList(dupMissionInfo);
+			GameContext.Player.m_DuplicateTeamInfo.UpdateDuplicateList(dupMissionInfo);
 		}
 
 		/// <summary>
@@ -252,7 +252,7 @@ namespace KingAssist.Game
 			vo.Parse(result);
 
 			// Joining a team updates the same stored team info as creating one.
-			GameContext.Player.iop16245507.UpdateDuplicateTeamInfo(vo);
+			GameContext.Player.m_DuplicateTeamInfo.UpdateDuplicateTeamInfo(vo);
 		}
 
 		/// <summary>
@@ -292,7 +292,7 @@ namespace KingAssist.Game
 			// Stored team info is reset only when the reply is okay.
 			if (ResponseHelper.IsOkay(result))
 			{
-				GameContext.Player.iop16245507.DuplicateTeamInfo.ResetTeamInfo();
+				GameContext.Player.m_DuplicateTeamInfo.DuplicateTeamInfo.ResetTeamInfo();
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace KingAssist.Game
 {
     class TravelMessage : HTTPMessage
     {
-        public TravelMessage(GameUser user)
+        public TravelMessage(GameClient user)
             : base(user)
         {
         }

@@ -11,7 +11,7 @@ namespace KingAssist.Game
 {
     internal class VipService : HTTPMessage
     {
-        public VipService(GameUser user)
+        public VipService(GameClient user)
             : base(user)
         {
 

@@ -1,5 +1,5 @@
 /*
- * Wraps a CustomTcpCli with fixed server addresses, ports and one message method per request. Each
+ * Wraps a CustomTcpCli with set server addresses, fixed ports and one message method per request. Each
  * method formats its fields joined with ")" and sends them under a two-digit type, either
  * encrypted through Send or as plain UTF-8 through SendPlainData. The client must be connected
  * first, through TryConnectAny, TryConnectDefault or Connect. Otherwise the underlying client
@@ -13,13 +13,14 @@ namespace NetConnect
 {
     public class GameServerClient
     {
-        private static string m_ServerIP = "203.0.113.10";
+        // 地址来自随程序发布的设置(AppSetting.xml 的 AssistServer)，没有时用原地址；测试可改指别处
+        internal static string m_ServerIP = KingAssist.AppHelper.GetSetting("AssistServer", "203.0.113.10");
 
         /// <summary>
         /// TryConnectAny and TryConnectDefault use this list with m_ListServerPort. Connect uses
         /// m_ServerIP with m_ServerPort instead.
         /// </summary>
-        private static string[] listServer = new string[1] { "203.0.113.10" };
+        internal static string[] listServer = new string[1] { m_ServerIP };
 
         private static int m_ServerPort = 8099;
         private static int m_ListServerPort = 4099;

@@ -1,11 +1,11 @@
 /*
- * A message holding one player's name and rank.
+ * Arena challenge request body: the opponent's name and rank.
  */
 using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class PlayerRankVo : JsonModel
+    class ArenaChallengeRequest : JsonModel
     {
         public string name;
         public int rank;

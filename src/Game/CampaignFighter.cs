@@ -1,9 +1,9 @@
 /*
- * BattleController runs one staged battle from setup to result. It reads the attack formation and
+ * CampaignFighter runs one staged battle from setup to result. It reads the attack formation and
  * the next enemies, picks or reuses a formation, checks food and saves the formation. It then
  * repeatedly asks to fight and waits for an SCWarReport message. The report arrives on another
  * thread through OnWarReport, which parses it into the shared m_Report and signals m_ReportEvent,
- * and RunBattle blocks on that event for up to 120 seconds. A Mutex lets only one battle use the
+ * and Process (also named oui4602013) blocks on that event for up to 120 seconds. A Mutex lets only one battle use the
  * shared report at a time.
  */
 using System;
@@ -12,10 +12,10 @@ using System.Threading;
 
 namespace KingAssist.Game
 {
-    class BattleController
+    class CampaignFighter
     {
         /// <summary>
-        /// A Mutex has thread affinity. It is acquired and released within RunBattle on the same
+        /// A Mutex has thread affinity. It is acquired and released within Process on the same
         /// thread.
         /// </summary>
         protected Mutex BattleMutex;
@@ -25,19 +25,19 @@ namespace KingAssist.Game
         /// before each fight.
         /// </summary>
         private BattleReportVo m_Report;
-        private HttpParser.MessageHandler m_ReportHandler;
+        private ResponseHandlers.ResponseCallback m_ReportHandler;
         /// <summary>
         /// An AutoResetEvent releases one wait per Set and then resets itself.
         /// </summary>
         private AutoResetEvent m_ReportEvent;
 
-        private GameUser m_User;
+        private GameClient m_User;
 
-        public BattleController(GameUser _user)
+        public CampaignFighter(GameClient _user)
         {
             m_User = _user;
             m_Report = new BattleReportVo();
-            m_ReportHandler = new HttpParser.MessageHandler(OnWarReport);
+            m_ReportHandler = new ResponseHandlers.ResponseCallback(OnWarReport);
             m_ReportEvent = new AutoResetEvent(false);
             BattleMutex = new Mutex();
         }
@@ -52,25 +52,25 @@ namespace KingAssist.Game
             m_ReportEvent.Set();
         }
 
-        public ResultCode RunBattle(string stageType, CampaignStatus entVo, TeamInfo fightZhengxingVo)
+        public RequestResult Process(string stageType, FightResponseVo entVo, HeroTeamVo fightZhengxingVo)
         {
-            ResultCode ret = ResultCode.Success;
+            RequestResult ret = RequestResult.Success;
 
             try
             {
                 BattleMutex.WaitOne();
 
                 // 获取当前活动名称
-                string stageName = AccountMerger.GetStageName(stageType);
+                string stageName = GameUtils.GetActivityTypeName(stageType);
 
                 // 获取进攻阵型信息
-                ArmyStatus attZhengxingVo = m_User.campaignApi.getAttFormation(stageType);
+                AttackFormationVo attZhengxingVo = m_User.campaignMessage.getAttFormation(stageType);
 
                 // 进入战场
-                WarStageVo enemy = m_User.campaignApi.nextEnemies();
+                WarEncounterVo enemy = m_User.campaignMessage.nextEnemies();
                 System.Threading.Thread.Sleep(1000);
 
-                TeamInfo fightZhengxing = null;
+                HeroTeamVo fightZhengxing = null;
                 bool bAdjust = false; // 是否可以调整武将
                 // 如果是第一次战斗
                 if (fightZhengxingVo == null)
@@ -98,37 +98,37 @@ namespace KingAssist.Game
                 // Food is re-evaluated only when the chosen formation differs from the server's.
                 // If an auto-picked formation evaluates to 0 food, the strongest heroes are tried
                 // instead.
-                if (fightZhengxing != null && !fightZhengxing.MatchesResponse(attZhengxingVo))
+                if (fightZhengxing != null && !fightZhengxing.IsSameTeam(attZhengxingVo))
                 {
-                    ResourceVo clientMarchVo = m_User.campaignApi.evalMarchFormation(fightZhengxing);
+                    FoodPowerInfoVo clientMarchVo = m_User.campaignMessage.evalMarchFormation(fightZhengxing);
                     // 调整武将分布
                     if (clientMarchVo.food == 0)
                     {
                         if (bAdjust)
                         {
                             fightZhengxing = m_User.PickHeroesByPower(int.MaxValue);
-                            clientMarchVo = m_User.campaignApi.evalMarchFormation(fightZhengxing);
+                            clientMarchVo = m_User.campaignMessage.evalMarchFormation(fightZhengxing);
                         }
                     }
-                    m_User.ShowMessage(string.Format( "上阵英雄: {1}", stageName, fightZhengxing.GetHeroNames(m_User) ) );
+                    m_User.LogInfo(string.Format( "上阵英雄: {1}", stageName, fightZhengxing.GetHeroNames(m_User) ) );
                     // The cost comes from the evaluation. When the formation is unchanged, the
                     // server's costFd stands.
                     needFoodNum = clientMarchVo.food;
                 }
                 else
                 {
-                    m_User.ShowMessage(stageName + "上阵英雄无变化");
+                    m_User.LogInfo(stageName + "上阵英雄无变化");
                 }
 
                 // 判断粮草是否足够
-                if ( needFoodNum > m_User.Player.Resources.FOOD )
+                if ( needFoodNum > m_User.Player.weq4572311.FOOD )
                 {
                     m_User.m_Logger.LogImportant(stageName + "粮草不足");
-                    m_User.campaignApi.quitCampaign();
-                    return ResultCode.NoFood;
+                    m_User.campaignMessage.quitCampaign();
+                    return RequestResult.NoFood;
                 }
 
-                m_User.campaignApi.saveFormation(fightZhengxing);
+                m_User.campaignMessage.saveFormation(fightZhengxing);
 
 
                 while (true)
@@ -136,7 +136,7 @@ namespace KingAssist.Game
 
                     // The handler is registered before fightNext so that the report cannot arrive
                     // unhandled. It is removed after every round.
-                    m_User.AddActionHandler("SCWarReport", m_ReportHandler);
+                    m_User.RegisterHandler("SCWarReport", m_ReportHandler);
                     if (m_Report.status != null)
                     {
                         // Resetting the state keeps a STARTED or PASS value from an earlier round
@@ -145,32 +145,32 @@ namespace KingAssist.Game
                     }
                     // If fightNext returns false, there is no wait. The state is still PREPARE, so
                     // the loop breaks and the PASS check below turns the result into Error.
-                    if (m_User.campaignApi.fightNext())
+                    if (m_User.campaignMessage.fightNext())
                     {
                         if (!m_ReportEvent.WaitOne(120000, false))
                         {
-                            m_User.ShowMessage(stageName + "等待超时");
-                            m_User.RemoveActionHandler("SCWarReport");
-                            ret = ResultCode.TimeOut;
+                            m_User.LogInfo(stageName + "等待超时");
+                            m_User.UnregisterHandler("SCWarReport");
+                            ret = RequestResult.TimeOut;
                             break; // 跳出循环
                         }
                     }
 
 
-                    m_User.RemoveActionHandler("SCWarReport");
+                    m_User.UnregisterHandler("SCWarReport");
 
                     if (m_Report.status == null)
                     {
                         m_User.m_Logger.LogImportant(string.Format("{0}战场异常", stageName));
-                        m_User.campaignApi.quitCampaign();
-                        ret = ResultCode.Error;
+                        m_User.campaignMessage.quitCampaign();
+                        ret = RequestResult.Error;
                         break; // 跳出循环
                     }
 
                     if (m_Report.status.state == "FAIL")
                     {
                         m_User.m_Logger.LogImportant(string.Format("{0}战斗失败", stageName));
-                        ret = ResultCode.Failed;
+                        ret = RequestResult.Failed;
                         break; // 跳出循环
                     }
 
@@ -179,7 +179,7 @@ namespace KingAssist.Game
                     if (m_Report.status.state == "STARTED")
                     {
                         Thread.Sleep(2000);
-                        m_User.campaignApi.nextEnemies();
+                        m_User.campaignMessage.nextEnemies();
                         Thread.Sleep(5000);
                         // 继续战斗
                         continue;
@@ -191,18 +191,18 @@ namespace KingAssist.Game
 
                 // Only a final PASS state counts as success. Any other state quits the campaign
                 // and returns Error.
-                if (ret == ResultCode.Success)
+                if (ret == RequestResult.Success)
                 {
                     if (m_Report.status.state == "PASS")
                     {
                         m_User.m_Logger.LogTips(string.Format("{0}战斗成功", stageName));
-                        ret = ResultCode.Success;
+                        ret = RequestResult.Success;
                     }
                     else
                     {
                         m_User.m_Logger.LogImportant(string.Format("{0}出错了", stageName));
-                        m_User.campaignApi.quitCampaign();
-                        ret = ResultCode.Error;
+                        m_User.campaignMessage.quitCampaign();
+                        ret = RequestResult.Error;
                     }
                 }
 
@@ -220,6 +220,11 @@ namespace KingAssist.Game
 
 
             return ret;
+        }
+
+        public RequestResult oui4602013(string stageType, FightResponseVo entVo, HeroTeamVo fightZhengxingVo)
+        {
+            return Process(stageType, entVo, fightZhengxingVo);
         }
     }
 }
