@@ -1,7 +1,7 @@
 /*
  * Hosts ten sub-page controls, one per tab, and passes each lifecycle call (enter, leave, SetUser,
  * SetActive, LoadFromXml, LoadUISetting, OnExit) to the first ISubPage found on every tab. Init
- * wires in the GameClient and its logger. BeginLoadGameData then moves OnGameDataLoaded onto the
+ * wires in the GameClient and its logger. sda4574448 then moves OnGameDataLoaded onto the
  * UI thread, which hands the client to every page, arms the daily timer and sets m_bInit. Exit
  * only saves settings and notifies pages once m_bInit is set, and it always detaches the log
  * handler. Log text, timer callbacks and formation-dialog events can arrive off the UI thread, so
@@ -269,7 +269,7 @@ namespace KingAssist
 
         /// <summary>
         /// Nearly every other member dereferences m_User without a null check, so Init must run
-        /// before BeginLoadGameData and before the user can click anything. Exit is the one path
+        /// before sda4574448 and before the user can click anything. Exit is the one path
         /// that tolerates a null user.
         /// </summary>
         public void Init(GameClient user)
@@ -423,7 +423,7 @@ namespace KingAssist
         /// Requests manor information only when the player's building list is empty, before the UI
         /// update is queued.
         /// </summary>
-        public void BeginLoadGameData() //登录后加载数据
+        public void sda4574448() //登录后加载数据
         {
             if (this.m_User.Player.rte4572701.buildingVos.Count == 0)
                 this.m_User.manorMessage.getManorInfo();
@@ -657,7 +657,7 @@ namespace KingAssist
             if (this.m_bInit)
             {
 
-                XmlDocument doc = this.BuildSettingsXml();
+                XmlDocument doc = this.oui4608207();
                 if (this.m_User.IsSettingOutdated(doc))
                 {
                     if (this.m_User.SaveSetting(doc, true))
@@ -702,7 +702,7 @@ namespace KingAssist
         /// the document in tab order, followed by the auto-upgrade flag, formations and decrees. If
         /// any step throws, the message is logged and the partly filled document is still returned.
         /// </summary>
-        public XmlDocument BuildSettingsXml()
+        public XmlDocument oui4608207()
         {
             XmlDocument hr = new XmlDocument();
             try

@@ -3,8 +3,8 @@
  * the next enemies, picks or reuses a formation, checks food and saves the formation. It then
  * repeatedly asks to fight and waits for an SCWarReport message. The report arrives on another
  * thread through OnWarReport, which parses it into the shared m_Report and signals m_ReportEvent,
- * and Process (also named oui4602013) blocks on that event for up to 120 seconds. A Mutex lets only one battle use the
- * shared report at a time.
+ * and Process (also called as oui4602013) blocks on that event for up to 120 seconds. A Mutex lets
+ * only one battle use the shared report at a time.
  */
 using System;
 using KingAssist.FrameWork;
