@@ -100,7 +100,7 @@ namespace KingAssist
                     if (nCurHeroIdx != decrHero.heroIdx)
                     {
                         // 先撤退当前武将
-                        if (nCurHeroIdx != 0)
+                        if (nCurHeroIdx != 0 && decrHero.heroIdx != 0)
                         {
                             User.manorMessage.retire(decrItem.decId, decrHero.pos);
                         }
@@ -254,7 +254,7 @@ namespace KingAssist
 
                     // 备份当前政令配置
                     DecreeSettingInfo curSetting = User.Player.m_DecreeInfo.m_curDecreeInfo;
-                    this.BackupDecreeSetting.qwe4589299(curSetting, false);
+                    this.BackupDecreeSetting.BuildDecreeInfoDictFrom(curSetting, false);
 
                     // 应用收获前配置
                     User.LogInfo(string.Format("收获前替换军府设置：{0}", HarvestSettingName));

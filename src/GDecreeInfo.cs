@@ -33,8 +33,13 @@ namespace KingAssist
                     {
                         foreach (object heroObj in itemVo.heros)
                         {
+                            // 复制一份，各设置不共用同一个位置对象
                             DecreeHeroVo heroVo = heroObj as DecreeHeroVo;
-                            item.herosDict[heroVo.pos] = heroVo;
+                            DecreeHeroVo hero = new DecreeHeroVo();
+                            hero.pos = heroVo.pos;
+                            hero.open = heroVo.open;
+                            hero.heroIdx = heroVo.heroIdx;
+                            item.herosDict[hero.pos] = hero;
                         }
                     }
                     newDict[item.decId] = item;
@@ -53,7 +58,7 @@ namespace KingAssist
         // 政令ID -> 各位置武将
         public Dictionary<int, DecreeHeroItemInfo> DecreeInfoDict = new Dictionary<int, DecreeHeroItemInfo>();
 
-        // 复制另一套设置；bKeepHeroes为true时只取其政令和位置，已选的武将保留
+        // 复制另一套设置；bKeepHeroes为true时只取其政令和位置，已选的武将保留(位置对象也保留，页面上的列表仍指向它们)
         public void BuildDecreeInfoDictFrom(DecreeSettingInfo src, bool bKeepHeroes)
         {
             Dictionary<int, DecreeHeroItemInfo> newDict = new Dictionary<int, DecreeHeroItemInfo>();
@@ -63,10 +68,14 @@ namespace KingAssist
                 item.decId = srcItem.decId;
                 foreach (DecreeHeroVo srcHero in srcItem.herosDict.Values)
                 {
-                    DecreeHeroVo hero = new DecreeHeroVo();
-                    hero.pos = srcHero.pos;
+                    DecreeHeroVo hero = bKeepHeroes ? FindHeroVo(srcItem.decId, srcHero.pos) : null;
+                    if (hero == null)
+                    {
+                        hero = new DecreeHeroVo();
+                        hero.pos = srcHero.pos;
+                        hero.heroIdx = bKeepHeroes ? 0 : srcHero.heroIdx;
+                    }
                     hero.open = srcHero.open;
-                    hero.heroIdx = bKeepHeroes ? GetHeroIdxByPos(srcItem.decId, srcHero.pos) : srcHero.heroIdx;
                     item.herosDict[hero.pos] = hero;
                 }
                 newDict[item.decId] = item;
@@ -77,13 +86,19 @@ namespace KingAssist
         // 指定位置上的武将，没有时为0
         public int GetHeroIdxByPos(int decId, int pos)
         {
+            DecreeHeroVo hero = FindHeroVo(decId, pos);
+            return hero != null ? hero.heroIdx : 0;
+        }
+
+        private DecreeHeroVo FindHeroVo(int decId, int pos)
+        {
             DecreeHeroItemInfo item;
             DecreeHeroVo hero;
             if (DecreeInfoDict.TryGetValue(decId, out item) && item.herosDict.TryGetValue(pos, out hero))
             {
-                return hero.heroIdx;
+                return hero;
             }
-            return 0;
+            return null;
         }
 
         // 武将在同类政令中已担任的职位

@@ -3,7 +3,7 @@
  * hero and expedition status and claims unopened boxes up to the current station. It then builds a
  * formation from savedFormation or a fresh one. If no usable formation exists or the last fight
  * failed, it restarts the run; otherwise it buys supplies at shop stations and fights the next
- * station through oui8316132.Fight. A win turns reward cards and continues; a timeout or error
+ * station through configUpdater.Process. A win turns reward cards and continues; a timeout or error
  * reschedules in 300 s, no food in an hour, and spent attempts or switching auto-run off stop the
  * loop.
  */
@@ -15,21 +15,21 @@ using KingAssist.Game;
 
 namespace KingAssist
 {
-	internal class LongMarchTask : KingAssist.FrameWork.WorkerBase
+	internal class LongMarchTask : KingAssist.FrameWork.ScheduledAction
 	{
-		public LongMarchTask(UserSession User) : base(User)
+		public LongMarchTask(GameClient User) : base(User)
 		{
 		}
 
-		private UserSession User
+		private GameClient User
 		{
 			get
 			{
-				return this.m_User as UserSession;
+				return this.m_User as GameClient;
 			}
 		}
 
-		public override void RunCycle()
+		public override void OnTick()
 		{
 			if (this.m_bAutoRun)
 			{
@@ -40,7 +40,7 @@ namespace KingAssist
 		private void RunLongMarch()
 		{
 			// Below level 45 the method logs and returns without scheduling another run.
-			if (this.User.Player.Resources.LEVEL < 45)
+			if (this.User.Player.weq4572311.LEVEL < 45)
 			{
 				this.User.m_Logger.LogImportant("玩家等级需45级以上才能西域远征");
 				return;
@@ -49,21 +49,21 @@ namespace KingAssist
 			{
 				for (;;)
 				{
-					KingAssist.Game.HeroStatusListVo heroStatus = this.User.ewq8311171.getHeroStatus();
-					KingAssist.Game.LongMarchStatusVo myStatus = this.User.ewq8311171.getMyStatus();
+					KingAssist.Game.HeroListResponseVo heroStatus = this.User.longMarchMessage.getHeroStatus();
+					KingAssist.Game.TravelStationsResponseVo myStatus = this.User.longMarchMessage.getMyStatus();
 					if (myStatus.stations == null || myStatus.stations.Length == 0)
 					{
 						this.User.m_Logger.LogImportant("获取西域信息出错");
 						return;
 					}
 					this.OpenStationBoxes(myStatus);
-					this.User.ewq8311171.getBuyResetTimes();
-					KingAssist.Game.FormationVo formation = null;
-					// With no saved formation, eqw8296413 is given int.MaxValue as its power
+					this.User.longMarchMessage.getBuyResetTimes();
+					KingAssist.Game.HeroTeamVo formation = null;
+					// With no saved formation, PickHeroesByPower is given int.MaxValue as its power
 					// argument. A saved one is cloned because chief is overwritten further down.
 					if (this.savedFormation == null)
 					{
-						formation = this.User.eqw8296413(int.MaxValue);
+						formation = this.User.PickHeroesByPower(int.MaxValue);
 					}
 					else
 					{
@@ -76,45 +76,45 @@ namespace KingAssist
 					{
 						if (myStatus.leftTimes == 0)
 						{
-							this.User.weq8318472("西域次数已用完");
+							this.User.LogInfo("西域次数已用完");
 							break;
 						}
-						myStatus = this.User.ewq8311171.restart();
-						this.User.weq8318472("重新开始西域");
+						myStatus = this.User.longMarchMessage.restart();
+						this.User.LogInfo("重新开始西域");
 						this.m_isFailed = false;
 					}
 					else
 					{
-						KingAssist.Config.LongMarchCityConfig longMarchCityConfig = this.User.iou8291421.getLongMarchCityConfig(myStatus.curStation);
+						KingAssist.Config.LongMarchCityConfig longMarchCityConfig = this.User.Config.getLongMarchCityConfig(myStatus.curStation);
 						// Supplies are bought only at stations whose config marks a shop, after
 						// openShop.
 						if (longMarchCityConfig != null && longMarchCityConfig.hasShop)
 						{
-							this.User.ewq8311171.openShop();
+							this.User.longMarchMessage.openShop();
 							this.BuySupplies(formation, heroStatus);
 						}
-						KingAssist.Game.EnemyFormationVo hitStatusVo = this.User.ewq8311171.challengeNext();
+						KingAssist.Game.FightResponseVo hitStatusVo = this.User.longMarchMessage.challengeNext();
 						// Sets chief to -1 before the fight, which is why a saved formation is
 						// cloned first.
 						formation.chief = -1;
-						this.User.weq8318472(string.Format("开始挑战{0}第<{1}>关", KingAssist.Game.sda8303278.sda8316023("LONG_MARCH"), myStatus.curStation + 1));
-						KingAssist.Game.GameResult result = this.User.oui8316132.Fight("LONG_MARCH", hitStatusVo, formation);
+						this.User.LogInfo(string.Format("开始挑战{0}第<{1}>关", KingAssist.Game.GameUtils.GetActivityTypeName("LONG_MARCH"), myStatus.curStation + 1));
+						KingAssist.Game.RequestResult result = this.User.configUpdater.Process("LONG_MARCH", hitStatusVo, formation);
 						// Any result but Success counts as a loss; Failed falls through to the
 						// pause and leads to a restart on the next pass.
-						this.m_isFailed = (result != KingAssist.Game.GameResult.Success);
-						if (result == KingAssist.Game.GameResult.Success)
+						this.m_isFailed = (result != KingAssist.Game.RequestResult.Success);
+						if (result == KingAssist.Game.RequestResult.Success)
 						{
 							this.TurnRewardCards();
 						}
-						else if (result == KingAssist.Game.GameResult.TimeOut || result == KingAssist.Game.GameResult.Error)
+						else if (result == KingAssist.Game.RequestResult.TimeOut || result == KingAssist.Game.RequestResult.Error)
 						{
-							this.User.weq8318472("300秒后再次尝试");
+							this.User.LogInfo("300秒后再次尝试");
 							this.Change(300000);
 							break;
 						}
-						else if (result == KingAssist.Game.GameResult.NoFood)
+						else if (result == KingAssist.Game.RequestResult.NoFood)
 						{
-							this.User.weq8318472("1小时后再次尝试");
+							this.User.LogInfo("1小时后再次尝试");
 							this.Change(3600000);
 							break;
 						}
@@ -130,7 +130,7 @@ namespace KingAssist
 			}
 			catch (Exception ex)
 			{
-				this.User.weq8318472("RunLongMarch: " + ex.Message);
+				this.User.LogInfo("RunLongMarch: " + ex.Message);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace KingAssist
 		/// Claims the box at every station whose id is at most curStation and whose rwd flag is
 		/// false, pausing 500 ms between calls. Errors are logged and do not stop the run.
 		/// </summary>
-		private void OpenStationBoxes(KingAssist.Game.LongMarchStatusVo myStatusVo)
+		private void OpenStationBoxes(KingAssist.Game.TravelStationsResponseVo myStatusVo)
 		{
 			try
 			{
@@ -149,7 +149,7 @@ namespace KingAssist
 						KingAssist.Game.StationInfoVo stationInfoVo = obj as KingAssist.Game.StationInfoVo;
 						if (stationInfoVo.id <= myStatusVo.curStation && !stationInfoVo.rwd)
 						{
-							this.User.ewq8311171.openBox(stationInfoVo.id);
+							this.User.longMarchMessage.openBox(stationInfoVo.id);
 							Thread.Sleep(500);
 						}
 					}
@@ -157,18 +157,18 @@ namespace KingAssist
 			}
 			catch (Exception ex)
 			{
-				this.User.weq8318472("OpenStationBoxes: " + ex.Message);
+				this.User.LogInfo("OpenStationBoxes: " + ex.Message);
 			}
 		}
 
 		/// <summary>
 		/// Collects at most five hero indexes. It takes the saved formation's heroes for which
-		/// pio8310672 is false first, then unused m_SupplyDict keys that pass the same check. Five
+		/// IsHeroDead is false first, then unused m_SupplyDict keys that pass the same check. Five
 		/// from the saved formation return it unchanged, and fewer than three in total return null
-		/// so the caller restarts. Otherwise ter8296523 builds from the list; for example, two
+		/// so the caller restarts. Otherwise BuildTroopFromHeroes builds from the list; for example, two
 		/// saved heroes plus two supply heroes make four, which is enough.
 		/// </summary>
-		private KingAssist.Game.FormationVo PrepareFormation(KingAssist.Game.FormationVo saveVo, KingAssist.Game.HeroStatusListVo heroStatusVo)
+		private KingAssist.Game.HeroTeamVo PrepareFormation(KingAssist.Game.HeroTeamVo saveVo, KingAssist.Game.HeroListResponseVo heroStatusVo)
 		{
 			if (heroStatusVo.heros == null)
 			{
@@ -180,7 +180,7 @@ namespace KingAssist
 				foreach (object obj in saveVo.heros)
 				{
 					KingAssist.Game.HeroSlotVo slot = obj as KingAssist.Game.HeroSlotVo;
-					if (!heroStatusVo.pio8310672(slot.index))
+					if (!heroStatusVo.IsHeroDead(slot.index))
 					{
 						list.Add(slot.index);
 					}
@@ -196,7 +196,7 @@ namespace KingAssist
 				{
 					break;
 				}
-				if (!list.Contains(item) && !heroStatusVo.pio8310672(item))
+				if (!list.Contains(item) && !heroStatusVo.IsHeroDead(item))
 				{
 					list.Add(item);
 				}
@@ -205,7 +205,7 @@ namespace KingAssist
 			{
 				return null;
 			}
-			return this.User.ter8296523(list);
+			return this.User.BuildTroopFromHeroes(list);
 		}
 
 		/// <summary>
@@ -214,7 +214,7 @@ namespace KingAssist
 		/// limit of 0 disables that purchase. Lacking XIYU_COIN for either price stops the whole
 		/// loop, not just that hero.
 		/// </summary>
-		private void BuySupplies(KingAssist.Game.FormationVo saveVo, KingAssist.Game.HeroStatusListVo heroStatusVo)
+		private void BuySupplies(KingAssist.Game.HeroTeamVo saveVo, KingAssist.Game.HeroListResponseVo heroStatusVo)
 		{
 			foreach (object obj in saveVo.heros)
 			{
@@ -225,31 +225,31 @@ namespace KingAssist
 					if (heroStatus != null)
 					{
 						LongMarchSupplyOption longMarchSupplyOption = this.m_SupplyDict[slot.index];
-						KingAssist.Game.BattleUnitVo hero = this.User.Player.HeroManager.rte8292623(slot.index);
+						KingAssist.Game.HeroInfo hero = this.User.Player.iop4582700.tyu4578707(slot.index);
 						// Integer division: hp 299 of mxHp 1000 counts as 29, which triggers with
 						// AddHpLimit 30.
 						if (longMarchSupplyOption.AddHpLimit > 0 && heroStatus.hp * 100 / hero.mxHp <= longMarchSupplyOption.AddHpLimit)
 						{
-							KingAssist.Config.LongMarchShopConfig longMarchShopConfig = this.User.iou8291421.getLongMarchShopConfig(2);
-							if (this.User.Player.Resources.XIYU_COIN < longMarchShopConfig.price)
+							KingAssist.Config.LongMarchShopConfig longMarchShopConfig = this.User.Config.getLongMarchShopConfig(2);
+							if (this.User.Player.weq4572311.XIYU_COIN < longMarchShopConfig.price)
 							{
-								this.User.weq8318472("西域币不足，不再恢复兵力");
+								this.User.LogInfo("西域币不足，不再恢复兵力");
 								break;
 							}
-							this.User.weq8318472(string.Format("给英雄<{0}>恢复兵力", hero.nm));
-							this.User.ewq8311171.buy(2, slot.index);
+							this.User.LogInfo(string.Format("给英雄<{0}>恢复兵力", hero.nm));
+							this.User.longMarchMessage.buy(2, slot.index);
 							Thread.Sleep(500);
 						}
 						if (longMarchSupplyOption.AddMorLimit > 0 && heroStatus.mor <= longMarchSupplyOption.AddMorLimit)
 						{
-							KingAssist.Config.LongMarchShopConfig longMarchShopConfig2 = this.User.iou8291421.getLongMarchShopConfig(3);
-							if (this.User.Player.Resources.XIYU_COIN < longMarchShopConfig2.price)
+							KingAssist.Config.LongMarchShopConfig longMarchShopConfig2 = this.User.Config.getLongMarchShopConfig(3);
+							if (this.User.Player.weq4572311.XIYU_COIN < longMarchShopConfig2.price)
 							{
-								this.User.weq8318472("西域币不足，不再恢复士气");
+								this.User.LogInfo("西域币不足，不再恢复士气");
 								break;
 							}
-							this.User.weq8318472(string.Format("给英雄<{0}>恢复士气", hero.nm));
-							this.User.ewq8311171.buy(3, slot.index);
+							this.User.LogInfo(string.Format("给英雄<{0}>恢复士气", hero.nm));
+							this.User.longMarchMessage.buy(3, slot.index);
 							Thread.Sleep(500);
 						}
 					}
@@ -266,35 +266,35 @@ namespace KingAssist
 			this.m_bAutoRun = bAuto;
 			if (this.m_bAutoRun)
 			{
-				this.User.weq8318472("开启自动西域远征");
+				this.User.LogInfo("开启自动西域远征");
 				this.Change(50);
 			}
 			else
 			{
 				this.Change(-1);
-				this.User.weq8318472("关闭自动西域远征");
+				this.User.LogInfo("关闭自动西域远征");
 			}
 		}
 
 		/// <summary>
-		/// Fetches card rewards, then turns one card maxSingleTurns times with 300 ms gaps, or uses
-		/// a single ALL turn when maxSingleTurns is 5 or more. The default of 2 turns two cards.
+		/// Fetches card rewards, then turns one card cardsPerTurn times with 300 ms gaps, or uses
+		/// a single ALL turn when cardsPerTurn is 5 or more. The default of 2 turns two cards.
 		/// </summary>
 		private void TurnRewardCards()
 		{
-			this.User.ter8321280.getTurnCardRewards();
+			this.User.autoMessage.getTurnCardRewards();
 			Thread.Sleep(700);
-			if (this.maxSingleTurns < 5)
+			if (this.cardsPerTurn < 5)
 			{
-				for (int i = 0; i < this.maxSingleTurns; i++)
+				for (int i = 0; i < this.cardsPerTurn; i++)
 				{
-					this.User.ter8321280.turnCard("ONE");
+					this.User.autoMessage.turnCard("ONE");
 					Thread.Sleep(300);
 				}
 			}
 			else
 			{
-				this.User.ter8321280.turnCard("ALL");
+				this.User.autoMessage.turnCard("ALL");
 			}
 		}
 
@@ -304,11 +304,11 @@ namespace KingAssist
 		/// </summary>
 		public Dictionary<int, LongMarchSupplyOption> m_SupplyDict = new Dictionary<int, LongMarchSupplyOption>();
 
-		public int maxSingleTurns = 2;
+		public int cardsPerTurn = 2;
 
 		private bool m_bAutoRun;
 
-		public KingAssist.Game.FormationVo savedFormation;
+		public KingAssist.Game.HeroTeamVo savedFormation;
 
 		/// <summary>
 		/// Set after each fight and cleared on restart.

@@ -591,7 +591,7 @@ namespace KingAssist
             }
             catch (Exception exp)
             {
-                m_user.weq4604556("UpdateCorpStateListView" + exp.Message);
+                m_user.LogInfo("UpdateCorpStateListView" + exp.Message);
             }
         }
 
@@ -630,7 +630,7 @@ namespace KingAssist
             }
             catch (Exception exp)
             {
-                m_user.weq4604556("UpdateCorpStateLeftSeconds" + exp.Message);
+                m_user.LogInfo("UpdateCorpStateLeftSeconds" + exp.Message);
                 // The timer is stopped so a failing update is logged once instead of every second.
                 m_RefreshTimer.Change(Timeout.Infinite, Timeout.Infinite);
             }
@@ -654,11 +654,11 @@ namespace KingAssist
             {
                 if (m_WorkNationWar.LeftChecks.ContainsKey(chk.Name))
                 {
-                    m_WorkNationWar.LeftChecks[chk.Name].yut4601655 = chk.Checked;
+                    m_WorkNationWar.LeftChecks[chk.Name].ShouldCheck = chk.Checked;
                 }
                 else if (m_WorkNationWar.RightChecks.ContainsKey(chk.Name))
                 {
-                    m_WorkNationWar.RightChecks[chk.Name].yut4601655 = chk.Checked;
+                    m_WorkNationWar.RightChecks[chk.Name].ShouldCheck = chk.Checked;
                 }
                 if (chk.Checked)
                 {
@@ -729,7 +729,7 @@ namespace KingAssist
             }
             catch (Exception exp)
             {
-                m_user.weq4604556("UpdateMyTroopsListView" + exp.Message);
+                m_user.LogInfo("UpdateMyTroopsListView" + exp.Message);
             }
         }
 

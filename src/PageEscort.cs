@@ -266,7 +266,7 @@ namespace KingAssist
 			for (int i = 0; i < array2.Length; i++)
 			{
 				string text = array2[i];
-				Formation zhenxingResponseVo = this.m_WorkEscort.EscortZhenManager.GetZhenXingById(text);
+				Formation zhenxingResponseVo = this.m_WorkEscort.EscortZhenManager.GetFormation(text);
 				if (zhenxingResponseVo != null)
 				{
 					this.m_WorkEscort.ZhenxingSortList.Add(zhenxingResponseVo.name);
@@ -457,7 +457,7 @@ namespace KingAssist
 			{
 				for (int i = this.m_WorkEscort.ZhenxingSortList.Count - 1; i >= 0; i--)
 				{
-					Formation zhenXingById = this.m_WorkEscort.EscortZhenManager.GetZhenXingById(this.m_WorkEscort.ZhenxingSortList[i]);
+					Formation zhenXingById = this.m_WorkEscort.EscortZhenManager.GetFormation(this.m_WorkEscort.ZhenxingSortList[i]);
 					if (zhenXingById == null)
 					{
 						this.m_WorkEscort.ZhenxingSortList.RemoveAt(i);
@@ -465,7 +465,7 @@ namespace KingAssist
 				}
 				foreach (string current in this.m_WorkEscort.ZhenxingSortList)
 				{
-					Formation zhenXingById2 = this.m_WorkEscort.EscortZhenManager.GetZhenXingById(current);
+					Formation zhenXingById2 = this.m_WorkEscort.EscortZhenManager.GetFormation(current);
 					if (zhenXingById2 != null)
 					{
 						ListViewItem listViewItem = new ListViewItem();
@@ -568,7 +568,7 @@ namespace KingAssist
 					this.lsvEscortZhenxing.Items.RemoveAt(num);
 					string text = this.m_WorkEscort.ZhenxingSortList[num];
 					this.m_WorkEscort.ZhenxingSortList.RemoveAt(num);
-					this.m_WorkEscort.EscortZhenManager.RemoveZhenxing(text);
+					this.m_WorkEscort.EscortZhenManager.RemoveFormation(text);
 				}
 			}
 		}

@@ -15,6 +15,7 @@ using System.Xml;
 using System.Threading;
 
 using KingAssist.Game;
+using KingAssist.Config;
 
 namespace KingAssist
 {

@@ -837,7 +837,7 @@ namespace KingAssist
                 // are overwritten in place.
                 if (lvItem.SubItems.Count == 1)
                 {
-                    lvItem.SubItems[0].Text = item.action == WarAction.ATTACK ? "攻击" : "防守";
+                    lvItem.SubItems[0].Text = item.action == WarAction.Attack ? "攻击" : "防守";
                     // The columns are, in order: the action, the target type name, and the list of
                     // target cities.
                     lvItem.SubItems.Add(item.GetItemName());
@@ -846,7 +846,7 @@ namespace KingAssist
                 else
                 {
                     int index = 0;
-                    lvItem.SubItems[index++].Text = item.action == WarAction.ATTACK ? "攻击" : "防守";
+                    lvItem.SubItems[index++].Text = item.action == WarAction.Attack ? "攻击" : "防守";
                     lvItem.SubItems[index++].Text = item.GetItemName();
                     lvItem.SubItems[index++].Text = item.GetNamesText();
                 }
@@ -896,11 +896,11 @@ namespace KingAssist
                 // player's own alliance.
                 if (combCityType.SelectedIndex == 0)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityListByCorpsName(corpsName, true);
+                    arrCity = Umgr.Player.pio4572404.GetCityNamesOwnedBy(corpsName, true);
                 }
                 else if (combCityType.SelectedIndex == 1)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityListArround(corpsName, true);
+                    arrCity = Umgr.Player.pio4572404.GetNeighborCityNames(corpsName, true);
                 }
                 else
                 {
@@ -932,11 +932,11 @@ namespace KingAssist
                 List<String> arrCity;
                 if (combCityType.SelectedIndex == 0)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityListByCorpsName(corpsName, true);
+                    arrCity = Umgr.Player.pio4572404.GetCityNamesOwnedBy(corpsName, true);
                 }
                 else if (combCityType.SelectedIndex == 1)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityListArround(corpsName, true);
+                    arrCity = Umgr.Player.pio4572404.GetNeighborCityNames(corpsName, true);
                 }
                 else
                 {
@@ -962,7 +962,7 @@ namespace KingAssist
             // Builds a target from the three pickers. A single city becomes a City target keyed by
             // the city name. An alliance's "所有城市" becomes Corp, Arround or MarchWithMe, chosen by
             // city type and keyed by the alliance name.
-            item.action = combActionType.SelectedIndex == 0 ? WarAction.ATTACK : WarAction.DEFEND;
+            item.action = combActionType.SelectedIndex == 0 ? WarAction.Attack : WarAction.Defend;
             String corpsName = combTargetClass.SelectedItem as String;
             //选中所有城市
             if (combTargetClass.SelectedIndex == 0)

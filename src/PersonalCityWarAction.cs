@@ -322,7 +322,7 @@ namespace KingAssist
 						tmpCityInfo = stackCities[n - stackCities.Count];
 					}
 
-                    List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.GetHasTroopCity();
+                    List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.sda4606803();
 					foreach (MyTroopsInfoVo info in list_)
 					{
 						// Troops elsewhere are retreated so they can be sent here, except those in
@@ -334,7 +334,7 @@ namespace KingAssist
 						}
 					}
 
-					int nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCunt(false);
+					int nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
 					// Already at the limit means nothing is sent, and bRet true tells OnTick the
 					// slots are full.
 					bRet = nTroopsCount >= GetSendTroopLimit();
@@ -359,7 +359,7 @@ namespace KingAssist
 							SendTroopFromZhenxing(option.JoinOption == 1 ? null : option.FightZhenxing, tmpCityInfo, "LEFT", situationDetail.rightDefenseLevel - 10, missionVo.disp);
 							
 							Thread.Sleep(1500);
-							nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCunt(false);
+							nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
 							bRet = nTroopsCount >= GetSendTroopLimit();
 							if (bRet || !m_bStopNationWarAuto)
 								break;
@@ -367,7 +367,7 @@ namespace KingAssist
 					}
 					// leaveWar follows every enterWar, whether or not a troop went out.
 					User.corpsMessage.leaveWar(tmpCityInfo.id);
-					nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCunt(false);
+					nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
 					// A changed troop count means this city got troops: it becomes m_ActiveCity
 					// and a pending city, and the pass ends, so at most one city is attacked per
 					// tick.
@@ -573,7 +573,7 @@ namespace KingAssist
 				{                                    
                     CityInfo tmpCityInfo = stackCities[n];
 
-					List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.GetHasTroopCity();
+					List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.sda4606803();
 					foreach (MyTroopsInfoVo info in list_)
 					{
 						if (info.city != tmpCityInfo.id && info.city != 1 && !_currentCityList.Contains(info.city))
@@ -582,7 +582,7 @@ namespace KingAssist
 							Thread.Sleep(500);
 						}
 					}
-                    int nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCunt(false);
+                    int nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
 					bRet = nTroopsCount >= GetSendTroopLimit();
 					if (bRet)
 						break;
@@ -599,7 +599,7 @@ namespace KingAssist
 
 							Thread.Sleep(1500);
 
-							nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCunt(false);
+							nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
 							bRet = nTroopsCount >= GetSendTroopLimit();
 							if (bRet || !m_bStopNationWarAuto)
 								break;

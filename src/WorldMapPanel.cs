@@ -337,7 +337,7 @@ namespace KingAssist
                 KingAssist.Game.FightResponseVo heroLeaderInfo = m_user.heroMessage.MatchHero(hvvo);
                 this.m_user.m_Logger.LogTips(string.Format("开始切磋英雄{0}", hvvo.heroName));
                 KingAssist.Game.RequestResult result = m_user.configUpdater.oui4602013("VISIT_HERO", heroLeaderInfo, currZX);
-                if (result != KingAssist.Game.RequestResult.ok)
+                if (result != KingAssist.Game.RequestResult.Success)
                 {
                     return;
                 }

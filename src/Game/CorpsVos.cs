@@ -1,8 +1,10 @@
 /*
  * Value objects of the corps (军团) requests: the joined corps, the message count, the donation
- * count, the corps search and its entries, the kill ranking, and the parts no caller reads.
+ * count, the corps search and its entries (and their order by name), the kill ranking, and the
+ * parts no caller reads.
  */
 using System;
+using System.Collections.Generic;
 using KingAssist.FrameWork;
 
 namespace KingAssist.Game
@@ -38,6 +40,15 @@ namespace KingAssist.Game
     class CorpsQueryItemVo : JsonModel
     {
         public string name;
+    }
+
+    // 势力按名字排序
+    class CorpsQueryItemVoComparer : IComparer<CorpsQueryItemVo>
+    {
+        public int Compare(CorpsQueryItemVo x, CorpsQueryItemVo y)
+        {
+            return string.Compare(x.name, y.name);
+        }
     }
 
     class ZhanjiRankResponseVo : JsonModel

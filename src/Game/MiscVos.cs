@@ -65,12 +65,31 @@ namespace KingAssist.Game
         }
     }
 
+    // 剿匪信息：sweepTypes 列出本城已可扫荡的剿匪类型（NORMAL / ELITE）
     class RogueInfoResponseVo : JsonModel
     {
+        public Array sweepTypes;
+
+        public RogueInfoResponseVo()
+        {
+            m_ArrayDict.Add("sweepTypes", typeof(string));
+        }
+
+        public bool CanSweep(string rogueType)
+        {
+            return sweepTypes != null && Array.IndexOf(sweepTypes, rogueType) >= 0;
+        }
     }
 
+    // 剿匪扫荡结果：rewards 为空表示扫荡失败
     class RogueGangKillResponseVo : JsonModel
     {
+        public Array rewards;
+
+        public RogueGangKillResponseVo()
+        {
+            m_ArrayDict.Add("rewards", typeof(DisplayRewardPackageVo));
+        }
     }
 
     class longMarchShopResponseVo : JsonModel
