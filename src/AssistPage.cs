@@ -234,6 +234,14 @@ namespace KingAssist
             page.Enter += new EventHandler(this.Page_Enter);
             page.Leave += new EventHandler(this.Page_Leave);
 
+            // Each tab is shown once so every sub-page runs its Load (which builds its settings
+            // list) before OnGameDataLoaded hands it the user.
+            foreach (TabPage tp in this.MainTab.TabPages)
+            {
+                this.MainTab.SelectedTab = tp;
+            }
+            this.MainTab.SelectedIndex = 0;
+
             // The tooltip is attached only to the daily checkbox.
             ToolTip tip = new ToolTip();
             tip.IsBalloon = false;
