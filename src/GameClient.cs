@@ -1758,6 +1758,7 @@ namespace KingAssist
                 this.m_MessageTask.getTaskTraceInfo();
                 this.reserveMessage.northCitySituation();
                 this.loginMessage.LoginFinish();
+                this.ResumeAutomation();
 
                 this.m_MessageSignIn.getInfo();
                 this.m_MessageBossWar.openInfo();
