@@ -25,12 +25,12 @@ namespace KingAssist
         /// </summary>
         public HeroTeamVo Context;
         public string FightDifficult = EliteDifficultEnum.NORMAL;
-        public int FightTimes;
+        public int FightTimes = 5;
         public bool HuangjinBuy;
         /// <summary>
         /// Target for the server-reported daily purchase count eliteBuyTimes.
         /// </summary>
-        public int HuangjinBuyTimes;
+        public int HuangjinBuyTimes = 3;
 
         private bool m_bAuto;
 

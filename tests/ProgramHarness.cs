@@ -1,10 +1,11 @@
 /*
  * Shared helper of the tests that run the whole program. It hosts the game-server stand-in (the
  * scenario the test gives, by default stubs/GameServer/default.scenario) and the assistant-server
- * stand-in in-process, and starts the program's own MainForm and GameClient on them as Program
- * does (new MainForm(), InitGame(launch address), Show()) on an STA thread with a message loop.
- * Modal dialogs the program opens are noted and cancelled (confirmed while the harness closes the
- * window), so nothing waits for a user. Each harness logs in under a login name of its own, so the
+ * stand-in in-process, and starts the program through Program's own application context (MainForm,
+ * InitGame(launch address) unless the test starts it without one, the saved window rectangle,
+ * Show()) on an STA thread with a message loop. Modal dialogs the program opens are noted (message
+ * boxes with their text) and cancelled (confirmed while the harness closes the window), unless the
+ * test's Answer handles them, so nothing waits for a user. Each harness logs in under a login name of its own, so the
  * account's settings file (%TEMP%\king) is its own; Dispose closes the window as a user would and
  * removes what the run wrote.
  */
@@ -12,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -41,6 +43,8 @@ namespace KingAssist.Tests
         /// <summary>Type name and caption of each modal dialog the harness closed.</summary>
         public readonly List<string> Dialogs = new List<string>();
         public MainForm Form { get; private set; }
+        /// <summary>Called on the UI thread for each open modal dialog; true: the test handles it (or leaves it open).</summary>
+        public Func<Form, bool> Answer;
         public string LaunchAddress { get; private set; }
 
         readonly StringWriter m_AssistText = new StringWriter();
@@ -48,11 +52,21 @@ namespace KingAssist.Tests
         readonly Thread m_Ui;
         readonly ManualResetEvent m_Shown = new ManualResetEvent(false);
         volatile bool m_Closing;
+        readonly bool m_Launch;
 
-        /// <summary>Starts the stand-ins and the program; scenarioText null: the default scenario.</summary>
-        public ProgramHarness(string scenarioText = null)
+        /// <summary>Starts the stand-ins and the program; scenarioText null: the default scenario;
+        /// launch false: started without the launch address (the login dialog, then the browser);
+        /// settingXml: the account's settings file as an earlier run saved it.</summary>
+        public ProgramHarness(string scenarioText = null, bool launch = true, Func<Form, bool> answer = null, string settingXml = null)
         {
+            Answer = answer;
+            m_Launch = launch;
             DeleteWrittenFiles();
+            if (settingXml != null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(SettingFile));
+                File.WriteAllText(SettingFile, settingXml, Encoding.UTF8);
+            }
             m_AssistLog = TextWriter.Synchronized(m_AssistText);
             scenarioText = Regex.Replace(scenarioText ?? Scenario(), @"var loginName=.*", "var loginName=" + LoginName);
             Server = new GameServer(scenarioText, 0, 0, Path.Combine(s_BaseDir, "GameData"), null);
@@ -93,17 +107,23 @@ namespace KingAssist.Tests
 
         void UiThread()
         {
-            Form = new MainForm();
-            Form.InitGame(LaunchAddress);
             System.Windows.Forms.Timer dialogTimer = new System.Windows.Forms.Timer();
             dialogTimer.Interval = 100;
             dialogTimer.Tick += delegate { CloseDialogs(); };
             dialogTimer.Start();
-            Form.Shown += delegate { m_Shown.Set(); };
-            Form.Show();
+            // Program.MyApplicationContext: new MainForm(), InitGame(args[0]), the saved rectangle, Show().
+            ApplicationContext context = (ApplicationContext)Activator.CreateInstance(
+                typeof(MainForm).Assembly.GetType("KingAssist.Program+MyApplicationContext"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+                null, new object[] { m_Launch ? new string[] { LaunchAddress } : new string[0] }, null);
+            foreach (Form f in Application.OpenForms)
+            {
+                Form = Form ?? f as MainForm;
+            }
+            m_Shown.Set();
             // The window is the loop's main form: under Mono, a later UI thread's ExitThread (MainForm
             // calls it on closing) posts its quit to the first UI thread's hidden window.
-            Application.Run(new ApplicationContext(Form));
+            context.MainForm = Form;
+            Application.Run(context);
             dialogTimer.Dispose();
         }
 
@@ -116,16 +136,23 @@ namespace KingAssist.Tests
             }
             foreach (Form f in forms)
             {
-                if (f != Form && f.Modal)
+                if (f != Form && f.Modal && (m_Closing || Answer == null || !Answer(f)))
                 {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     lock (Dialogs)
                     {
-                        Dialogs.Add(f.GetType().Name + ": " + f.Text);
+                        Dialogs.Add(f.GetType().Name + ": " + f.Text + (text != null ? ": " + text.GetValue(f) : ""));
                     }
                     // A user closing the window confirms its questions; other dialogs are cancelled.
                     f.DialogResult = m_Closing ? DialogResult.Yes : DialogResult.Cancel;
                 }
             }
+        }
+
+        /// <summary>The account's settings file (platform_server_login.xml in %TEMP%\king).</summary>
+        public string SettingFile
+        {
+            get { return Path.Combine(Path.Combine(Path.GetTempPath(), "king"), "本机测试_1_" + LoginName + ".xml"); }
         }
 
         public GameClient Client
@@ -177,15 +204,21 @@ namespace KingAssist.Tests
             return (T)Form.Invoke(f);
         }
 
-        /// <summary>Closes the window as a user would, then stops the stand-ins and removes the run's files.</summary>
-        public void Dispose()
+        /// <summary>Closes the window as a user would; true when the program's message loop has ended.</summary>
+        public bool Close()
         {
             if (Form != null && m_Ui.IsAlive)
             {
                 m_Closing = true;
                 Form.BeginInvoke(new MethodInvoker(Form.Close));
-                m_Ui.Join(20000);
             }
+            return m_Ui.Join(20000);
+        }
+
+        /// <summary>Closes the window as a user would, then stops the stand-ins and removes the run's files.</summary>
+        public void Dispose()
+        {
+            Close();
             Server.Stop();
             Assist.Stop();
             DeleteWrittenFiles();

@@ -17,7 +17,8 @@
  * (the session bind) are written to the output.
  *
  * GameServer [scenario] [port] [pushPort] [dataDir]
- *   defaults: default.scenario and GameData beside the program, 18080, 18081.
+ *   defaults: default.scenario and GameData beside the program, 18080, 18081. On the console, a
+ *   line "drop" closes the push connections (as a server dropping its clients); Enter stops it.
  */
 using System;
 using System.Collections.Generic;
@@ -78,8 +79,11 @@ namespace KingAssist.Stubs
             GameServer server = new GameServer(File.ReadAllText(scenario, Encoding.UTF8), port, pushPort, dataDir, Console.Out);
             server.Start();
             Console.WriteLine("game server on 127.0.0.1:{0}, push port {1}; launch address http://127.0.0.1:{0}/game?logincode=stub", server.Port, server.PushPort);
-            Console.WriteLine("Enter stops it.");
-            Console.ReadLine();
+            Console.WriteLine("\"drop\" closes the push connections; Enter stops it.");
+            while (Console.ReadLine() == "drop")
+            {
+                server.DropPushConnections();
+            }
             server.Stop();
         }
 
@@ -102,6 +106,12 @@ namespace KingAssist.Stubs
         {
             m_Http.Stop();
             m_Push.Stop();
+            DropPushConnections();
+        }
+
+        /// <summary>Closes every open push connection; the listener stays open.</summary>
+        public void DropPushConnections()
+        {
             lock (m_PushClients)
             {
                 foreach (TcpClient client in m_PushClients)
@@ -473,7 +483,8 @@ namespace KingAssist.Stubs
             client.Close();
         }
 
-        private void SendPush(string push)
+        /// <summary>Sends a push (one JSON object) on every push connection, as the server does when a city's situation changes.</summary>
+        public void SendPush(string push)
         {
             byte[] data = Encoding.UTF8.GetBytes(push + "\n");
             lock (m_PushClients)

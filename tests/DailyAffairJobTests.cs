@@ -1,0 +1,359 @@
+/*
+ * The 每日事务II tab's jobs run as a user runs them (ProgramHarness on the default scenario's
+ * "jobs 22-32" replies, or a variant of them): start/pause all and select all, 讨伐群雄 with its gold
+ * purchases, 城防兵 training, 校场 hero training, 西域远征 with its supply rules and card flips,
+ * corps donation, 剿匪 and the 北伐 re-join; each checked in the stand-in's log, the log box and
+ * the page. PageDriver (below) finds a page's controls as the user sees them.
+ */
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace KingAssist.Tests
+{
+    public class DailyAffairJobTests
+    {
+        [Fact]
+        public void SelectAllOnlyTicksTheTasksAndTheButtonStartsAndPausesThemAll()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                Button start = PageDriver.Ctl<Button>(page, "btnDoAffair");
+
+                // Nothing ticked: the click starts nothing and the button keeps its label.
+                h.Ui(() => { start.PerformClick(); return 0; });
+                Assert.Equal("开始处理", h.Ui(() => start.Text));
+
+                h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkAllAffair").Checked = true; return 0; });
+                Assert.True(h.Ui(() => PageDriver.Ctl<CheckBox>(page, "chkAutoRogue").Checked));
+                Assert.DoesNotContain("开启自动讨伐群雄", PageDriver.Log(h));
+
+                h.Ui(() => { start.PerformClick(); return 0; });
+                Assert.Equal("暂停处理", h.Ui(() => start.Text));
+                foreach (string task in new[] { "自动讨伐群雄", "自动训练城防兵", "训练英雄", "自动西域远征", "自动势力捐献", "自动剿匪任务" })
+                {
+                    Assert.True(PageDriver.WaitLog(h, "开启" + task), task);
+                }
+
+                h.Ui(() => { start.PerformClick(); return 0; });
+                Assert.Equal("开始处理", h.Ui(() => start.Text));
+                Assert.True(PageDriver.WaitLog(h, "关闭自动剿匪任务"));
+                Assert.Contains("关闭自动讨伐群雄", PageDriver.Log(h));
+            }
+        }
+
+        [Fact]
+        public void EliteFightsTheStageThenBuysFightsWithGoldUpToTheSetCount()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                h.Ui(() =>
+                {
+                    PageDriver.Ctl<CheckBox>(page, "chkHuangjinTaofa").Checked = true;
+                    PageDriver.Ctl<TextBox>(page, "txtHuangjinTaofaNum").Text = "1";
+                    PageDriver.Ctl<CheckBox>(page, "chkAutoElite").Checked = true;
+                    return 0;
+                });
+
+                Assert.True(PageDriver.WaitLog(h, "今日讨伐群雄次数已用完"), PageDriver.Log(h));
+                // The last chapter open at level 45 (讨伐董卓, id 2) and its first stage (华雄).
+                Assert.Equal(new[] { "Campaign.eliteFight {\"stage\":1,\"chapter\":2,\"difficult\":\"普通\"}",
+                    "Campaign.eliteFight {\"stage\":1,\"chapter\":2,\"difficult\":\"普通\"}" }, PageDriver.Sent(h, "Campaign.eliteFight"));
+                Assert.Single(PageDriver.Sent(h, "Campaign.eliteBuyTime"));
+                Assert.Equal(2, PageDriver.Sent(h, "Campaign.fightNext").Length);
+                string log = PageDriver.Log(h);
+                Assert.Contains("开始讨伐群雄<华雄>普通", log);
+                Assert.Contains("黄金购买第1次讨伐", log);
+                Assert.Contains("讨伐群雄战斗成功", log);
+            }
+        }
+
+        [Fact]
+        public void EliteStopsOnAFailedGoldPurchaseAndWithoutGoldWhenTheFreeFightsAreGone()
+        {
+            string scenario = ProgramHarness.Scenario(
+                "> Campaign.eliteBuyTime\n{\"arena\":5,\"elite\":1,\"eliteBuyTimes\":1,\"eliteCanBuyTimes\":1,\"lmarch\":1}",
+                "> Campaign.eliteBuyTime\n{\"style\":\"ERROR\",\"message\":\"黄金不足\"}");
+            using (ProgramHarness h = new ProgramHarness(scenario))
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox elite = PageDriver.Ctl<CheckBox>(page, "chkAutoElite");
+                h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkHuangjinTaofa").Checked = true; elite.Checked = true; return 0; });
+                Assert.True(PageDriver.WaitLog(h, "黄金购买讨伐次数失败"), PageDriver.Log(h));
+                Assert.Single(PageDriver.Sent(h, "Campaign.eliteFight"));
+
+                // Gold not allowed: the day's free fights are gone, so nothing is bought or fought.
+                h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkHuangjinTaofa").Checked = false; elite.Checked = false; elite.Checked = true; return 0; });
+                Assert.True(PageDriver.WaitLog(h, "今日讨伐群雄次数已用完"), PageDriver.Log(h));
+                Assert.Single(PageDriver.Sent(h, "Campaign.eliteBuyTime"));
+                Assert.Single(PageDriver.Sent(h, "Campaign.eliteFight"));
+            }
+        }
+
+        [Fact]
+        public void MilitiaTrainsInTheChosenCorpsCityUntilTheDaysTrainingsAreUsed()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox militia = PageDriver.Ctl<CheckBox>(page, "chkAutoMilitia");
+                h.Ui(() =>
+                {
+                    ListBox cities = PageDriver.Ctl<ListBox>(page, "lstCorpCities");
+                    cities.SelectedIndex = 0;
+                    PageDriver.Ctl<Button>(page, "btnAdd").PerformClick();
+                    militia.Checked = true;
+                    return 0;
+                });
+                Assert.Equal("洛阳", h.Ui(() => PageDriver.Ctl<ListBox>(page, "lstTargetMilitiaCities").Items[0].ToString()));
+
+                Assert.True(PageDriver.WaitLog(h, "<洛阳>城防兵1级 经验30/100 人数80/200"), PageDriver.Log(h));
+                Assert.Equal(new[] { "Militia.recruit {\"recruitType\":\"FUND\"}" }, PageDriver.Sent(h, "Militia.recruit"));
+                Assert.Contains("Campaign.getAttFormation {\"march\":\"TRAIN_MILITIA\"}", h.Requests);
+                Assert.Contains("训练城防兵战斗成功", PageDriver.Log(h));
+
+                h.Ui(() => { militia.Checked = false; militia.Checked = true; return 0; });
+                Assert.True(PageDriver.WaitLog(h, "今日城防兵训练次数已用完"));
+                Assert.Single(PageDriver.Sent(h, "Militia.recruit"));
+            }
+        }
+
+        [Fact]
+        public void HeroTrainingTrainsTheChosenHeroInTheTrainingGroundAndLeavesARunningTraining()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox train = PageDriver.Ctl<CheckBox>(page, "chkAutoTrainHero");
+                Func<string, int> pick = name => h.Ui(() =>
+                {
+                    PageDriver.Ctl<ListView>(page, "lsvJiaochangList").Items[0].Selected = true;
+                    ComboBox heroes = PageDriver.Ctl<ComboBox>(page, "combTrainHeros");
+                    foreach (object hero in heroes.Items)
+                    {
+                        if (hero.ToString() == name) heroes.SelectedItem = hero;
+                    }
+                    train.Checked = false;
+                    train.Checked = true;
+                    return 0;
+                });
+
+                pick("许褚");
+                Assert.True(PageDriver.WaitLog(h, "校场开始训练英雄<许褚>"), PageDriver.Log(h));
+                Assert.Equal("许褚", h.Ui(() => PageDriver.Ctl<ListView>(page, "lsvJiaochangList").Items[0].SubItems[2].Text));
+                Assert.Single(Array.FindAll(h.Requests, r => r.StartsWith("Manor.doHeroActivity") && r.Contains("\"field\":5") && r.Contains("\"heroIndex\":2")));
+
+                pick("许褚");
+                Assert.True(PageDriver.WaitLog(h, "该校场正在训练中"));
+                Assert.Single(Array.FindAll(h.Requests, r => r.StartsWith("Manor.doHeroActivity") && r.Contains("\"heroIndex\":2")));
+            }
+        }
+
+        [Fact]
+        public void LongMarchSuppliesByTheHeroLimitsFightsFlipsTwoCardsAndEndsWithNoRestartLeft()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                h.Ui(() =>
+                {
+                    // Morale supply for 曹仁 at 30 or below (his morale is 20); troops at 60% is the default.
+                    foreach (ListViewItem row in PageDriver.Ctl<ListView>(page, "lsvLongMarchHeros").Items)
+                    {
+                        row.Selected = row.Text == "曹仁";
+                    }
+                    PageDriver.Ctl<ComboBox>(page, "combAddMor").Text = "30%";
+                    PageDriver.Ctl<CheckBox>(page, "chkAutoLongMarch").Checked = true;
+                    return 0;
+                });
+
+                Assert.True(PageDriver.WaitLog(h, "西域次数已用完"), PageDriver.Log(h));
+                Assert.Equal(new[] { "LongMarch.openBox {\"station\":2}", "LongMarch.openBox {\"station\":3}" }, PageDriver.Sent(h, "LongMarch.openBox"));
+                // 许褚 has a third of his troops, 曹仁 a morale of 20, 徐晃 is whole.
+                Assert.Equal(new[] { "LongMarch.buy {\"id\":2,\"heroIdx\":2}", "LongMarch.buy {\"id\":3,\"heroIdx\":3}" },
+                    PageDriver.Sent(h, "LongMarch.buy"));
+                Assert.Single(PageDriver.Sent(h, "LongMarch.challengeNext"));
+                Assert.Equal(new[] { "TurnCardReward.turnCard {\"type\":\"ONE\"}", "TurnCardReward.turnCard {\"type\":\"ONE\"}" },
+                    PageDriver.Sent(h, "TurnCardReward.turnCard"));
+                Assert.Empty(PageDriver.Sent(h, "LongMarch.restart"));
+                string log = PageDriver.Log(h);
+                Assert.Contains("给英雄<许褚>恢复兵力", log);
+                Assert.Contains("给英雄<曹仁>恢复士气", log);
+                Assert.Contains("开始挑战西域远征第<3>关", log);
+                Assert.Equal("曹仁 60% 30%", h.Ui(() =>
+                {
+                    ListViewItem row = PageDriver.Ctl<ListView>(page, "lsvLongMarchHeros").FindItemWithText("曹仁");
+                    return row.Text + " " + row.SubItems[1].Text + " " + row.SubItems[2].Text;
+                }));
+            }
+        }
+
+        [Fact]
+        public void LongMarchBuysNothingWithoutCoinsAndFlipsAllCardsAtOnceWhenChosen()
+        {
+            string scenario = ProgramHarness.Scenario("push SCProp {\"pvs\":[{\"p\":\"XIYU_COIN\",\"v\":\"1000\"}]}", "");
+            using (ProgramHarness h = new ProgramHarness(scenario))
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                h.Ui(() =>
+                {
+                    PageDriver.Ctl<ComboBox>(page, "combLongMarchGetReward").SelectedIndex = 3;
+                    PageDriver.Ctl<CheckBox>(page, "chkAutoLongMarch").Checked = true;
+                    return 0;
+                });
+
+                Assert.True(PageDriver.WaitLog(h, "西域次数已用完"), PageDriver.Log(h));
+                Assert.Contains("西域币不足，不再恢复兵力", PageDriver.Log(h));
+                Assert.Empty(PageDriver.Sent(h, "LongMarch.buy"));
+                Assert.Equal(new[] { "TurnCardReward.turnCard {\"type\":\"ALL\"}" }, PageDriver.Sent(h, "TurnCardReward.turnCard"));
+            }
+        }
+
+        [Fact]
+        public void CorpsDonationDonatesUpToTheCountAndNotAgainThatDay()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox donate = PageDriver.Ctl<CheckBox>(page, "chkCorpDonate");
+                h.Ui(() => { donate.Checked = true; return 0; });
+
+                Assert.True(PageDriver.WaitLog(h, "今日捐献已达1次"), PageDriver.Log(h));
+                Assert.Contains("完成一次势力捐献", PageDriver.Log(h));
+                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
+
+                h.Ui(() => { donate.Checked = false; donate.Checked = true; return 0; });
+                Assert.True(h.WaitUntil(() => PageDriver.Sent(h, "Corps.getDonateInfo").Length == 3));
+                Assert.True(PageDriver.WaitLog(h, "关闭自动势力捐献"));
+                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
+            }
+        }
+
+        [Fact]
+        public void CorpsDonationStopsOnAFailedDonation()
+        {
+            using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario("> Corps.donate\n{}", "> Corps.donate\n{\"style\":\"ERROR\"}")))
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                h.Ui(() => { PageDriver.Ctl<TextBox>(page, "txtCorpDonateTimes").Text = "3"; PageDriver.Ctl<CheckBox>(page, "chkCorpDonate").Checked = true; return 0; });
+
+                Assert.True(PageDriver.WaitLog(h, "势力捐献失败"), PageDriver.Log(h));
+                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
+                Assert.DoesNotContain("今日捐献已达", PageDriver.Log(h));
+            }
+        }
+
+        [Fact]
+        public void RogueFightsOnceThenSweepsTheRestOfTheDailyTaskAndThenHasNothingLeft()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox rogue = PageDriver.Ctl<CheckBox>(page, "chkAutoRogue");
+                h.Ui(() =>
+                {
+                    PageDriver.Ctl<ComboBox>(page, "combRogueCityList").SelectedItem = "洛阳";
+                    rogue.Checked = true;
+                    return 0;
+                });
+                Assert.Equal("剿匪掉落：兵法残卷", h.Ui(() => PageDriver.Ctl<Label>(page, "labelRogueCityInfo").Text));
+
+                Assert.True(PageDriver.WaitLog(h, "完成2次普通剿匪扫荡"), PageDriver.Log(h));
+                Assert.Equal(new[] { "Rogue.startRogueKill {\"cityId\":1,\"rogueType\":\"NORMAL\"}" }, PageDriver.Sent(h, "Rogue.startRogueKill"));
+                Assert.Equal(new[] { "Rogue.startRogueGangKill {\"cityId\":1,\"rogueType\":\"NORMAL\",\"rogueKillCount\":2}" },
+                    PageDriver.Sent(h, "Rogue.startRogueGangKill"));
+                Assert.Contains("剿匪战斗成功", PageDriver.Log(h));
+
+                // The finished task is claimed; the next run has nothing left to do.
+                Assert.True(h.WaitForRequest("Task.finishTask"));
+                h.Ui(() => { rogue.Checked = false; rogue.Checked = true; return 0; });
+                Assert.True(PageDriver.WaitLog(h, "今日剿匪任务已完成"));
+                Assert.Single(PageDriver.Sent(h, "Rogue.startRogueKill"));
+            }
+        }
+
+        [Fact]
+        public void RogueReportsAFailedSweep()
+        {
+            using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario("{\"rewards\":[{\"resources\":{\"silver\":2000}}]}", "{\"rewards\":[]}")))
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                h.Ui(() =>
+                {
+                    PageDriver.Ctl<ComboBox>(page, "combRogueCityList").SelectedItem = "洛阳";
+                    PageDriver.Ctl<CheckBox>(page, "chkAutoRogue").Checked = true;
+                    return 0;
+                });
+                Assert.True(PageDriver.WaitLog(h, "本次剿匪扫荡失败"), PageDriver.Log(h));
+                Assert.Single(PageDriver.Sent(h, "Rogue.startRogueGangKill"));
+            }
+        }
+
+        [Fact]
+        public void TheNorthMarchIsJoinedAgainWhenCity129GoesToWarButNotWhileItIsIdle()
+        {
+            using (ProgramHarness h = new ProgramHarness())
+            {
+                PageCorp corps = PageDriver.Open<PageCorp>(h);
+                h.Ui(() => { PageDriver.Ctl<CheckBox>(corps, "chkAutoJoinXiongnu").Checked = true; return 0; });
+                Assert.True(PageDriver.WaitLog(h, "开启自动加入北伐匈奴"));
+
+                h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":129,\"st\":\"IDLE\"}}");
+                Assert.False(h.WaitForRequest("NorthMarch.enterWar", 2000));
+
+                h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":129,\"st\":\"WAR\"}}");
+                Assert.True(h.WaitForRequest("NorthMarch.leaveWar"), PageDriver.Log(h));
+                Assert.Contains("World.citySituationDetail {\"cityId\":129}", h.Requests);
+            }
+        }
+    }
+
+    /// <summary>Finds the program's pages and controls as the user sees them.</summary>
+    static class PageDriver
+    {
+        /// <summary>The assist panel's page of this type, its tab selected (a hidden tab's buttons take no clicks).</summary>
+        public static T Open<T>(ProgramHarness h) where T : Control
+        {
+            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+            return h.Ui(() =>
+            {
+                foreach (TabPage tab in h.Form.ert4609657.MainTab.TabPages)
+                {
+                    foreach (Control c in tab.Controls)
+                    {
+                        if (c is T)
+                        {
+                            h.Form.ert4609657.MainTab.SelectedTab = tab;
+                            return (T)c;
+                        }
+                    }
+                }
+                return null;
+            });
+        }
+
+        public static C Ctl<C>(Control page, string name) where C : Control
+        {
+            return (C)page.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>The assist panel's log box.</summary>
+        public static string Log(ProgramHarness h)
+        {
+            return h.Ui(() => h.Form.ert4609657.Controls.Find("m_rchMessage", true)[0].Text);
+        }
+
+        public static bool WaitLog(ProgramHarness h, string text)
+        {
+            return h.WaitUntil(() => Log(h).Contains(text));
+        }
+
+        /// <summary>The stand-in's log lines of this action.</summary>
+        public static string[] Sent(ProgramHarness h, string action)
+        {
+            return Array.FindAll(h.Requests, r => r == action || r.StartsWith(action + " "));
+        }
+    }
+}
