@@ -224,9 +224,9 @@ namespace KingAssist.Tests
                 Assert.Contains("完成一次势力捐献", PageDriver.Log(h));
                 Assert.Single(PageDriver.Sent(h, "Corps.donate"));
 
+                // The day's count is reached: the next run donates nothing.
                 h.Ui(() => { donate.Checked = false; donate.Checked = true; return 0; });
-                Assert.True(h.WaitUntil(() => PageDriver.Sent(h, "Corps.getDonateInfo").Length == 3));
-                Assert.True(PageDriver.WaitLog(h, "关闭自动势力捐献"));
+                Assert.True(h.WaitUntil(() => PageDriver.Log(h).Split(new[] { "今日捐献已达1次" }, StringSplitOptions.None).Length == 3));
                 Assert.Single(PageDriver.Sent(h, "Corps.donate"));
             }
         }

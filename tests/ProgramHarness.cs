@@ -5,9 +5,9 @@
  * InitGame(launch address) unless the test starts it without one, the saved window rectangle,
  * Show()) on an STA thread with a message loop. Modal dialogs the program opens are noted (message
  * boxes with their text) and cancelled (confirmed while the harness closes the window), unless the
- * test's Answer handles them, so nothing waits for a user. Each harness logs in under a login name of its own, so the
- * account's settings file (%TEMP%\king) is its own; Dispose closes the window as a user would and
- * removes what the run wrote.
+ * test's Answer handles them, so nothing waits for a user. Each harness logs in under a login
+ * name of its own, so the account's settings file (%TEMP%\king) is its own; Close/Dispose close the
+ * window as a user would; Dispose removes what the run wrote.
  */
 using System;
 using System.Collections.Generic;
@@ -136,6 +136,12 @@ namespace KingAssist.Tests
             }
             foreach (Form f in forms)
             {
+                // A dialog of the start (the login dialog, a verification code) opens before Show returns.
+                if (Form == null && f is MainForm && f.Visible)
+                {
+                    Form = (MainForm)f;
+                    m_Shown.Set();
+                }
                 if (f != Form && f.Modal && (m_Closing || Answer == null || !Answer(f)))
                 {
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -165,7 +165,7 @@ namespace KingAssist.FrameWork
             }
             else
             {
-                str = obj.ToString();
+                str = obj is bool ? obj.ToString().ToLower() : obj.ToString();
             }
             return str;
         }
