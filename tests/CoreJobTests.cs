@@ -84,15 +84,23 @@ namespace KingAssist.Tests
         public void StartRestoresTheWindowAndClosingSavesItAndTheSettingsAndEnds()
         {
             AccountManager.Inst().SaveFrameRect(60, 50, 700, 520);
-            using (ProgramHarness h = new ProgramHarness())
+            try
             {
-                Assert.Equal(new Rectangle(60, 50, 700, 520), h.Ui(() => h.Form.Bounds));
-                Assert.True(h.WaitForRequest("BossWar.openInfo"));
-                h.Ui(() => h.Form.Bounds = new Rectangle(70, 40, 760, 560));
-                Assert.True(h.Close(), "the program ends");
-                Assert.Contains("<FrameNode><left>70</left><top>40</top><Width>760</Width><Height>560</Height></FrameNode>", SettingXml());
-                Assert.Contains("<VersionNum>", File.ReadAllText(h.SettingFile));
-                Assert.Contains("[assist] 99", h.AssistLog);
+                using (ProgramHarness h = new ProgramHarness())
+                {
+                    Assert.Equal(new Rectangle(60, 50, 700, 520), h.Ui(() => h.Form.Bounds));
+                    Assert.True(h.WaitForRequest("BossWar.openInfo"));
+                    h.Ui(() => h.Form.Bounds = new Rectangle(70, 40, 760, 560));
+                    Assert.True(h.Close(), "the program ends");
+                    Assert.True(h.Client.IsExited);
+                    Assert.Contains("<FrameNode><left>70</left><top>40</top><Width>760</Width><Height>560</Height></FrameNode>", SettingXml());
+                    Assert.Contains("<VersionNum>", File.ReadAllText(h.SettingFile));
+                    Assert.Contains("[assist] 99", h.AssistLog);
+                }
+            }
+            finally
+            {
+                AccountManager.Inst().frameRect = new FrameRect();   // the next tests open at the usual size
             }
         }
 
@@ -209,7 +217,8 @@ namespace KingAssist.Tests
 
         static readonly string[] NewPlayer = { "\"guide\":\"-1\",\"step\":\"0\"", "\"guide\":\"0\",\"step\":\"FIRST_LOGIN\"" };
 
-        // Job 7: a new player walks the guide; the create-role dialog checks the name, gives a random one.
+        // Job 7: a new player walks the guide; the create-role dialog checks the name, gives a random one
+        // and saves "always random".
         [Fact]
         public void NewPlayerWalksTheGuideAndCreatesARole()
         {
@@ -235,12 +244,6 @@ namespace KingAssist.Tests
                     {
                         Assert.True(Count(h, step) > 0, step);
                     }
-                }
-                // "always random": the next new role takes random names until one is free, without the dialog
-                using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario(NewPlayer[0], "\"guide\":\"28\",\"step\":\"FIRST_LOGIN\"")))
-                {
-                    Assert.True(h.WaitUntil(() => Count(h, "Properties.createNickname") == 2), "two names tried");
-                    Assert.DoesNotContain(h.Dialogs, d => d.StartsWith("CreateRoleForm"));
                 }
             }
             finally

@@ -52,6 +52,7 @@ namespace KingAssist.Tests
         readonly Thread m_Ui;
         readonly ManualResetEvent m_Shown = new ManualResetEvent(false);
         volatile bool m_Closing;
+        bool m_CloseSent;
         readonly bool m_Launch;
 
         /// <summary>Starts the stand-ins and the program; scenarioText null: the default scenario;
@@ -75,6 +76,7 @@ namespace KingAssist.Tests
             LaunchAddress = "http://127.0.0.1:" + Server.Port + "/game?logincode=" + LoginName;
             m_Ui = new Thread(UiThread);
             m_Ui.SetApartmentState(ApartmentState.STA);
+            m_Ui.IsBackground = true;   // a loop that failed to end keeps no test host alive
             m_Ui.Start();
             m_Shown.WaitOne(30000);
         }
@@ -134,6 +136,7 @@ namespace KingAssist.Tests
             {
                 forms.Add(f);
             }
+            bool modal = false;
             foreach (Form f in forms)
             {
                 // A dialog of the start (the login dialog, a verification code) opens before Show returns.
@@ -142,6 +145,7 @@ namespace KingAssist.Tests
                     Form = (MainForm)f;
                     m_Shown.Set();
                 }
+                modal |= f != Form && f.Modal;
                 if (f != Form && f.Modal && (m_Closing || Answer == null || !Answer(f)))
                 {
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -152,6 +156,13 @@ namespace KingAssist.Tests
                     // A user closing the window confirms its questions; other dialogs are cancelled.
                     f.DialogResult = m_Closing ? DialogResult.Yes : DialogResult.Cancel;
                 }
+            }
+            // Closing the window while one of its modal dialogs is open hangs Mono's UI thread: the
+            // window is closed once no dialog is left (queued, so its own questions get answered here).
+            if (m_Closing && !modal && !m_CloseSent && Form != null)
+            {
+                m_CloseSent = true;
+                Form.BeginInvoke(new MethodInvoker(Form.Close));
             }
         }
 
@@ -213,11 +224,7 @@ namespace KingAssist.Tests
         /// <summary>Closes the window as a user would; true when the program's message loop has ended.</summary>
         public bool Close()
         {
-            if (Form != null && m_Ui.IsAlive)
-            {
-                m_Closing = true;
-                Form.BeginInvoke(new MethodInvoker(Form.Close));
-            }
+            m_Closing = true;
             return m_Ui.Join(20000);
         }
 
