@@ -265,7 +265,7 @@ namespace KingAssist.Tests
                 Assert.True(h.WaitUntil(() => h.Ui(() => Find<GroupBox>(panel, "grpAutoUpgrade").Visible && Find<Button>(panel, "btnAutoUpgrade").Text == "暂停升级")), "overlay");
                 Assert.True(h.WaitUntil(() => Count(h, "Task.getTaskTraceInfo") == 2), "levelling started");
                 Click(h, panel, "btnAutoUpgrade");
-                Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text) == "自动升级已暂停"), "paused");
+                Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text) == "自动升级已暂停"), "paused: " + Log(h));
                 Assert.Contains("自动升级已暂停", Log(h));
                 Click(h, panel, "btnAutoUpgrade");
                 Assert.True(h.WaitUntil(() => h.Client.IsAutoUpgrading()), "started again");

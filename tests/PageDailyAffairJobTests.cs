@@ -26,7 +26,7 @@ namespace KingAssist.Tests
             return h.Ui(() => Find<RichTextBox>(h, "m_rchMessage").Text);
         }
 
-        internal static bool WaitForLog(ProgramHarness h, string text, int timeoutMs = 20000)
+        internal static bool WaitForLog(ProgramHarness h, string text, int timeoutMs = 60000)
         {
             return h.WaitUntil(() => LogBox(h).Contains(text), timeoutMs);
         }

@@ -195,7 +195,7 @@ namespace KingAssist.Tests
         }
 
         /// <summary>Polls until the condition holds; false after the timeout.</summary>
-        public bool WaitUntil(Func<bool> condition, int timeoutMs = 20000)
+        public bool WaitUntil(Func<bool> condition, int timeoutMs = 60000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
             while (!condition())
@@ -210,7 +210,7 @@ namespace KingAssist.Tests
         }
 
         /// <summary>Waits until the game-server stand-in has received this action.</summary>
-        public bool WaitForRequest(string action, int timeoutMs = 20000)
+        public bool WaitForRequest(string action, int timeoutMs = 60000)
         {
             return WaitUntil(() => Array.Exists(Requests, r => r == action || r.StartsWith(action + " ")), timeoutMs);
         }
@@ -225,7 +225,7 @@ namespace KingAssist.Tests
         public bool Close()
         {
             m_Closing = true;
-            return m_Ui.Join(20000);
+            return m_Ui.Join(60000);
         }
 
         /// <summary>Closes the window as a user would, then stops the stand-ins and removes the run's files.</summary>

@@ -104,7 +104,7 @@ namespace KingAssist.Tests
 
                 Assert.True(h.WaitForRequest("NorthMarch.leaveWar"), "left the march");
                 string[] sent = WarPages.Sent(h, "NorthMarch.sendTroops");
-                Assert.Equal(2, sent.Length);
+                Assert.True(2 == sent.Length, WarPages.Log(h));
                 Assert.StartsWith("{\"type\":\"NORTH_WAR\",\"cityId\":129,\"save\":{\"chief\":3,\"heros\":[{\"index\":3,", sent[0]);
                 Assert.Contains("\"heros\":[{\"index\":2,", sent[1]);
                 Assert.Contains("成功派遣一支队伍加入北伐匈奴，英雄列表：许褚, 徐晃, 曹仁, 典韦, 张辽", WarPages.Log(h));

@@ -376,8 +376,7 @@ namespace KingAssist.Stubs
                 ? "{\"style\":\"ERROR\",\"message\":\"no reply for " + action + " in the scenario\"}"
                 : reply.Body;
             string now = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
-            Answer(stream, "200 OK", "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(text.Replace("{now}", now)));
-            stream.Close();
+            // what the action changed is pushed before its reply, so it is there when the program goes on
             if (reply != null)
             {
                 foreach (string push in reply.Pushes)
@@ -385,6 +384,8 @@ namespace KingAssist.Stubs
                     SendPush(push.Replace("{now}", now));
                 }
             }
+            Answer(stream, "200 OK", "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(text.Replace("{now}", now)));
+            stream.Close();
         }
 
         // The raw value of "name":"..." in an envelope (the body runs to the closing "} at the end).
