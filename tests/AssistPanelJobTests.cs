@@ -41,7 +41,7 @@ namespace KingAssist.Tests
             string file = Path.Combine(Path.GetTempPath(), "king_log_" + Guid.NewGuid().ToString("N") + ".txt");
             using (ProgramHarness h = PageDailyAffairJobTests.Start())
             {
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "银两 + 1000, 粮草 + 1000"), PageDailyAffairJobTests.LogBox(h));
+                Assert.True(h.WaitForLog("银两 + 1000, 粮草 + 1000"), h.LogBox);
 
                 // 保存信息: the file name typed into the save dialog, then its save button
                 h.Answer = f =>
@@ -60,7 +60,7 @@ namespace KingAssist.Tests
                 Assert.Contains("\r\n", File.ReadAllText(file));
 
                 h.Ui(() => { LogMenu(h)[1].PerformClick(); return 0; });
-                Assert.True(h.WaitUntil(() => !PageDailyAffairJobTests.LogBox(h).Contains("银两 + 1000")), "log cleared");
+                Assert.True(h.WaitUntil(() => !h.LogBox.Contains("银两 + 1000")), "log cleared");
             }
             File.Delete(file);
         }
@@ -71,13 +71,13 @@ namespace KingAssist.Tests
             using (ProgramHarness h = PageDailyAffairJobTests.Start())
             {
                 // on by default: the login's property push is logged
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "银两 + 1000, 粮草 + 1000"), PageDailyAffairJobTests.LogBox(h));
+                Assert.True(h.WaitForLog("银两 + 1000, 粮草 + 1000"), h.LogBox);
                 PageDailyAffairJobTests.Check(h, "chkLogResChange", false);
                 // off: the mail's gold and 烈酒 arrive unlogged
                 PageDailyAffairJobTests.Check(h, "chkAutoCollectEmail", true);
                 Assert.True(h.WaitUntil(() => h.Player.weq4572311.GOLD == 600 && h.Player.eqw4610765("烈酒") == 33), "mail taken");
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "成功收取邮件"));
-                Assert.Single(PageDailyAffairJobTests.LogBox(h).Split('\n').Where(l => l.Contains(" + ")));
+                Assert.True(h.WaitForLog("成功收取邮件"));
+                Assert.Single(h.LogBox.Split('\n').Where(l => l.Contains(" + ")));
             }
         }
 
@@ -200,7 +200,7 @@ namespace KingAssist.Tests
 
                 // the daily timer's callback, as at 05:00 Beijing time
                 h.Form.ert4609657.DailyCheckTimerCallback(null);
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "开启每日事务"), PageDailyAffairJobTests.LogBox(h));
+                Assert.True(h.WaitForLog("开启每日事务"), h.LogBox);
                 Assert.True(h.WaitUntil(() => h.Requests.Count(r => r.StartsWith("Email.openInBox")) > mail), "每日事务I: mail");
                 Assert.True(h.WaitUntil(() => h.Requests.Count(r => r.StartsWith("Hero.getFeastInfo")) > feast), "洛阳事务: free feasts");
                 Assert.True(h.WaitUntil(() => h.Ui(() => PageDailyAffairJobTests.Find<Button>(h, "btnDoAffair").Text) == "暂停处理"), "每日事务II started");

@@ -69,16 +69,6 @@ namespace KingAssist.Tests
             lock (h.Dialogs) return h.Dialogs.Exists(d => d.Contains(text));
         }
 
-        static string Log(ProgramHarness h)
-        {
-            return h.Ui(() => Find<RichTextBox>(h.Form.ert4609657, "m_rchMessage").Text);
-        }
-
-        static int Count(ProgramHarness h, string action)
-        {
-            return Array.FindAll(h.Requests, r => r == action || r.StartsWith(action + " ")).Length;
-        }
-
         // Job 1: the window comes back where it was saved, and closing saves it and the account's settings.
         [Fact]
         public void StartRestoresTheWindowAndClosingSavesItAndTheSettingsAndEnds()
@@ -170,7 +160,7 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario("> Bag.getBagInfo", "> Bag.getBagInfoOff")))
             {
                 Assert.True(h.WaitForRequest("BossWar.openInfo"));
-                Assert.True(h.WaitUntil(() => Log(h).Contains("游戏服务返回错误")), Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("游戏服务返回错误")), h.LogBox);
                 Assert.Equal(3, h.Player.iop4582700.pio4572451.Count);
                 Assert.Empty(h.Player.sda4572358);
             }
@@ -242,7 +232,7 @@ namespace KingAssist.Tests
                     Assert.True(h.WaitForRequest("Properties.updateGuideSequence {\"guideType\":\"MAIN\",\"seq\":\"-1\"}"), "guide finished");
                     foreach (string step in new[] { "Hero.getFeastInfo", "Hero.feastHero", "World.goOutOfCity", "Campaign.fightNext" })
                     {
-                        Assert.True(Count(h, step) > 0, step);
+                        Assert.True(h.Sent(step).Length > 0, step);
                     }
                 }
             }
@@ -263,10 +253,10 @@ namespace KingAssist.Tests
             {
                 AssistPage panel = h.Form.ert4609657;
                 Assert.True(h.WaitUntil(() => h.Ui(() => Find<GroupBox>(panel, "grpAutoUpgrade").Visible && Find<Button>(panel, "btnAutoUpgrade").Text == "暂停升级")), "overlay");
-                Assert.True(h.WaitUntil(() => Count(h, "Task.getTaskTraceInfo") == 2), "levelling started");
+                Assert.True(h.WaitUntil(() => h.Sent("Task.getTaskTraceInfo").Length == 2), "levelling started");
                 Click(h, panel, "btnAutoUpgrade");
-                Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text) == "自动升级已暂停"), "paused: " + Log(h));
-                Assert.Contains("自动升级已暂停", Log(h));
+                Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text) == "自动升级已暂停"), "paused: " + h.LogBox);
+                Assert.Contains("自动升级已暂停", h.LogBox);
                 Click(h, panel, "btnAutoUpgrade");
                 Assert.True(h.WaitUntil(() => h.Client.IsAutoUpgrading()), "started again");
                 Click(h, panel, "btnHideAutoUpgrade");
@@ -281,7 +271,7 @@ namespace KingAssist.Tests
             {
                 Assert.True(h.WaitForRequest("BossWar.openInfo"));
                 Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)));
-                Assert.Equal(1, Count(h, "Task.getTaskTraceInfo"));
+                Assert.Equal(1, h.Sent("Task.getTaskTraceInfo").Length);
                 Assert.False(h.Ui(() => Find<GroupBox>(h.Form.ert4609657, "grpAutoUpgrade").Visible));
             }
         }
@@ -295,8 +285,8 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario("push SCProp", FinishedTask + "\npush SCProp")))
             {
                 Assert.True(h.WaitForRequest("Task.finishTask {\"taskId\":2001}"));
-                Assert.True(h.WaitUntil(() => Log(h).Contains("主线任务：攻占陈留完成，自动领取奖励")), Log(h));
-                Assert.Equal(1, Count(h, "Task.finishTask"));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("主线任务：攻占陈留完成，自动领取奖励")), h.LogBox);
+                Assert.Equal(1, h.Sent("Task.finishTask").Length);
             }
         }
 
@@ -311,10 +301,10 @@ namespace KingAssist.Tests
                 Assert.Contains("<ReconnectSeconds>1</ReconnectSeconds>", SettingXml());
                 DateTime dropped = DateTime.Now;
                 h.Server.DropPushConnections();
-                Assert.True(h.WaitUntil(() => Count(h, "Login.login") == 2), "logged in again");
+                Assert.True(h.WaitUntil(() => h.Sent("Login.login").Length == 2), "logged in again");
                 Assert.True(DateTime.Now - dropped >= TimeSpan.FromSeconds(1), "after the delay");
-                Assert.True(h.WaitUntil(() => Count(h, "push-in {\"session\":\"S1\"}") == 2), "push connection bound again");
-                Assert.True(h.WaitUntil(() => Log(h).Contains("重新连接成功")), Log(h));
+                Assert.True(h.WaitUntil(() => h.Sent("push-in {\"session\":\"S1\"}").Length == 2), "push connection bound again");
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("重新连接成功")), h.LogBox);
             }
         }
 
@@ -327,9 +317,9 @@ namespace KingAssist.Tests
                 Assert.True(h.WaitForRequest("BossWar.openInfo"));
                 SetReconnectDelay(h);
                 h.Server.DropPushConnections();
-                Assert.True(h.WaitUntil(() => Log(h).Contains("重新连接失败")), Log(h));
-                Assert.Equal(4, Count(h, "Login.login"));
-                Assert.Contains("第3次重新连接开始", Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("重新连接失败")), h.LogBox);
+                Assert.Equal(4, h.Sent("Login.login").Length);
+                Assert.Contains("第3次重新连接开始", h.LogBox);
             }
         }
 

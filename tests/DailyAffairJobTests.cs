@@ -27,19 +27,19 @@ namespace KingAssist.Tests
 
                 h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkAllAffair").Checked = true; return 0; });
                 Assert.True(h.Ui(() => PageDriver.Ctl<CheckBox>(page, "chkAutoRogue").Checked));
-                Assert.DoesNotContain("开启自动讨伐群雄", PageDriver.Log(h));
+                Assert.DoesNotContain("开启自动讨伐群雄", h.LogBox);
 
                 h.Ui(() => { start.PerformClick(); return 0; });
                 Assert.Equal("暂停处理", h.Ui(() => start.Text));
                 foreach (string task in new[] { "自动讨伐群雄", "自动训练城防兵", "训练英雄", "自动西域远征", "自动势力捐献", "自动剿匪任务" })
                 {
-                    Assert.True(PageDriver.WaitLog(h, "开启" + task), task);
+                    Assert.True(h.WaitForLog("开启" + task), task);
                 }
 
                 h.Ui(() => { start.PerformClick(); return 0; });
                 Assert.Equal("开始处理", h.Ui(() => start.Text));
-                Assert.True(PageDriver.WaitLog(h, "关闭自动剿匪任务"));
-                Assert.Contains("关闭自动讨伐群雄", PageDriver.Log(h));
+                Assert.True(h.WaitForLog("关闭自动剿匪任务"));
+                Assert.Contains("关闭自动讨伐群雄", h.LogBox);
             }
         }
 
@@ -57,13 +57,13 @@ namespace KingAssist.Tests
                     return 0;
                 });
 
-                Assert.True(PageDriver.WaitLog(h, "今日讨伐群雄次数已用完"), PageDriver.Log(h));
+                Assert.True(h.WaitForLog("今日讨伐群雄次数已用完"), h.LogBox);
                 // The last chapter open at level 45 (讨伐董卓, id 2) and its first stage (华雄).
                 Assert.Equal(new[] { "Campaign.eliteFight {\"stage\":1,\"chapter\":2,\"difficult\":\"普通\"}",
-                    "Campaign.eliteFight {\"stage\":1,\"chapter\":2,\"difficult\":\"普通\"}" }, PageDriver.Sent(h, "Campaign.eliteFight"));
-                Assert.Single(PageDriver.Sent(h, "Campaign.eliteBuyTime"));
-                Assert.Equal(2, PageDriver.Sent(h, "Campaign.fightNext").Length);
-                string log = PageDriver.Log(h);
+                    "Campaign.eliteFight {\"stage\":1,\"chapter\":2,\"difficult\":\"普通\"}" }, h.Sent("Campaign.eliteFight"));
+                Assert.Single(h.Sent("Campaign.eliteBuyTime"));
+                Assert.Equal(2, h.Sent("Campaign.fightNext").Length);
+                string log = h.LogBox;
                 Assert.Contains("开始讨伐群雄<华雄>普通", log);
                 Assert.Contains("黄金购买第1次讨伐", log);
                 Assert.Contains("讨伐群雄战斗成功", log);
@@ -81,14 +81,14 @@ namespace KingAssist.Tests
                 DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
                 CheckBox elite = PageDriver.Ctl<CheckBox>(page, "chkAutoElite");
                 h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkHuangjinTaofa").Checked = true; elite.Checked = true; return 0; });
-                Assert.True(PageDriver.WaitLog(h, "黄金购买讨伐次数失败"), PageDriver.Log(h));
-                Assert.Single(PageDriver.Sent(h, "Campaign.eliteFight"));
+                Assert.True(h.WaitForLog("黄金购买讨伐次数失败"), h.LogBox);
+                Assert.Single(h.Sent("Campaign.eliteFight"));
 
                 // Gold not allowed: the day's free fights are gone, so nothing is bought or fought.
                 h.Ui(() => { PageDriver.Ctl<CheckBox>(page, "chkHuangjinTaofa").Checked = false; elite.Checked = false; elite.Checked = true; return 0; });
-                Assert.True(PageDriver.WaitLog(h, "今日讨伐群雄次数已用完"), PageDriver.Log(h));
-                Assert.Single(PageDriver.Sent(h, "Campaign.eliteBuyTime"));
-                Assert.Single(PageDriver.Sent(h, "Campaign.eliteFight"));
+                Assert.True(h.WaitForLog("今日讨伐群雄次数已用完"), h.LogBox);
+                Assert.Single(h.Sent("Campaign.eliteBuyTime"));
+                Assert.Single(h.Sent("Campaign.eliteFight"));
             }
         }
 
@@ -109,14 +109,14 @@ namespace KingAssist.Tests
                 });
                 Assert.Equal("洛阳", h.Ui(() => PageDriver.Ctl<ListBox>(page, "lstTargetMilitiaCities").Items[0].ToString()));
 
-                Assert.True(PageDriver.WaitLog(h, "<洛阳>城防兵1级 经验30/100 人数80/200"), PageDriver.Log(h));
-                Assert.Equal(new[] { "Militia.recruit {\"recruitType\":\"FUND\"}" }, PageDriver.Sent(h, "Militia.recruit"));
+                Assert.True(h.WaitForLog("<洛阳>城防兵1级 经验30/100 人数80/200"), h.LogBox);
+                Assert.Equal(new[] { "Militia.recruit {\"recruitType\":\"FUND\"}" }, h.Sent("Militia.recruit"));
                 Assert.Contains("Campaign.getAttFormation {\"march\":\"TRAIN_MILITIA\"}", h.Requests);
-                Assert.Contains("训练城防兵战斗成功", PageDriver.Log(h));
+                Assert.Contains("训练城防兵战斗成功", h.LogBox);
 
                 h.Ui(() => { militia.Checked = false; militia.Checked = true; return 0; });
-                Assert.True(PageDriver.WaitLog(h, "今日城防兵训练次数已用完"));
-                Assert.Single(PageDriver.Sent(h, "Militia.recruit"));
+                Assert.True(h.WaitForLog("今日城防兵训练次数已用完"));
+                Assert.Single(h.Sent("Militia.recruit"));
             }
         }
 
@@ -141,12 +141,12 @@ namespace KingAssist.Tests
                 });
 
                 pick("许褚");
-                Assert.True(PageDriver.WaitLog(h, "校场开始训练英雄<许褚>"), PageDriver.Log(h));
+                Assert.True(h.WaitForLog("校场开始训练英雄<许褚>"), h.LogBox);
                 Assert.Equal("许褚", h.Ui(() => PageDriver.Ctl<ListView>(page, "lsvJiaochangList").Items[0].SubItems[2].Text));
                 Assert.Single(Array.FindAll(h.Requests, r => r.StartsWith("Manor.doHeroActivity") && r.Contains("\"field\":5") && r.Contains("\"heroIndex\":2")));
 
                 pick("许褚");
-                Assert.True(PageDriver.WaitLog(h, "该校场正在训练中"));
+                Assert.True(h.WaitForLog("该校场正在训练中"));
                 Assert.Single(Array.FindAll(h.Requests, r => r.StartsWith("Manor.doHeroActivity") && r.Contains("\"heroIndex\":2")));
             }
         }
@@ -169,16 +169,16 @@ namespace KingAssist.Tests
                     return 0;
                 });
 
-                Assert.True(PageDriver.WaitLog(h, "西域次数已用完"), PageDriver.Log(h));
-                Assert.Equal(new[] { "LongMarch.openBox {\"station\":2}", "LongMarch.openBox {\"station\":3}" }, PageDriver.Sent(h, "LongMarch.openBox"));
+                Assert.True(h.WaitForLog("西域次数已用完"), h.LogBox);
+                Assert.Equal(new[] { "LongMarch.openBox {\"station\":2}", "LongMarch.openBox {\"station\":3}" }, h.Sent("LongMarch.openBox"));
                 // 许褚 has a third of his troops, 曹仁 a morale of 20, 徐晃 is whole.
                 Assert.Equal(new[] { "LongMarch.buy {\"id\":2,\"heroIdx\":2}", "LongMarch.buy {\"id\":3,\"heroIdx\":3}" },
-                    PageDriver.Sent(h, "LongMarch.buy"));
-                Assert.Single(PageDriver.Sent(h, "LongMarch.challengeNext"));
+                    h.Sent("LongMarch.buy"));
+                Assert.Single(h.Sent("LongMarch.challengeNext"));
                 Assert.Equal(new[] { "TurnCardReward.turnCard {\"type\":\"ONE\"}", "TurnCardReward.turnCard {\"type\":\"ONE\"}" },
-                    PageDriver.Sent(h, "TurnCardReward.turnCard"));
-                Assert.Empty(PageDriver.Sent(h, "LongMarch.restart"));
-                string log = PageDriver.Log(h);
+                    h.Sent("TurnCardReward.turnCard"));
+                Assert.Empty(h.Sent("LongMarch.restart"));
+                string log = h.LogBox;
                 Assert.Contains("给英雄<许褚>恢复兵力", log);
                 Assert.Contains("给英雄<曹仁>恢复士气", log);
                 Assert.Contains("开始挑战西域远征第<3>关", log);
@@ -204,10 +204,10 @@ namespace KingAssist.Tests
                     return 0;
                 });
 
-                Assert.True(PageDriver.WaitLog(h, "西域次数已用完"), PageDriver.Log(h));
-                Assert.Contains("西域币不足，不再恢复兵力", PageDriver.Log(h));
-                Assert.Empty(PageDriver.Sent(h, "LongMarch.buy"));
-                Assert.Equal(new[] { "TurnCardReward.turnCard {\"type\":\"ALL\"}" }, PageDriver.Sent(h, "TurnCardReward.turnCard"));
+                Assert.True(h.WaitForLog("西域次数已用完"), h.LogBox);
+                Assert.Contains("西域币不足，不再恢复兵力", h.LogBox);
+                Assert.Empty(h.Sent("LongMarch.buy"));
+                Assert.Equal(new[] { "TurnCardReward.turnCard {\"type\":\"ALL\"}" }, h.Sent("TurnCardReward.turnCard"));
             }
         }
 
@@ -220,14 +220,14 @@ namespace KingAssist.Tests
                 CheckBox donate = PageDriver.Ctl<CheckBox>(page, "chkCorpDonate");
                 h.Ui(() => { donate.Checked = true; return 0; });
 
-                Assert.True(PageDriver.WaitLog(h, "今日捐献已达1次"), PageDriver.Log(h));
-                Assert.Contains("完成一次势力捐献", PageDriver.Log(h));
-                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
+                Assert.True(h.WaitForLog("今日捐献已达1次"), h.LogBox);
+                Assert.Contains("完成一次势力捐献", h.LogBox);
+                Assert.Single(h.Sent("Corps.donate"));
 
                 // The day's count is reached: the next run donates nothing.
                 h.Ui(() => { donate.Checked = false; donate.Checked = true; return 0; });
-                Assert.True(h.WaitUntil(() => PageDriver.Log(h).Split(new[] { "今日捐献已达1次" }, StringSplitOptions.None).Length == 3));
-                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
+                Assert.True(h.WaitUntil(() => h.LogBox.Split(new[] { "今日捐献已达1次" }, StringSplitOptions.None).Length == 3));
+                Assert.Single(h.Sent("Corps.donate"));
             }
         }
 
@@ -239,9 +239,9 @@ namespace KingAssist.Tests
                 DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
                 h.Ui(() => { PageDriver.Ctl<TextBox>(page, "txtCorpDonateTimes").Text = "3"; PageDriver.Ctl<CheckBox>(page, "chkCorpDonate").Checked = true; return 0; });
 
-                Assert.True(PageDriver.WaitLog(h, "势力捐献失败"), PageDriver.Log(h));
-                Assert.Single(PageDriver.Sent(h, "Corps.donate"));
-                Assert.DoesNotContain("今日捐献已达", PageDriver.Log(h));
+                Assert.True(h.WaitForLog("势力捐献失败"), h.LogBox);
+                Assert.Single(h.Sent("Corps.donate"));
+                Assert.DoesNotContain("今日捐献已达", h.LogBox);
             }
         }
 
@@ -260,17 +260,17 @@ namespace KingAssist.Tests
                 });
                 Assert.Equal("剿匪掉落：兵法残卷", h.Ui(() => PageDriver.Ctl<Label>(page, "labelRogueCityInfo").Text));
 
-                Assert.True(PageDriver.WaitLog(h, "完成2次普通剿匪扫荡"), PageDriver.Log(h));
-                Assert.Equal(new[] { "Rogue.startRogueKill {\"cityId\":1,\"rogueType\":\"NORMAL\"}" }, PageDriver.Sent(h, "Rogue.startRogueKill"));
+                Assert.True(h.WaitForLog("完成2次普通剿匪扫荡"), h.LogBox);
+                Assert.Equal(new[] { "Rogue.startRogueKill {\"cityId\":1,\"rogueType\":\"NORMAL\"}" }, h.Sent("Rogue.startRogueKill"));
                 Assert.Equal(new[] { "Rogue.startRogueGangKill {\"cityId\":1,\"rogueType\":\"NORMAL\",\"rogueKillCount\":2}" },
-                    PageDriver.Sent(h, "Rogue.startRogueGangKill"));
-                Assert.Contains("剿匪战斗成功", PageDriver.Log(h));
+                    h.Sent("Rogue.startRogueGangKill"));
+                Assert.Contains("剿匪战斗成功", h.LogBox);
 
                 // The finished task is claimed; the next run has nothing left to do.
                 Assert.True(h.WaitForRequest("Task.finishTask"));
                 h.Ui(() => { rogue.Checked = false; rogue.Checked = true; return 0; });
-                Assert.True(PageDriver.WaitLog(h, "今日剿匪任务已完成"));
-                Assert.Single(PageDriver.Sent(h, "Rogue.startRogueKill"));
+                Assert.True(h.WaitForLog("今日剿匪任务已完成"));
+                Assert.Single(h.Sent("Rogue.startRogueKill"));
             }
         }
 
@@ -286,8 +286,8 @@ namespace KingAssist.Tests
                     PageDriver.Ctl<CheckBox>(page, "chkAutoRogue").Checked = true;
                     return 0;
                 });
-                Assert.True(PageDriver.WaitLog(h, "本次剿匪扫荡失败"), PageDriver.Log(h));
-                Assert.Single(PageDriver.Sent(h, "Rogue.startRogueGangKill"));
+                Assert.True(h.WaitForLog("本次剿匪扫荡失败"), h.LogBox);
+                Assert.Single(h.Sent("Rogue.startRogueGangKill"));
             }
         }
 
@@ -298,13 +298,13 @@ namespace KingAssist.Tests
             {
                 PageCorp corps = PageDriver.Open<PageCorp>(h);
                 h.Ui(() => { PageDriver.Ctl<CheckBox>(corps, "chkAutoJoinXiongnu").Checked = true; return 0; });
-                Assert.True(PageDriver.WaitLog(h, "开启自动加入北伐匈奴"));
+                Assert.True(h.WaitForLog("开启自动加入北伐匈奴"));
 
                 h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":129,\"st\":\"IDLE\"}}");
                 Assert.False(h.WaitForRequest("NorthMarch.enterWar", 2000));
 
                 h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":129,\"st\":\"WAR\"}}");
-                Assert.True(h.WaitForRequest("NorthMarch.leaveWar"), PageDriver.Log(h));
+                Assert.True(h.WaitForRequest("NorthMarch.leaveWar"), h.LogBox);
                 Assert.Contains("World.citySituationDetail {\"cityId\":129}", h.Requests);
             }
         }
@@ -337,23 +337,6 @@ namespace KingAssist.Tests
         public static C Ctl<C>(Control page, string name) where C : Control
         {
             return (C)page.Controls.Find(name, true)[0];
-        }
-
-        /// <summary>The assist panel's log box.</summary>
-        public static string Log(ProgramHarness h)
-        {
-            return h.Ui(() => h.Form.ert4609657.Controls.Find("m_rchMessage", true)[0].Text);
-        }
-
-        public static bool WaitLog(ProgramHarness h, string text)
-        {
-            return h.WaitUntil(() => Log(h).Contains(text));
-        }
-
-        /// <summary>The stand-in's log lines of this action.</summary>
-        public static string[] Sent(ProgramHarness h, string action)
-        {
-            return Array.FindAll(h.Requests, r => r == action || r.StartsWith(action + " "));
         }
     }
 }

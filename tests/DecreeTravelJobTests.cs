@@ -82,7 +82,7 @@ namespace KingAssist.Tests
                 Assert.Matches("<decreeItem name=\"收获设置\">\\s*<heroItem dcreId=\"1\">1,0\\|2,1</heroItem>", File.ReadAllText(file));
 
                 h.Ui(() => { PageJobs.Get<Button>(page, "btnRetireAll").PerformClick(); return 0; });
-                Assert.True(h.WaitUntil(() => PageJobs.Count(h, "Manor.retire") == 2), "retire all");
+                Assert.True(h.WaitUntil(() => h.Sent("Manor.retire").Length == 2), "retire all");
                 Assert.Contains("Manor.retire {\"decId\":1,\"pos\":1}", h.Requests);
                 Assert.Contains("Manor.retire {\"decId\":7,\"pos\":1}", h.Requests);
 
@@ -90,9 +90,9 @@ namespace KingAssist.Tests
                 h.Ui(() => { PageJobs.Get<ComboBox>(page, "combHarvestSetting").SelectedIndex = 3; return 0; });
                 h.Form.ert4609657.JufuPage.UpdateHavestDecreeSetting();
                 h.Form.ert4609657.JufuPage.RestoreDecreeSetting();
-                Assert.Contains("收获前替换军府设置：种田", PageJobs.Log(h));
-                Assert.Contains("收获后恢复军府设置", PageJobs.Log(h));
-                Assert.Equal(2, PageJobs.Count(h, "Manor.appointHero"));
+                Assert.Contains("收获前替换军府设置：种田", h.LogBox);
+                Assert.Contains("收获后恢复军府设置", h.LogBox);
+                Assert.Equal(2, h.Sent("Manor.appointHero").Length);
             }
         }
 
@@ -109,15 +109,15 @@ namespace KingAssist.Tests
                     PageJobs.Get<CheckBox>(page, "chkAutoTravel").Checked = true;
                     return 0;
                 });
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("周游天下骰子已用完")), PageJobs.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("周游天下骰子已用完")), h.LogBox);
                 string[] travel = h.Requests.Where(r => r.StartsWith("Travel.") || r.StartsWith("Campaign.saveFormation")).ToArray();
                 Assert.Equal(new[] { "Travel.getStatus ", "Travel.richMan ", "Travel.getMapInfo ", "Travel.dice ",
                     "Travel.viewStep {\"step\":3}", "Travel.attack {\"step\":3}",
                     "Campaign.saveFormation {\"chief\":3,\"heros\":[{\"index\":3,\"x\":-2,\"y\":0},{\"index\":1,\"x\":-3,\"y\":0}]}",
                     "Travel.getStatus ", "Travel.getMapInfo ", "Travel.dice ", "Travel.arriveStep {\"step\":7}",
                     "Travel.getStatus ", "Travel.getMapInfo " }, travel);
-                Assert.Contains("周游天下掷出3点，到达第3格：战斗", PageJobs.Log(h));
-                Assert.Contains("周游天下掷出4点，到达第7格：宝箱", PageJobs.Log(h));
+                Assert.Contains("周游天下掷出3点，到达第3格：战斗", h.LogBox);
+                Assert.Contains("周游天下掷出4点，到达第7格：宝箱", h.LogBox);
             }
         }
 
@@ -131,14 +131,14 @@ namespace KingAssist.Tests
             {
                 CheckBox auto = PageJobs.Get<CheckBox>(PageJobs.Tab(h, "周游天下"), "chkAutoTravel");
                 h.Ui(() => auto.Checked = true);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("今日周游天下次数已用完")), PageJobs.Log(h));
-                Assert.Equal(0, PageJobs.Count(h, "Travel.richMan"));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("今日周游天下次数已用完")), h.LogBox);
+                Assert.Equal(0, h.Sent("Travel.richMan").Length);
 
                 h.Ui(() => auto.Checked = false);
                 h.Ui(() => auto.Checked = true);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("周游天下战斗未胜利，逃跑")), PageJobs.Log(h));
-                Assert.Equal(1, PageJobs.Count(h, "Travel.escape"));
-                Assert.Equal(0, PageJobs.Count(h, "Travel.arriveStep {\"step\":3}"));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("周游天下战斗未胜利，逃跑")), h.LogBox);
+                Assert.Equal(1, h.Sent("Travel.escape").Length);
+                Assert.Equal(0, h.Sent("Travel.arriveStep {\"step\":3}").Length);
             }
         }
     }

@@ -58,12 +58,12 @@ namespace KingAssist.Tests
 
                 Set(h, page, "txtSilverRefresh", "1");
                 Set(h, page, "chkAutoYunbiao", true);
-                Assert.True(h.WaitForRequest("Escort.startEscort"), PageJobs.Log(h));
+                Assert.True(h.WaitForRequest("Escort.startEscort"), h.LogBox);
                 // 甲 holds 曹仁, who guards another cart; 丙 comes before 乙.
                 Assert.Contains("Escort.saveDefFormation {\"chief\":2,\"heros\":[{\"index\":2,\"x\":-2,\"y\":0}]}", h.Requests);
-                Assert.Equal(2, PageJobs.Count(h, "Escort.useSilverRefresh"));
-                Assert.Equal(0, PageJobs.Count(h, "Escort.useGoldRefresh"));
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("开始运镖，镖车品质为紫色，需要30分钟，上阵英雄：许褚")), PageJobs.Log(h));
+                Assert.Equal(2, h.Sent("Escort.useSilverRefresh").Length);
+                Assert.Equal(0, h.Sent("Escort.useGoldRefresh").Length);
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("开始运镖，镖车品质为紫色，需要30分钟，上阵英雄：许褚")), h.LogBox);
             }
         }
 
@@ -76,22 +76,22 @@ namespace KingAssist.Tests
                 Set(h, page, "combQulity", "金色");
                 Set(h, page, "txtSilverRefresh", "1");
                 Set(h, page, "chkAutoYunbiao", true);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("没有符合品质的镖车，根据设置暂停运镖")), PageJobs.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("没有符合品质的镖车，根据设置暂停运镖")), h.LogBox);
                 // The free refresh and one paid one reach purple; no gold may be spent.
-                Assert.Equal(2, PageJobs.Count(h, "Escort.useSilverRefresh"));
-                Assert.Equal(0, PageJobs.Count(h, "Escort.useGoldRefresh"));
-                Assert.Equal(0, PageJobs.Count(h, "Escort.startEscort"));
+                Assert.Equal(2, h.Sent("Escort.useSilverRefresh").Length);
+                Assert.Equal(0, h.Sent("Escort.useGoldRefresh").Length);
+                Assert.Equal(0, h.Sent("Escort.startEscort").Length);
                 // No formation chosen: the free heroes, not 曹仁 who guards another cart.
                 Assert.DoesNotContain(h.Requests, r => r.StartsWith("Escort.saveDefFormation") && r.Contains("\"index\":3"));
 
                 Set(h, page, "txtGoldRefresh", "1");
                 Set(h, page, "chkAutoYunbiao", false);
                 Set(h, page, "chkAutoYunbiao", true);
-                Assert.True(h.WaitForRequest("Escort.startEscort"), PageJobs.Log(h));
+                Assert.True(h.WaitForRequest("Escort.startEscort"), h.LogBox);
                 // The silver cap counts the paid refreshes of the whole run: only the free one, then gold.
-                Assert.Equal(3, PageJobs.Count(h, "Escort.useSilverRefresh"));
-                Assert.Equal(1, PageJobs.Count(h, "Escort.useGoldRefresh"));
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("开始运镖，镖车品质为金色")), PageJobs.Log(h));
+                Assert.Equal(3, h.Sent("Escort.useSilverRefresh").Length);
+                Assert.Equal(1, h.Sent("Escort.useGoldRefresh").Length);
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("开始运镖，镖车品质为金色")), h.LogBox);
             }
         }
 
@@ -101,9 +101,9 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(At(8, 30)))
             {
                 Set(h, PageJobs.Tab(h, "镖行四海"), "chkAutoYunbiao", true);
-                Assert.True(h.WaitUntil(() => System.Text.RegularExpressions.Regex.IsMatch(PageJobs.Log(h),
-                    "镖行四海活动是在10点到23点，运镖将在01:(29|30):\\d\\d以后开始")), PageJobs.Log(h));
-                Assert.Equal(0, PageJobs.Count(h, "Escort.info"));
+                Assert.True(h.WaitUntil(() => System.Text.RegularExpressions.Regex.IsMatch(h.LogBox,
+                    "镖行四海活动是在10点到23点，运镖将在01:(29|30):\\d\\d以后开始")), h.LogBox);
+                Assert.Equal(0, h.Sent("Escort.info").Length);
             }
         }
 
@@ -113,10 +113,10 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness())
             {
                 Set(h, PageJobs.Tab(h, "镖行四海"), "chkJiebiao", true);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("今日劫镖次数已用完"), 30000), PageJobs.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("今日劫镖次数已用完"), 30000), h.LogBox);
                 Assert.Equal(new[] { "Escort.loot {\"id\":11}", "Escort.loot {\"id\":11}" }, h.Requests.Where(r => r.StartsWith("Escort.loot")));
-                Assert.Contains("开始劫镖，品质：紫色，玩家：曹操", PageJobs.Log(h));
-                Assert.Equal(2, PageJobs.Count(h, "Campaign.fightNext"));
+                Assert.Contains("开始劫镖，品质：紫色，玩家：曹操", h.LogBox);
+                Assert.Equal(2, h.Sent("Campaign.fightNext").Length);
                 // The two loots took the cart's last two; it is off the road.
                 Assert.Null(h.Player.m_EscortInfo.GetHorseCarDataById(11));
             }
@@ -163,7 +163,7 @@ namespace KingAssist.Tests
                 }
                 Set(h, page, "chkBlackList", true);
                 Assert.Equal(13, pick());
-                Assert.Equal(0, PageJobs.Count(h, "Escort.loot"));
+                Assert.Equal(0, h.Sent("Escort.loot").Length);
             }
         }
     }

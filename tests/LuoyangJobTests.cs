@@ -25,21 +25,21 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(scenario, answer: Yes))
             {
                 LuoyangAffairPage page = PageDriver.Open<LuoyangAffairPage>(h);
-                Assert.True(PageDriver.WaitLog(h, "下次免费酒宴将在00:10:01以后进行"), PageDriver.Log(h));
+                Assert.True(h.WaitForLog("下次免费酒宴将在00:10:01以后进行"), h.LogBox);
                 // Lower-cased: JsonModel writes a bool as .NET prints it (True).
                 Assert.Equal(new[] { "hero.feasthero {\"free\":true,\"type\":\"common_five\"}", "hero.feasthero {\"free\":true,\"type\":\"gold_one\"}" },
-                    Array.ConvertAll(PageDriver.Sent(h, "Hero.feastHero"), r => r.ToLowerInvariant()));
-                Assert.Single(PageDriver.Sent(h, "Hero.wineHero"));
-                string log = PageDriver.Log(h);
+                    Array.ConvertAll(h.Sent("Hero.feastHero"), r => r.ToLowerInvariant()));
+                Assert.Single(h.Sent("Hero.wineHero"));
+                string log = h.LogBox;
                 Assert.Contains("成功完成一次免费酒宴", log);
                 Assert.Contains("成功完成一次免费盛宴", log);
                 Assert.Contains("成功完成一次客栈免费煮酒论英雄", log);
 
                 // 25 烈酒: two paid feasts of ten.
                 h.Ui(() => { PageDriver.Ctl<Button>(page, "btnDoJiuyan").PerformClick(); return 0; });
-                Assert.True(h.WaitUntil(() => PageDriver.Sent(h, "Hero.feastHero").Length == 4));
-                Assert.Equal("hero.feasthero {\"free\":false,\"type\":\"common_five\"}", PageDriver.Sent(h, "Hero.feastHero")[3].ToLowerInvariant());
-                Assert.True(PageDriver.WaitLog(h, "成功完成一次酒宴"));
+                Assert.True(h.WaitUntil(() => h.Sent("Hero.feastHero").Length == 4));
+                Assert.Equal("hero.feasthero {\"free\":false,\"type\":\"common_five\"}", h.Sent("Hero.feastHero")[3].ToLowerInvariant());
+                Assert.True(h.WaitForLog("成功完成一次酒宴"));
             }
         }
 
@@ -49,11 +49,11 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(null, answer: Yes))
             {
                 LuoyangAffairPage page = PageDriver.Open<LuoyangAffairPage>(h);
-                Assert.True(PageDriver.WaitLog(h, "下次免费酒宴将在00:10:01以后进行"), PageDriver.Log(h));
+                Assert.True(h.WaitForLog("下次免费酒宴将在00:10:01以后进行"), h.LogBox);
                 h.Ui(() => { PageDriver.Ctl<Button>(page, "btnDoJiuyan").PerformClick(); return 0; });
-                Assert.True(PageDriver.WaitLog(h, "烈酒不足"));
-                Assert.Empty(PageDriver.Sent(h, "Hero.feastHero"));
-                Assert.Empty(PageDriver.Sent(h, "Hero.wineHero"));
+                Assert.True(h.WaitForLog("烈酒不足"));
+                Assert.Empty(h.Sent("Hero.feastHero"));
+                Assert.Empty(h.Sent("Hero.wineHero"));
             }
         }
 
@@ -69,8 +69,8 @@ namespace KingAssist.Tests
                     PageDriver.Ctl<Button>(page, "btnBuyFood").PerformClick();
                     return 0;
                 });
-                Assert.True(PageDriver.WaitLog(h, "成功购买一次粮草"), PageDriver.Log(h));
-                Assert.Contains("成功购买一次银两", PageDriver.Log(h));
+                Assert.True(h.WaitForLog("成功购买一次粮草"), h.LogBox);
+                Assert.Contains("成功购买一次银两", h.LogBox);
 
                 h.Ui(() =>
                 {
@@ -78,10 +78,10 @@ namespace KingAssist.Tests
                     PageDriver.Ctl<CheckBox>(page, "chkTradeResource").Checked = true;
                     return 0;
                 });
-                Assert.True(h.WaitUntil(() => PageDriver.Sent(h, "Shop.tradeResource").Length == 5));
+                Assert.True(h.WaitUntil(() => h.Sent("Shop.tradeResource").Length == 5));
                 Assert.Equal(new[] { "SILVER", "FOOD", "FOOD", "FOOD", "SILVER" },
-                    Array.ConvertAll(PageDriver.Sent(h, "Shop.tradeResource"), r => r.Substring(r.IndexOf(":\"") + 2).TrimEnd('"', '}')));
-                Assert.Equal(2, PageDriver.Sent(h, "Vip.vipPrivilegeLevel").Length);
+                    Array.ConvertAll(h.Sent("Shop.tradeResource"), r => r.Substring(r.IndexOf(":\"") + 2).TrimEnd('"', '}')));
+                Assert.Equal(2, h.Sent("Vip.vipPrivilegeLevel").Length);
                 Assert.Empty(h.Dialogs);
             }
         }
@@ -102,7 +102,7 @@ namespace KingAssist.Tests
 
                 h.Answer = Yes;
                 h.Ui(() => { PageDriver.Ctl<Button>(page, "btnBuyFood").PerformClick(); return 0; });
-                Assert.True(PageDriver.WaitLog(h, "今日购买次数已用光"));
+                Assert.True(h.WaitForLog("今日购买次数已用光"));
 
                 // Food is at the day's three; silver goes from one done to the set two.
                 h.Ui(() =>
@@ -112,8 +112,8 @@ namespace KingAssist.Tests
                     PageDriver.Ctl<CheckBox>(page, "chkTradeResource").Checked = true;
                     return 0;
                 });
-                Assert.True(PageDriver.WaitLog(h, "成功购买一次银两"));
-                Assert.Equal(new[] { "Shop.tradeResource {\"resouce\":\"SILVER\"}" }, PageDriver.Sent(h, "Shop.tradeResource"));
+                Assert.True(h.WaitForLog("成功购买一次银两"));
+                Assert.Equal(new[] { "Shop.tradeResource {\"resouce\":\"SILVER\"}" }, h.Sent("Shop.tradeResource"));
             }
         }
 
@@ -135,16 +135,16 @@ namespace KingAssist.Tests
                 });
                 Assert.Equal(3, h.Ui(() => PageDriver.Ctl<ListView>(page, "lsvShoppingItems").Items.Count));
 
-                Assert.True(PageDriver.WaitLog(h, "下次商店购买将在01:00:00以后进行"), PageDriver.Log(h));
+                Assert.True(h.WaitForLog("下次商店购买将在01:00:00以后进行"), h.LogBox);
                 Assert.Equal(new[] { "Shop.buyShopItem {\"type\":\"GOODS\",\"idx\":0}", "Shop.buyShopItem {\"type\":\"ARMAMENT\",\"idx\":0}" },
-                    PageDriver.Sent(h, "Shop.buyShopItem"));
-                string log = PageDriver.Log(h);
+                    h.Sent("Shop.buyShopItem"));
+                string log = h.LogBox;
                 Assert.Contains("<杂货铺>商品列表：[经验书X1 5银两][粮草X1000 0银两]", log);
                 Assert.Contains("<经验书>购买成功", log);
                 Assert.Contains("<粮草>购买后超过库存上限，此次不买！", log);
                 Assert.Contains("<铁剑>购买失败", log);   // the reply names another purchase
                 Assert.DoesNotContain("<皮甲>", log);
-                Assert.Empty(PageDriver.Sent(h, "Shop.refreshShop"));
+                Assert.Empty(h.Sent("Shop.refreshShop"));
             }
         }
 
@@ -162,9 +162,9 @@ namespace KingAssist.Tests
                     PageDriver.Ctl<CheckBox>(page, "chkAutoShopping").Checked = true;
                     return 0;
                 });
-                Assert.True(PageDriver.WaitLog(h, "下次商店购买将在01:00:00以后进行"), PageDriver.Log(h));
-                Assert.Contains("\"type\":\"GOODS\"", Assert.Single(PageDriver.Sent(h, "Shop.refreshShop")));
-                Assert.Contains("成功刷新一次杂货铺", PageDriver.Log(h));
+                Assert.True(h.WaitForLog("下次商店购买将在01:00:00以后进行"), h.LogBox);
+                Assert.Contains("\"type\":\"GOODS\"", Assert.Single(h.Sent("Shop.refreshShop")));
+                Assert.Contains("成功刷新一次杂货铺", h.LogBox);
             }
         }
 

@@ -25,14 +25,14 @@ namespace KingAssist.Tests
             using (ProgramHarness h = PageDailyAffairJobTests.Start())
             {
                 Assert.True(h.Ui(() => PageDailyAffairJobTests.Find<CheckBox>(h, "chkAutoUpdateManor").Checked), "started by 下次启动时自动开启");
-                PageDailyAffairJobTests.ShowTab(h, "封地");
+                PageJobs.Tab(h, "封地");
                 h.Ui(() => { PageDailyAffairJobTests.Find<Button>(h, "btnAddAll").PerformClick(); return 0; });
                 // level 45: the office may reach level 5 (level 6 wants 50): 商铺 from 2 to 5
                 Assert.Equal(new[] { "2", "商铺", "2", "5", "00:12:00", "12000" }, Row(h, 2).Take(6).ToArray());
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "以后升级建筑"), PageDailyAffairJobTests.LogBox(h));
+                Assert.True(h.WaitForLog("以后升级建筑"), h.LogBox);
                 string[] upgrades = h.Requests.Where(r => r.StartsWith("Manor.upgradeBuilding")).ToArray();
                 Assert.Equal(new[] { "Manor.upgradeBuilding {\"field\":1}", "Manor.upgradeBuilding {\"field\":2}" }, upgrades);
-                string log = PageDailyAffairJobTests.LogBox(h);
+                string log = h.LogBox;
                 Assert.Contains("开始升级官邸至4级", log);
                 Assert.Contains("开始升级商铺至3级", log);
                 Assert.True(h.WaitUntil(() => h.Ui(() => PageDailyAffairJobTests.Find<Label>(h, "labelQueueNum").Text) == "0 / 2"), "queues full");
@@ -50,12 +50,12 @@ namespace KingAssist.Tests
             {
                 Assert.True(h.WaitUntil(() => h.Ui(() => PageDailyAffairJobTests.Find<ListView>(h, "lvAllBuilds").Items.Count) == 5), "buildings listed");
                 Assert.False(h.Ui(() => PageDailyAffairJobTests.Find<CheckBox>(h, "chkAutoUpdateManor").Checked));
-                Assert.DoesNotContain("开启自动升级建筑", PageDailyAffairJobTests.LogBox(h));
+                Assert.DoesNotContain("开启自动升级建筑", h.LogBox);
                 Assert.Equal("4", Row(h, 3)[3]);
                 Assert.Equal("", Row(h, 2)[3]);
 
                 PageDailyAffairJobTests.Check(h, "chkAutoUpdateManor", true);
-                Assert.True(PageDailyAffairJobTests.WaitForLog(h, "升级农田失败"), PageDailyAffairJobTests.LogBox(h));
+                Assert.True(h.WaitForLog("升级农田失败"), h.LogBox);
                 Assert.Equal(new[] { "Manor.upgradeBuilding {\"field\":3}" }, h.Requests.Where(r => r.StartsWith("Manor.upgradeBuilding")).ToArray());
 
                 Assert.True(h.Close(), "closed");

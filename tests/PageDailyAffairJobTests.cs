@@ -21,39 +21,18 @@ namespace KingAssist.Tests
             return (T)(own.Length > 0 ? own : h.Form.ert4609657.Controls.Find(name, true))[0];
         }
 
-        internal static string LogBox(ProgramHarness h)
-        {
-            return h.Ui(() => Find<RichTextBox>(h, "m_rchMessage").Text);
-        }
-
-        internal static bool WaitForLog(ProgramHarness h, string text, int timeoutMs = 60000)
-        {
-            return h.WaitUntil(() => LogBox(h).Contains(text), timeoutMs);
-        }
-
         /// <summary>The program on the scenario, once the assist panel has handed the pages the user.</summary>
         internal static ProgramHarness Start(string scenario = null, string setting = null)
         {
             ProgramHarness h = new ProgramHarness(scenario, settingXml: setting);
             Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
-            Assert.True(WaitForLog(h, "开启自动升级建筑"), "pages set up");
+            Assert.True(h.WaitForLog("开启自动升级建筑"), "pages set up");
             return h;
-        }
-
-        /// <summary>Brings the tab to the front, as a user's click on it does.</summary>
-        internal static void ShowTab(ProgramHarness h, string tabName)
-        {
-            h.Ui(() => h.Form.ert4609657.MainTab.SelectedTab = h.Form.ert4609657.MainTab.TabPages.Cast<TabPage>().First(t => t.Text == tabName));
         }
 
         internal static void Check(ProgramHarness h, string name, bool on)
         {
             h.Ui(() => Find<CheckBox>(h, name).Checked = on);
-        }
-
-        static int Count(ProgramHarness h, string request)
-        {
-            return h.Requests.Count(r => r.StartsWith(request));
         }
 
         [Fact]
@@ -62,15 +41,15 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start())
             {
                 Check(h, "chkAutoCollectEmail", true);
-                Assert.True(WaitForLog(h, "成功收取邮件<每日登录奖励>"), LogBox(h));
+                Assert.True(h.WaitForLog("成功收取邮件<每日登录奖励>"), h.LogBox);
                 Assert.Contains("Email.getAttachment {\"emailId\":31}", h.Requests);
                 Assert.True(h.WaitUntil(() => h.Player.weq4572311.GOLD == 600), "gold of the attachment");
 
                 // switched on again: the mail is read again, its attachment is taken already
                 Check(h, "chkAutoCollectEmail", false);
                 Check(h, "chkAutoCollectEmail", true);
-                Assert.True(h.WaitUntil(() => Count(h, "Email.read") == 2), "mail read again");
-                Assert.Equal(1, Count(h, "Email.getAttachment"));
+                Assert.True(h.WaitUntil(() => h.Sent("Email.read").Length == 2), "mail read again");
+                Assert.Equal(1, h.Sent("Email.getAttachment").Length);
             }
         }
 
@@ -80,8 +59,8 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start())
             {
                 Check(h, "chkTeamDuplicate", true);
-                Assert.True(WaitForLog(h, "今日奉旨讨伐次数已用光"), LogBox(h));
-                string log = LogBox(h);
+                Assert.True(h.WaitForLog("今日奉旨讨伐次数已用光"), h.LogBox);
+                string log = h.LogBox;
                 Assert.Contains("奉旨讨伐成功创建队伍", log);
                 Assert.Contains("成功完成一次奉旨讨伐", log);
                 string[] r = h.Requests;
@@ -113,7 +92,7 @@ namespace KingAssist.Tests
                 Assert.Equal(new[] { "银两", "无所谓", "10", "30" },
                     h.Ui(() => Find<ListView>(h, "lsvDupLimits").Items.Cast<ListViewItem>().First(i => i.Text == "银两").SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
                 Check(h, "chkTeamDuplicate", true);
-                Assert.True(WaitForLog(h, "奉旨讨伐成功加入<张飞>的队伍"), LogBox(h));
+                Assert.True(h.WaitForLog("奉旨讨伐成功加入<张飞>的队伍"), h.LogBox);
                 Assert.Contains("TeamDuplicate.joinTeam {\"teamId\":7}", h.Requests);
                 Assert.DoesNotContain(h.Requests, l => l.StartsWith("TeamDuplicate.createTeamDuplicate"));
             }
@@ -126,10 +105,10 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start(ProgramHarness.Scenario("> TeamDuplicate.heroInBattle\n{}", "")))
             {
                 Check(h, "chkTeamDuplicate", true);
-                Assert.True(h.WaitUntil(() => Count(h, "TeamDuplicate.exitTeam") == 2), string.Join("\n", h.Requests));
+                Assert.True(h.WaitUntil(() => h.Sent("TeamDuplicate.exitTeam").Length == 2), string.Join("\n", h.Requests));
                 Assert.Contains("TeamDuplicate.exitTeam {\"teamId\":9}", h.Requests);
-                Assert.Equal(1, Count(h, "TeamDuplicate.refreshDuplicate"));
-                Assert.True(WaitForLog(h, "奉旨讨伐添加英雄失败，解散队伍"));
+                Assert.Equal(1, h.Sent("TeamDuplicate.refreshDuplicate").Length);
+                Assert.True(h.WaitForLog("奉旨讨伐添加英雄失败，解散队伍"));
                 Assert.DoesNotContain(h.Requests, l => l.StartsWith("TeamDuplicate.battlePrepared"));
             }
         }
@@ -142,11 +121,11 @@ namespace KingAssist.Tests
                 h.Ui(() => Find<TextBox>(h, "txtVisitHeros").Text = "贾诩");
                 Check(h, "chkVisitToast", true);
                 Check(h, "chkAutoVisitHero", true);
-                Assert.True(WaitForLog(h, "今日切磋次数已用完"), LogBox(h));
+                Assert.True(h.WaitForLog("今日切磋次数已用完"), h.LogBox);
                 Assert.Contains("Hero.visitHeroActivity {\"heroName\":\"贾诩\"}", h.Requests);
-                Assert.Equal(2, Count(h, "Hero.matchHero {\"heroName\":\"贾诩\"}"));
-                Assert.Equal(2, Count(h, "Campaign.fightNext"));
-                Assert.Contains("给英雄<贾诩>敬酒", LogBox(h));
+                Assert.Equal(2, h.Sent("Hero.matchHero {\"heroName\":\"贾诩\"}").Length);
+                Assert.Equal(2, h.Sent("Campaign.fightNext").Length);
+                Assert.Contains("给英雄<贾诩>敬酒", h.LogBox);
             }
         }
 
@@ -158,18 +137,18 @@ namespace KingAssist.Tests
                 h.Ui(() => Find<TextBox>(h, "txtVisitHeros").Text = "贾诩 吕布");
                 h.Ui(() => Find<TextBox>(h, "txtMaxVisits").Text = "1");
                 Check(h, "chkAutoVisitHero", true);
-                Assert.True(WaitForLog(h, "切磋英雄结束"), LogBox(h));
-                Assert.Equal(1, Count(h, "Hero.matchHero"));
+                Assert.True(h.WaitForLog("切磋英雄结束"), h.LogBox);
+                Assert.Equal(1, h.Sent("Hero.matchHero").Length);
                 Assert.DoesNotContain(h.Requests, l => l.StartsWith("Hero.visitHeroActivity"));
             }
             using (ProgramHarness h = Start(ProgramHarness.Scenario("\"state\":\"PASS\"", "\"state\":\"FAIL\"")))
             {
                 h.Ui(() => Find<TextBox>(h, "txtVisitHeros").Text = "贾诩，吕布");
                 Check(h, "chkAutoVisitHero", true);
-                Assert.True(WaitForLog(h, "切磋英雄全部完成"), LogBox(h));
+                Assert.True(h.WaitForLog("切磋英雄全部完成"), h.LogBox);
                 Assert.Equal(new[] { "Hero.matchHero {\"heroName\":\"贾诩\"}", "Hero.matchHero {\"heroName\":\"吕布\"}" },
                     h.Requests.Where(r => r.StartsWith("Hero.matchHero")).ToArray());
-                Assert.Contains("切磋英雄战斗失败", LogBox(h));
+                Assert.Contains("切磋英雄战斗失败", h.LogBox);
             }
         }
 
@@ -179,14 +158,14 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start())
             {
                 Check(h, "chkAutoHarvest", true);
-                Assert.True(WaitForLog(h, "下次收获将在1小时后进行"), LogBox(h));
+                Assert.True(h.WaitForLog("下次收获将在1小时后进行"), h.LogBox);
                 string[] r = h.Requests.SkipWhile(l => !l.StartsWith("Manor.decreeInfo")).Skip(1).ToArray();
                 int swap = Array.IndexOf(r, "Manor.appointHero {\"heroIdx\":2,\"decId\":1,\"pos\":1}");
                 int silver = Array.IndexOf(r, "Manor.harvestProduct {\"field\":2}");
                 int food = Array.IndexOf(r, "Manor.harvestProduct {\"field\":3}");
                 int restore = Array.IndexOf(r, "Manor.appointHero {\"heroIdx\":1,\"decId\":1,\"pos\":1}");
                 Assert.True(0 < swap && swap < silver && silver < food && food < restore, string.Join("\n", r));
-                string log = LogBox(h);
+                string log = h.LogBox;
                 Assert.Contains("收获前替换军府设置：收获设置", log);
                 Assert.Contains("收获后恢复军府设置", log);
                 Assert.True(h.WaitUntil(() => h.Player.weq4572311.SILVER == 82500), "silver harvested");
@@ -206,7 +185,7 @@ namespace KingAssist.Tests
                     return 0;
                 });
                 Check(h, "chkAutoProduce", true);
-                Assert.True(WaitForLog(h, "工匠坊开始生产皮甲，消耗黄金20"), LogBox(h));
+                Assert.True(h.WaitForLog("工匠坊开始生产皮甲，消耗黄金20"), h.LogBox);
                 // 曹仁: the highest intl of the heroes not working in a building (徐晃 is in 校场)
                 Assert.Contains("Manor.doHeroActivity {\"armament\":\"皮甲\",\"costGold\":20,\"field\":4,\"heroIndex\":3}", h.Requests);
                 Assert.Equal(new[] { "皮甲", "20" }, h.Ui(() => Find<ListView>(h, "lsvProduceItems").Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
@@ -220,8 +199,8 @@ namespace KingAssist.Tests
             {
                 Check(h, "chkAutoProduce", true);
                 Check(h, "chkAutoHarvest", true);
-                Assert.True(WaitForLog(h, "下次收获将在1小时后进行"), LogBox(h));
-                string log = LogBox(h);
+                Assert.True(h.WaitForLog("下次收获将在1小时后进行"), h.LogBox);
+                string log = h.LogBox;
                 Assert.Contains("银库已满，暂不收获商铺", log);
                 Assert.Contains("你没有选择需要自动生产的军械", log);
                 Assert.DoesNotContain("Manor.harvestProduct {\"field\":2}", h.Requests);
@@ -236,10 +215,10 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start(ProgramHarness.Scenario("\"n\":3,\"nm\":\"烈酒\"", "\"n\":30,\"nm\":\"烈酒\"")))
             {
                 Check(h, "chkJiuyanTask", true);
-                Assert.True(h.WaitUntil(() => Count(h, "Hero.feastHero") == 3), string.Join("\n", h.Requests));
+                Assert.True(h.WaitUntil(() => h.Sent("Hero.feastHero").Length == 3), string.Join("\n", h.Requests));
                 // the common feast is not free yet (1800 s left): three paid feasts
                 Assert.Equal(3, h.Requests.Count(r => r.ToLower() == "hero.feasthero {\"free\":false,\"type\":\"common_five\"}"));
-                Assert.True(h.WaitUntil(() => LogBox(h).Split('\n').Count(l => l.EndsWith("成功完成一次酒宴")) == 3), LogBox(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Split('\n').Count(l => l.EndsWith("成功完成一次酒宴")) == 3), h.LogBox);
             }
         }
 
@@ -249,13 +228,13 @@ namespace KingAssist.Tests
             using (ProgramHarness h = Start())
             {
                 Check(h, "chkJiuyanTask", true);
-                Assert.True(WaitForLog(h, "烈酒不足"), LogBox(h));
+                Assert.True(h.WaitForLog("烈酒不足"), h.LogBox);
                 Assert.DoesNotContain(h.Requests, l => l.StartsWith("Hero.feastHero"));
             }
             using (ProgramHarness h = Start(ProgramHarness.Scenario("{\"id\":1001,\"status\":\"ACC\"", "{\"id\":1001,\"status\":\"FIN\"")))
             {
                 Check(h, "chkJiuyanTask", true);
-                Assert.True(WaitForLog(h, "今日酒宴任务已完成"), LogBox(h));
+                Assert.True(h.WaitForLog("今日酒宴任务已完成"), h.LogBox);
                 Assert.DoesNotContain(h.Requests, l => l.StartsWith("Hero.feastHero"));
             }
         }
@@ -266,9 +245,9 @@ namespace KingAssist.Tests
                 + "<ProduceItems>铁剑$True$0</ProduceItems><TeamDuplicateLimit>银两#False#0#10#30</TeamDuplicateLimit></每日事务I></setting>";
             using (ProgramHarness h = new ProgramHarness(settingXml: setting))
             {
-                Assert.True(WaitForLog(h, "工匠坊开始生产铁剑"), LogBox(h));
+                Assert.True(h.WaitForLog("工匠坊开始生产铁剑"), h.LogBox);
                 Assert.Contains("Manor.doHeroActivity {\"armament\":\"铁剑\",\"costGold\":0,\"field\":4,\"heroIndex\":3}", h.Requests);
-                Assert.DoesNotContain("消耗黄金", LogBox(h));
+                Assert.DoesNotContain("消耗黄金", h.LogBox);
                 Assert.Equal("7", h.Ui(() => Find<TextBox>(h, "txtMaxVisits").Text));
                 ListViewItem silver = h.Ui(() => Find<ListView>(h, "lsvDupLimits").Items.Cast<ListViewItem>().First(i => i.Text == "银两"));
                 Assert.False(silver.Checked);

@@ -7,7 +7,8 @@
  * boxes with their text) and cancelled (confirmed while the harness closes the window), unless the
  * test's Answer handles them, so nothing waits for a user. Each harness logs in under a login
  * name of its own, so the account's settings file (%TEMP%\king) is its own; Close/Dispose close the
- * window as a user would; Dispose removes what the run wrote.
+ * window as a user would; Dispose removes what the run wrote. The tests read the stand-in's requests
+ * (Sent) and the assist panel's log box (LogBox) through it.
  */
 using System;
 using System.Collections.Generic;
@@ -209,10 +210,28 @@ namespace KingAssist.Tests
             return true;
         }
 
+        /// <summary>The stand-in's log lines of this action ("action body").</summary>
+        public string[] Sent(string action)
+        {
+            return Array.FindAll(Requests, r => r == action || r.StartsWith(action + " "));
+        }
+
         /// <summary>Waits until the game-server stand-in has received this action.</summary>
         public bool WaitForRequest(string action, int timeoutMs = 60000)
         {
-            return WaitUntil(() => Array.Exists(Requests, r => r == action || r.StartsWith(action + " ")), timeoutMs);
+            return WaitUntil(() => Sent(action).Length > 0, timeoutMs);
+        }
+
+        /// <summary>The assist panel's log box, as the user reads it.</summary>
+        public string LogBox
+        {
+            get { return Ui(() => Form.ert4609657.Controls.Find("m_rchMessage", true)[0].Text); }
+        }
+
+        /// <summary>Waits until the log box shows the text.</summary>
+        public bool WaitForLog(string text, int timeoutMs = 60000)
+        {
+            return WaitUntil(() => LogBox.Contains(text), timeoutMs);
         }
 
         /// <summary>Runs f on the UI thread and returns its result.</summary>

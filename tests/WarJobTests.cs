@@ -31,12 +31,7 @@ namespace KingAssist.Tests
             Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
             Assert.True(h.WaitUntil(() => h.Player.pio4572404.GetCityInfoByID(129).citySituationVo != null
                 && h.Player.m_NationWarInfo.myTroops.Count >= 3), "war situations and troops pushed");
-            return h.Ui(() =>
-            {
-                TabPage page = h.Form.ert4609657.MainTab.TabPages.Cast<TabPage>().First(p => p.Text == tab);
-                h.Form.ert4609657.MainTab.SelectedTab = page;
-                return page.Controls[0];
-            });
+            return PageJobs.Tab(h, tab);
         }
 
         public static T Get<T>(ProgramHarness h, Control page, string name) where T : Control
@@ -47,16 +42,6 @@ namespace KingAssist.Tests
         public static void Do(ProgramHarness h, Action a)
         {
             h.Ui(() => { a(); return 0; });
-        }
-
-        public static string Log(ProgramHarness h)
-        {
-            return h.Ui(() => h.Form.ert4609657.Controls.Find("m_rchMessage", true)[0].Text);
-        }
-
-        public static bool WaitForLog(ProgramHarness h, string text)
-        {
-            return h.WaitUntil(() => Log(h).Contains(text));
         }
 
         /// <summary>The bodies of the requests the stand-in got for this action.</summary>
@@ -104,10 +89,10 @@ namespace KingAssist.Tests
 
                 Assert.True(h.WaitForRequest("NorthMarch.leaveWar"), "left the march");
                 string[] sent = WarPages.Sent(h, "NorthMarch.sendTroops");
-                Assert.True(2 == sent.Length, WarPages.Log(h));
+                Assert.True(2 == sent.Length, h.LogBox);
                 Assert.StartsWith("{\"type\":\"NORTH_WAR\",\"cityId\":129,\"save\":{\"chief\":3,\"heros\":[{\"index\":3,", sent[0]);
                 Assert.Contains("\"heros\":[{\"index\":2,", sent[1]);
-                Assert.Contains("成功派遣一支队伍加入北伐匈奴，英雄列表：许褚, 徐晃, 曹仁, 典韦, 张辽", WarPages.Log(h));
+                Assert.Contains("成功派遣一支队伍加入北伐匈奴，英雄列表：许褚, 徐晃, 曹仁, 典韦, 张辽", h.LogBox);
             }
         }
 
@@ -120,7 +105,7 @@ namespace KingAssist.Tests
                 Assert.Equal(3, h.Ui(() => WarPages.Get<ListView>(h, page, "lsvCorpState").Items.Count));
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, page, "chkAutoNationWar").Checked = true);
 
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支防守队伍到<许昌>，英雄列表："), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支防守队伍到<许昌>，英雄列表："), h.LogBox);
                 Assert.True(h.WaitForRequest("NationalWar.leaveWar"));
                 Assert.Equal(new[] { "{\"cityId\":4,\"side\":\"RIGHT\"}" }, WarPages.Sent(h, "NationalWar.chooseSide"));
                 Assert.StartsWith("{\"type\":\"NATIONAL_WAR\",\"cityId\":4,", WarPages.Sent(h, "NationalWar.sendTroops").Single());
@@ -130,7 +115,7 @@ namespace KingAssist.Tests
 
                 // the war's result ends it and lets personal war run again
                 h.Server.SendPush("{\"_type\":\"SCNationalWarResult\",\"city\":\"许昌\",\"winSide\":\"RIGHT\",\"attCorps\":\"黄巾军\",\"defCorps\":\"桃园\"}");
-                Assert.True(WarPages.WaitForLog(h, "<许昌>城战结束，防守方<桃园>获得胜利"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("<许昌>城战结束，防守方<桃园>获得胜利"), h.LogBox);
                 Assert.False(h.Client.PausePersonalWar);
             }
         }
@@ -165,7 +150,7 @@ namespace KingAssist.Tests
                     WarPages.Get<CheckBox>(h, page, "chkAutoNationWar").Checked = true;
                 });
 
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支进攻队伍到<陈留>"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支进攻队伍到<陈留>"), h.LogBox);
                 Assert.True(h.WaitForRequest("NationalWar.leaveWar"));
                 Assert.Equal(new[] { "{\"cityId\":5}" }, WarPages.Sent(h, "NationalWar.enterWar"));
                 Assert.Equal(new[] { "{\"cityId\":5,\"side\":\"LEFT\"}" }, WarPages.Sent(h, "NationalWar.chooseSide"));
@@ -193,7 +178,7 @@ namespace KingAssist.Tests
                 Assert.False(h.WaitForRequest("NationalWar.enterWar", 0));
 
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, page, "chkTimeFirst").Checked = true);
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支防守队伍到<许昌>"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支防守队伍到<许昌>"), h.LogBox);
                 Assert.Equal(new[] { "{\"cityId\":2}" }, WarPages.Sent(h, "NationalWar.retreatAllTroops"));
                 Assert.Equal(new[] { "{\"cityId\":2}", "{\"cityId\":4}" }, WarPages.Sent(h, "NationalWar.enterWar"));
             }
@@ -206,7 +191,7 @@ namespace KingAssist.Tests
             {
                 Control personal = WarPages.Open(h, "个人城战");
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, personal, "chkAutoPersonalWar").Checked = true);
-                Assert.True(WarPages.WaitForLog(h, "当前没有符合攻击条件的城市"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("当前没有符合攻击条件的城市"), h.LogBox);
 
                 // 许昌's war starts in 15 minutes: not within 10 minutes, within half an hour
                 Control page = WarPages.Open(h, "势力城战");
@@ -222,7 +207,7 @@ namespace KingAssist.Tests
                     buff.SelectedIndex = 1;
                     auto.Checked = true;
                 });
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支防守队伍到<许昌>"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支防守队伍到<许昌>"), h.LogBox);
             }
         }
 
@@ -238,7 +223,7 @@ namespace KingAssist.Tests
                 Control page = WarPages.Open(h, "势力城战");
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, page, "chkAutoNationWar").Checked = true);
 
-                Assert.True(h.WaitUntil(() => WarPages.Log(h).Split('\n').Count(l => l.Contains("当前不是国战时间，自动城战将在")) == 2), WarPages.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Split('\n').Count(l => l.Contains("当前不是国战时间，自动城战将在")) == 2), h.LogBox);
                 Thread.Sleep(1500);
                 Assert.False(h.WaitForRequest("World.citySituationDetail", 0));
                 Assert.False(h.WaitForRequest("Corps.getNationalRank", 0));
@@ -255,8 +240,8 @@ namespace KingAssist.Tests
                 Control page = WarPages.Open(h, "势力城战");
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, page, "chkAutoNationWar").Checked = true);
 
-                Assert.True(WarPages.WaitForLog(h, "攻城略地成功派遣一支队伍"), WarPages.Log(h));
-                Assert.DoesNotContain("成功派遣一支防守队伍", WarPages.Log(h));
+                Assert.True(h.WaitForLog("攻城略地成功派遣一支队伍"), h.LogBox);
+                Assert.DoesNotContain("成功派遣一支防守队伍", h.LogBox);
                 Assert.Equal(new[] { "{\"cityId\":4}" }, WarPages.Sent(h, "NationalWar.leaveWar"));
                 Assert.Single(WarPages.Sent(h, "NationalWar.sendCorpsReserveTroops"));
                 Assert.False(h.Client.PausePersonalWar);
@@ -274,7 +259,7 @@ namespace KingAssist.Tests
 
                 // the first row (T1, attack, 洛阳) is selected
                 WarPages.Do(h, () => WarPages.Get<Button>(h, page, "btnRetreatTroop").PerformClick());
-                Assert.True(WarPages.WaitForLog(h, "成功召回一支队伍"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功召回一支队伍"), h.LogBox);
                 Assert.True(h.WaitUntil(() => h.Ui(() => troops.Items.Count == 2)), "one recalled");
 
                 WarPages.Do(h, () => WarPages.Get<Button>(h, page, "btnRetreatAllRightTroop").PerformClick());
@@ -305,9 +290,9 @@ namespace KingAssist.Tests
                     targets.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
 
                 WarPages.Do(h, () => WarPages.Get<CheckBox>(h, page, "chkAutoPersonalWar").Checked = true);
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支进攻队伍到<陈留>"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支进攻队伍到<陈留>"), h.LogBox);
                 Assert.True(h.WaitForRequest("NationalWar.leaveWar"));
-                Assert.Contains("当前没有符合防守条件的城市", WarPages.Log(h));
+                Assert.Contains("当前没有符合防守条件的城市", h.LogBox);
                 Assert.Equal(new[] { "{\"cityId\":5,\"side\":\"LEFT\"}" }, WarPages.Sent(h, "NationalWar.chooseSide"));
                 Assert.True(h.Client.PauseCorpWar);
             }
@@ -392,16 +377,16 @@ namespace KingAssist.Tests
 
                 // food below the floor of 200000
                 WarPages.Do(h, () => { food.Checked = true; auto.Checked = true; });
-                Assert.True(WarPages.WaitForLog(h, "根据设置暂停个人城战，2小时后再试"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("根据设置暂停个人城战，2小时后再试"), h.LogBox);
 
                 // 120 kills, over the cap of 30
                 WarPages.Do(h, () => { auto.Checked = false; food.Checked = false; kills.Checked = true; auto.Checked = true; });
-                Assert.True(WarPages.WaitForLog(h, "个人杀敌达到120，根据设置停止个人城战"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("个人杀敌达到120，根据设置停止个人城战"), h.LogBox);
                 Assert.False(h.WaitForRequest("World.citySituationDetail", 0));
 
                 // 陈留 is defended; its troop fills the one slot, so 许昌 is not attacked
                 WarPages.Do(h, () => { auto.Checked = false; kills.Checked = false; auto.Checked = true; });
-                Assert.True(WarPages.WaitForLog(h, "成功派遣一支防守队伍到<陈留>"), WarPages.Log(h));
+                Assert.True(h.WaitForLog("成功派遣一支防守队伍到<陈留>"), h.LogBox);
                 Thread.Sleep(2500);
                 Assert.Equal(new[] { "{\"cityId\":5}" }, WarPages.Sent(h, "NationalWar.enterWar"));
                 Assert.Equal(new[] { "{\"cityId\":5,\"side\":\"RIGHT\"}" }, WarPages.Sent(h, "NationalWar.chooseSide"));

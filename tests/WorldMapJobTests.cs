@@ -3,7 +3,7 @@
  * the player's city, the wheel zoom around the pointer, the search by name, hero or spell code, the
  * city menu (what it offers per city) and its runs: go there, the bandit sweep and hero visit
  * dialogs, adding a personal-war target. PageJobs holds the few steps the page tests share:
- * showing a tab as a user clicks it, reaching a page's controls, the log box, counting requests.
+ * showing a tab as a user clicks it, reaching a page's controls (the log box and the requests are the harness's).
  */
 using System;
 using System.Collections.Generic;
@@ -40,16 +40,6 @@ namespace KingAssist.Tests
                 h.Form.ert4609657.MainTab.SelectedTab = page;
                 return page.Controls[0];
             });
-        }
-
-        public static string Log(ProgramHarness h)
-        {
-            return h.Ui(() => Get<RichTextBox>(h.Form.ert4609657, "m_rchMessage").Text);
-        }
-
-        public static int Count(ProgramHarness h, string action)
-        {
-            return h.Requests.Count(r => r == action || r.StartsWith(action + " "));
         }
 
         /// <summary>A formation of the player's as the formation editor saves it, then the lists refreshed.</summary>
@@ -207,13 +197,13 @@ namespace KingAssist.Tests
                 Assert.Contains("Rogue.startRogueKill {\"cityId\":5,\"rogueType\":\"NORMAL\"}", h.Requests);
                 Assert.Contains("Campaign.saveFormation {\"chief\":1,\"heros\":[{\"index\":1,\"x\":-2,\"y\":0},{\"index\":2,\"x\":-3,\"y\":0}]}", h.Requests);
                 Assert.Contains("Rogue.startRogueGangKill {\"cityId\":5,\"rogueType\":\"NORMAL\",\"rogueKillCount\":2}", h.Requests);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("完成2次普通剿匪扫荡")), PageJobs.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("完成2次普通剿匪扫荡")), h.LogBox);
 
                 ClickCity(h, map, chenliu);
                 ClickMenu(h, map, "切磋英雄<典韦>");
                 Assert.True(h.WaitForRequest("Hero.matchHero"), "match");
                 Assert.Contains("Hero.matchHero {\"heroName\":\"典韦\"}", h.Requests);
-                Assert.True(h.WaitUntil(() => PageJobs.Log(h).Contains("切磋英雄战斗成功")), PageJobs.Log(h));
+                Assert.True(h.WaitUntil(() => h.LogBox.Contains("切磋英雄战斗成功")), h.LogBox);
 
                 ClickCity(h, map, chenliu);
                 ClickMenu(h, map, "添加个人城战(攻击)");
