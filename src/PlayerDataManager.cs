@@ -1,83 +1,133 @@
 /*
- * The player's hero store: the hero list as the server last sent it, kept sorted by power (the
- * strongest first, as PickHeroesByPower expects), with lookup by hero index. The full list and
- * single-hero updates are merged by idx, so a known hero keeps its object. Callers lock the list
- * while they walk it.
+ * Caches the player's heroes in one list, and every method here locks that list while it reads or
+ * writes. Incoming heroes are matched by idx. A known hero is passed together with the cached one
+ * to GameUtils.CopyMatchingMembers, and the cached instance stays in the list. An unknown hero is
+ * appended. After each batch or single update, the list is re-sorted with
+ * HeroDisplayDataVoPowerCompare.
  */
+using System;
 using System.Collections.Generic;
 using KingAssist.Game;
 
 namespace KingAssist
 {
     /// <summary>
-    /// 武将数据
+    /// 武将列表
     /// </summary>
     class PlayerDataManager
     {
-        // 武将列表
-        public List<HeroInfo> pio4572451 = new List<HeroInfo>();
-
-        // 根据武将Index获取武将信息
-        public HeroInfo tyu4578707(int idx)
+        public List<HeroInfo> pio4572451;
+        public PlayerDataManager()
         {
+            pio4572451 = new List<HeroInfo>();
+        }
+        /// <summary>
+        /// 批量添加武将列表
+        /// </summary>
+        /// <param name="respVo"></param>
+        public void uty4593901(MissionHerosVo respVo)
+        {
+            // A response without heros leaves the cache untouched. Entries that are not HeroInfo are
+            // skipped one by one.
+            if (respVo.heros == null)
+                return;
+
             lock (pio4572451)
             {
-                foreach (HeroInfo hero in pio4572451)
+                HeroInfo heroVo;
+                bool bExisted;
+                for (int i = 0; i < respVo.heros.Length; i++)
                 {
-                    if (hero.idx == idx)
+                    heroVo = respVo.heros.GetValue(i) as HeroInfo;
+                    if (heroVo == null)
+                        continue;
+
+                    bExisted = false;
+                    foreach (HeroInfo item in pio4572451)
                     {
-                        return hero;
+                        if (item.idx == heroVo.idx)
+                        {
+                            GameUtils.CopyMatchingMembers(heroVo, item);
+                            bExisted = true;
+                            break;
+                        }
+                    }
+                    if (!bExisted)
+                        pio4572451.Add(heroVo);
+                }
+
+                // Sorts once per batch rather than after each hero.
+                pio4572451.Sort(new HeroDisplayDataVoPowerCompare());
+            }
+        }
+        /// <summary>
+        /// 升级等刷新
+        /// </summary>
+        /// <param name="heroVo"></param>
+        public void uty4593901(HeroInfo heroVo)
+        {
+            if (heroVo == null)
+                return;
+
+            lock (pio4572451)
+            {
+                bool bExisted = false;
+                foreach (HeroInfo item in pio4572451)
+                {
+                    if (item.idx == heroVo.idx)
+                    {
+                        GameUtils.CopyMatchingMembers(heroVo, item);
+                        bExisted = true;
+                        break;
+                    }
+                }
+                if (!bExisted)
+                    pio4572451.Add(heroVo);
+
+                pio4572451.Sort(new HeroDisplayDataVoPowerCompare());
+            }
+        }
+        /// <summary>
+        /// Returns the first cached instance with this idx, or null. The lock covers only the
+        /// search, so the caller uses the object unlocked.
+        /// </summary>
+        public HeroInfo tyu4578707(int index)
+        {
+            HeroInfo hVo = null;
+            lock (pio4572451)
+            {
+                foreach (HeroInfo item in pio4572451)
+                {
+                    if (item.idx == index)
+                    {
+                        hVo = item;
+                        break;
                     }
                 }
             }
-            return null;
+
+            return hVo;
         }
-
-        // 武将列表
-        public void uty4593901(MissionHerosVo heroes)
+        /// <summary>
+        /// Uses exact == string comparison. If names repeat, the hero that comes first in sort
+        /// order is returned.
+        /// </summary>
+        public HeroInfo FindByName(string name)
         {
-            if (heroes.heros == null)
-                return;
-
+            HeroInfo hVo = null;
             lock (pio4572451)
             {
-                foreach (object obj in heroes.heros)
+                foreach (HeroInfo item in pio4572451)
                 {
-                    Merge(obj as HeroInfo);
-                }
-                pio4572451.Sort(ComparePower);
-            }
-        }
-
-        // 升级等刷新单个武将
-        public void uty4593901(HeroInfo hero)
-        {
-            lock (pio4572451)
-            {
-                Merge(hero);
-                pio4572451.Sort(ComparePower);
-            }
-        }
-
-        private void Merge(HeroInfo hero)
-        {
-            if (hero == null)
-                return;
-
-            foreach (HeroInfo item in pio4572451)
-            {
-                if (item.idx == hero.idx)
-                {
-                    GameUtils.CopyMatchingMembers(hero, item);
-                    return;
+                    if (item.nm == name)
+                    {
+                        hVo = item;
+                        break;
+                    }
                 }
             }
-            pio4572451.Add(hero);
-        }
 
-        private static int ComparePower(HeroInfo a, HeroInfo b)
-        {
-            return b.power.CompareTo(a.power);
+            return hVo;
         }
     }
 }

@@ -40,6 +40,7 @@ namespace KingAssist
         public void Start()
         {
             m_Status = ActionStatus.Doing;
+            User.TopForm.ert4609657.BeginInvoke(new GameClient.VoidHandler(User.TopForm.ert4609657.UpdateAutoUpgradeUI));
             Change(0);
         }
 

@@ -242,9 +242,12 @@ namespace KingAssist.Tests
             }
         }
 
-        static readonly string Level25 = ProgramHarness.Scenario("{\"p\":\"LEVEL\",\"v\":\"45\"}", "{\"p\":\"LEVEL\",\"v\":\"25\"}");
+        // 曹仁 (idx 3) below the player's level; 初级经验书 raises him to it
+        static readonly string Level25 = ProgramHarness.Scenario("{\"p\":\"LEVEL\",\"v\":\"45\"}", "{\"p\":\"LEVEL\",\"v\":\"25\"}",
+            "\"nm\":\"曹仁\",\"lv\":43,", "\"nm\":\"曹仁\",\"lv\":24,", "\"nm\":\"曹仁\",\"lv\":44,", "\"nm\":\"曹仁\",\"lv\":25,");
 
-        // Job 8: below level 30 auto-levelling runs with its overlay: pause and start, hide, never again.
+        // Job 8: below level 30 auto-levelling opens the city stages, explores the next area and gives
+        // the main hero below the player's level 初级经验书, with its overlay: pause and start, hide, never again.
         [Fact]
         public void AutoLevellingBelowThirtyPausesStartsHidesAndIsSwitchedOff()
         {
@@ -258,7 +261,16 @@ namespace KingAssist.Tests
                 Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text) == "自动升级已暂停"), "paused: " + h.LogBox);
                 Assert.Contains("自动升级已暂停", h.LogBox);
                 Click(h, panel, "btnAutoUpgrade");
-                Assert.True(h.WaitUntil(() => h.Client.IsAutoUpgrading()), "started again");
+                Assert.True(h.WaitUntil(() => h.Ui(() => Find<Label>(panel, "labelUpgradeStatus").Text == "正在升级..." && Find<Button>(panel, "btnAutoUpgrade").Text == "暂停升级")), "started again");
+                Assert.True(h.WaitForRequest("World.exploreWorldArea", 180000), h.LogBox);
+                Assert.Contains(h.Sent("Campaign.getAttFormation"), r => r.Contains("OPEN_CITY"));
+                Assert.Contains(h.Sent("World.doAttackCity"), r => r.Contains("\"cityId\":6"));
+                Assert.Contains(h.Sent("Bag.useItem"), r => r.Contains("\"index\":3"));
+                Assert.Equal(25, h.Player.iop4582700.tyu4578707(3).lv);
+                string log = h.LogBox;
+                Assert.DoesNotContain("was not present", log);
+                Assert.DoesNotContain("outside the bounds", log);
+                Assert.DoesNotContain("Object reference", log);
                 Click(h, panel, "btnHideAutoUpgrade");
                 Assert.True(h.WaitUntil(() => !h.Ui(() => Find<GroupBox>(panel, "grpAutoUpgrade").Visible)), "hidden");
                 h.Ui(() => Find<CheckBox>(panel, "chkNeverUpgrade").Checked = true);
@@ -360,6 +372,7 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(scenario, true, answer))
             {
                 Assert.True(h.WaitUntil(() => h.AssistLog.Contains("[assist] 07 CARD-2)本机测试_1)" + h.LoginName + ")刘玄德")), h.AssistLog);
+                Assert.Contains("[assist] 95 kingstub.local|stub_player)70", h.AssistLog);
                 Assert.True(h.WaitUntil(() => Shown(h, "充值失败：充值卡无效")), "answer shown");
                 Menu(h, "menuRechargeCorp");
                 Assert.True(h.WaitUntil(() => h.AssistLog.Contains("[assist] 13 CARD-2)本机测试_1)1)桃园")), h.AssistLog);
@@ -388,21 +401,29 @@ namespace KingAssist.Tests
             }
         }
 
-        // Job 12: the launch page asks for a verification code; ValidateForm's answer is sent.
+        // Job 12: the launch page asks for a verification code; ValidateForm shows its picture, its answer is sent.
         [Fact]
         public void TheVerificationCodeAskedIsAnsweredFromValidateForm()
         {
+            Form dialog = null;
             Func<Form, bool> answer = f =>
             {
                 if (f is ValidateForm)
                 {
-                    Find<TextBox>(f, "textAnswer").Text = "4711";
-                    Find<Button>(f, "btnOK").PerformClick();
+                    dialog = f;
                 }
                 return f is ValidateForm;
             };
             using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario() + "\nvalidatecode 4711\n", true, answer))
             {
+                // the code's picture, not the broken-image mark
+                Assert.True(h.WaitUntil(() => dialog != null && h.Ui(() => Find<PictureBox>(dialog, "picCode").Image?.Width == 100)), "code picture");
+                h.Ui(() =>
+                {
+                    Find<TextBox>(dialog, "textAnswer").Text = "4711";
+                    Find<Button>(dialog, "btnOK").PerformClick();
+                    return true;
+                });
                 Assert.True(h.WaitForRequest("GET /game?logincode=" + h.LoginName + "&validatecode=4711"));
                 Assert.Contains("GET /validatecode", h.Requests);
                 Assert.True(h.WaitForRequest("Login.loginFinish"));

@@ -110,6 +110,11 @@ namespace KingAssist.Tests
 
         void UiThread()
         {
+            // Mono's WindowsFormsSynchronizationContext posts every UI thread's async completions (the
+            // code picture of PictureBox.LoadAsync) to one control of the first UI thread: this one's.
+            Control marshal = new Control();
+            marshal.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, marshal);
             System.Windows.Forms.Timer dialogTimer = new System.Windows.Forms.Timer();
             dialogTimer.Interval = 100;
             dialogTimer.Tick += delegate { CloseDialogs(); };

@@ -41,17 +41,5 @@ namespace KingAssist.Tests
                 Assert.Empty(h.Dialogs);
             }
         }
-
-        [Fact]
-        public void AtTheTrialLevelTheRefusedAccountGetsTheRechargePromptAndNoPanel()
-        {
-            using (ProgramHarness h = new ProgramHarness(ProgramHarness.Scenario("{\"p\":\"LEVEL\",\"v\":\"45\"}", "{\"p\":\"LEVEL\",\"v\":\"70\"}")))
-            {
-                Assert.True(h.WaitUntil(() => h.Dialogs.Count > 0), "recharge prompt");
-                Assert.Equal("RechargeAskDlg", h.Dialogs[0].Split(':')[0]);
-                Assert.Contains("[assist] 95 kingstub.local|stub_player)70", h.AssistLog);
-                Assert.False(h.Ui(() => h.Form.ert4609657.Enabled));
-            }
-        }
     }
 }

@@ -6,7 +6,7 @@ namespace KingAssist.Game
 	/// <summary>
 	/// 资源交易信息
 	/// </summary>
-	class ActionLimitInfo : JsonModel
+	class ActionLimitInfo : VoBase
 	{
 		/// <summary>
 		/// 剩余次数

@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class ArenaStatusVo : KingAssist.FrameWork.JsonModel
+	internal class ArenaStatusVo : KingAssist.FrameWork.GameDataBase
 	{
 		public int arena;
 

@@ -6,7 +6,7 @@ using System;
 
 namespace KingAssist.Game
 {
-    class ArmamentTrainVo : KingAssist.FrameWork.JsonModel
+    class ArmamentTrainVo : FrameWork.VoBase
     {
         public Array armaments;
         public int freeRefreshTime;

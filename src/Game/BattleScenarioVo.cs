@@ -6,7 +6,7 @@ using System;
 
 namespace KingAssist.Game
 {
-	internal class BattleScenarioVo : KingAssist.FrameWork.JsonModel
+	internal class BattleScenarioVo : KingAssist.FrameWork.GameDataBase
 	{
 		public BattleScenarioVo()
 		{

@@ -11,7 +11,7 @@ namespace KingAssist.Game
     /// 剧情章节列表
     /// </summary>
     [Serializable]
-    class ChapterListVo : JsonModel
+    class ChapterListVo : VoBase
     {
         public Array data;
 

@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class CityInfo2 : JsonModel
+    class CityInfo2 : VoBase
     {
         public int cityId;
         public string cityName;

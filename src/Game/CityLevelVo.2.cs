@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class CityLevelVo : KingAssist.FrameWork.JsonModel
+	internal class CityLevelVo : KingAssist.FrameWork.GameDataBase
 	{
 		public int cityId;
 

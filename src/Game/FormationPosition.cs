@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class FormationPosition : JsonModel
+    class FormationPosition : VoBase
     {
         public int index;
         public int x;

@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-    internal class GoldPurchaseState : KingAssist.FrameWork.JsonModel
+    internal class GoldPurchaseState : KingAssist.FrameWork.VoBase
     {
         public int       buyTimes;
         public int       gold;

@@ -5,7 +5,7 @@ using System;
 
 namespace KingAssist.Game
 {
-	internal class HeroListVo : KingAssist.FrameWork.JsonModel
+	internal class HeroListVo : KingAssist.FrameWork.GameDataBase
 	{
 		public HeroListVo()
 		{

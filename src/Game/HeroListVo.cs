@@ -6,7 +6,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class HeroListVo : JsonModel
+    class HeroListVo : VoBase
     {
         public System.Array heros;
 

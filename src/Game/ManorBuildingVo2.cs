@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class ManorBuildingVo2 : JsonModel
+    class ManorBuildingVo2 : VoBase
     {
         public DisplayManorBuildingVo building;
     }

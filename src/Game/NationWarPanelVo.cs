@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class NationWarPanelVo : KingAssist.FrameWork.JsonModel
+	internal class NationWarPanelVo : KingAssist.FrameWork.GameDataBase
 	{
 		public DisplayNationalWarVo disp;
 	}

@@ -10,7 +10,7 @@ namespace KingAssist.Game
     /// 查询角色响应值
     /// </summary>
     [Serializable]
-    class NicknameInfoVo : JsonModel
+    class NicknameInfoVo : VoBase
     {
         public string nickname;
         public string rsesp;

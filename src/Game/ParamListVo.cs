@@ -8,7 +8,7 @@ using KingAssist.FrameWork;
 namespace KingAssist.Game
 {
     [Serializable]
-    class ParamListVo : JsonModel
+    class ParamListVo : VoBase
     {
         public int index;
         public int num;

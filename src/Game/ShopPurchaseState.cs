@@ -5,7 +5,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class ShopPurchaseState : JsonModel
+    class ShopPurchaseState : GameDataBase
     {
         public int buyTimes;
         public int gold;

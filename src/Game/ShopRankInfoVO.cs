@@ -10,7 +10,7 @@ namespace KingAssist.Game
     /// <summary>
     /// 竞技场排行信息
     /// </summary>
-    class ArenaStatusVo : KingAssist.FrameWork.JsonModel
+    class ArenaStatusVo : FrameWork.VoBase
     {
         public int rank;
         public int highest;
@@ -21,7 +21,7 @@ namespace KingAssist.Game
         public int rwdRank;
     }
 
-    class DisplayRankListVo : KingAssist.FrameWork.JsonModel
+    class DisplayRankListVo : FrameWork.VoBase
     {
         public Array list;
 

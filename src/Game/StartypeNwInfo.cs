@@ -6,12 +6,12 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class NationalWarInfoVo : JsonModel
+    class NationalWarInfoVo : VoBase
     {
         public DisplayNationalWarVo disp;
     }
 
-    class CampaignStatusVo2 : JsonModel
+    class CampaignStatusVo2 : VoBase
     {
         public int arena;
         public int lmarch;

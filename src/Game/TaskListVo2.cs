@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TaskListVo2:JsonModel
+    class TaskListVo2:VoBase
     {
         public System.Array tasks;
 

@@ -11,7 +11,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TeamInfo : JsonModel
+    class TeamInfo : VoBase
     {
         public const int MaxTeamSize = 5;
 

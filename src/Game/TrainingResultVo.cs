@@ -12,7 +12,7 @@ namespace KingAssist.Game
     /// 官衙修炼完成响应
     /// </summary>
     [Serializable]
-    class TrainingResultVo : JsonModel
+    class TrainingResultVo : VoBase
     {
         public int gainExp;
         public int heroIndex;

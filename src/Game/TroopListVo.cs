@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class TroopListVo : JsonModel
+    class TroopListVo : VoBase
     {
         public Array TroopList;
 

@@ -3,7 +3,7 @@
  */
 namespace KingAssist.Game
 {
-	internal class TroopStatsVo : KingAssist.FrameWork.JsonModel
+	internal class TroopStatsVo : KingAssist.FrameWork.GameDataBase
 	{
 		public int lAtt;
 

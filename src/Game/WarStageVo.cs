@@ -7,7 +7,7 @@ using KingAssist.FrameWork;
 
 namespace KingAssist.Game
 {
-    class WarStageVo : JsonModel
+    class WarStageVo : VoBase
     {
         public string beginDlg;
         public string endDlg;

@@ -81,7 +81,7 @@ namespace KingAssist.Stubs
             return zip.ToArray();
         }
 
-        static void AddEntry(ZipOutputStream zipOut, string name, byte[] data)
+        public static void AddEntry(ZipOutputStream zipOut, string name, byte[] data)
         {
             Crc32 crc = new Crc32();
             crc.Update(data);

@@ -7,11 +7,11 @@
  * HTTP on Port:
  *   GET  /game?logincode=..        launch page: <embed id="game" src="movie" flashvars="var..."/>
  *                                  (while a validatecode is set and not given: an <img id="validatecode">)
- *   GET  /validatecode             the code, as text (stands in for the code image)
+ *   GET  /validatecode             the code image: the code drawn as a PNG picture
  *   GET  /version.zip              version archive: one entry version.xml holding the "version" lines
  *   GET  /res/config/config.cfg..  config archive: GameDataPacker.Pack(dataDir)
  *   POST /gateway                  body {"act":..,"sid":..,"body":".."}; answer = the action's next
- *                                  reply (the last one repeats), then its pushes go to every push
+ *                                  reply (the last one repeats), sent after its pushes went to every push
  *                                  connection; an action the scenario lacks gets a "style":"ERROR" reply
  * Push port: lines of UTF-8 ended by '\n'; pushes are {"_type":"Name",...}; lines from the client
  * (the session bind) are written to the output.
@@ -22,12 +22,13 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace KingAssist.Stubs
@@ -324,7 +325,7 @@ namespace KingAssist.Stubs
             }
             else if (path.StartsWith("/validatecode"))
             {
-                Answer(stream, "200 OK", "text/plain", Encoding.UTF8.GetBytes(m_ValidateCode));
+                Answer(stream, "200 OK", "image/png", ValidateCodePicture());
             }
             else if (path.StartsWith("/version.zip"))
             {
@@ -347,21 +348,26 @@ namespace KingAssist.Stubs
             }
         }
 
+        private byte[] ValidateCodePicture()
+        {
+            using (Bitmap picture = new Bitmap(100, 30))
+            using (Graphics g = Graphics.FromImage(picture))
+            using (Font font = new Font(FontFamily.GenericMonospace, 16, FontStyle.Bold))
+            {
+                g.Clear(Color.White);
+                g.DrawString(m_ValidateCode, font, Brushes.Black, 4, 2);
+                MemoryStream png = new MemoryStream();
+                picture.Save(png, ImageFormat.Png);
+                return png.ToArray();
+            }
+        }
+
         private byte[] VersionArchive()
         {
             byte[] data = Encoding.UTF8.GetBytes(m_VersionText.ToString());
-            Crc32 crc = new Crc32();
-            crc.Update(data);
             MemoryStream zip = new MemoryStream();
             ZipOutputStream zipOut = new ZipOutputStream(zip);
-            ZipEntry entry = new ZipEntry("version.xml");
-            entry.CompressionMethod = CompressionMethod.Stored;
-            entry.Size = data.Length;
-            entry.CompressedSize = data.Length;
-            entry.Crc = crc.Value;
-            zipOut.PutNextEntry(entry);
-            zipOut.Write(data, 0, data.Length);
-            zipOut.CloseEntry();
+            GameDataPacker.AddEntry(zipOut, "version.xml", data);
             zipOut.Close();
             return zip.ToArray();
         }
