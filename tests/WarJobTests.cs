@@ -7,6 +7,7 @@
  */
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using KingAssist.Game;
@@ -18,19 +19,23 @@ namespace KingAssist.Tests
     {
         public const string Ping = "\"serverTime\":\"{now}\"";
 
-        /// <summary>The default scenario at 12:00 Beijing server time, with the given (old, new) pairs.</summary>
+        /// <summary>The default scenario at 12:00 Beijing server time, with the given (old, new) pairs; the
+        /// heroes the war entries push (典韦, 张辽, 夏侯惇) come with the war situations already, so each
+        /// page's first pick has them.</summary>
         public static string Noon(params string[] oldNew)
         {
-            return ProgramHarness.Scenario(new[] { Ping, "\"serverTime\":\"1767240000000\"" }.Concat(oldNew).ToArray());
+            string text = ProgramHarness.Scenario(new[] { Ping, "\"serverTime\":\"1767240000000\"" }.Concat(oldNew).ToArray());
+            string heroes = string.Concat(Regex.Matches(text, "push SCHeroUpdate {\"hero\":{\"idx\":[456],.*\n").Cast<Match>().Take(3).Select(m => m.Value));
+            return text.Replace("{\"buff\":1}\n", "{\"buff\":1}\n" + heroes);
         }
 
-        /// <summary>Waits for the panel and the war situations and troops pushed when the pages got the
-        /// player, then opens the tab and returns its page.</summary>
+        /// <summary>Waits for the panel and the war situations, troops and heroes pushed when the pages got
+        /// the player, then opens the tab and returns its page.</summary>
         public static Control Open(ProgramHarness h, string tab)
         {
             Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
             Assert.True(h.WaitUntil(() => h.Player.pio4572404.GetCityInfoByID(129).citySituationVo != null
-                && h.Player.m_NationWarInfo.myTroops.Count >= 3), "war situations and troops pushed");
+                && h.Player.m_NationWarInfo.myTroops.Count >= 3 && h.Player.iop4582700.pio4572451.Count == 6), "war situations, troops and heroes pushed");
             return PageJobs.Tab(h, tab);
         }
 
@@ -215,7 +220,7 @@ namespace KingAssist.Tests
         public void OutsideWarHoursNeitherWarSendsTroops()
         {
             // 05:00 Beijing time
-            string scenario = ProgramHarness.Scenario(WarPages.Ping, "\"serverTime\":\"1767214800000\"");
+            string scenario = WarPages.Noon("\"serverTime\":\"1767240000000\"", "\"serverTime\":\"1767214800000\"");
             using (ProgramHarness h = new ProgramHarness(scenario))
             {
                 Control personal = WarPages.Open(h, "个人城战");
