@@ -134,8 +134,8 @@ namespace KingAssist
         public void MyTimerCallback(Object state)
         {
             // The leave call sits in finally, so the mutex is released even when the routine
-            // throws. The exception is discarded, and because a routine re-arms only at its end, a
-            // throwing pass leaves the timer idle until SetAutoProduce arms it again.
+            // throws. The exception is logged, and because a routine re-arms only at its end, a
+            // throwing pass re-arms the timer here for another try in one hour.
             User.EnterTimerMutex();
             try
             {
@@ -146,9 +146,10 @@ namespace KingAssist
                     _AutoHarvestGJF();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                User.m_Logger.LogImportant("自动生产军械出错：" + ex.Message);
+                m_GJFTimer.Change(60 * 60 * 1000, Timeout.Infinite);
             }
             finally
             {
@@ -170,9 +171,10 @@ namespace KingAssist
                     _AutoHarvestManor();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                User.m_Logger.LogImportant("自动收获封地出错：" + ex.Message);
+                m_HarvestTimer.Change(60 * 60 * 1000, Timeout.Infinite);
             }
             finally
             {
@@ -194,9 +196,10 @@ namespace KingAssist
                     _AutoTrainHero();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                User.m_Logger.LogImportant("训练英雄出错：" + ex.Message);
+                m_TrainHeroTimer.Change(60 * 60 * 1000, Timeout.Infinite);
             }
             finally
             {
