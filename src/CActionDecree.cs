@@ -64,8 +64,14 @@ namespace KingAssist
             if (m_nAction == 0)
             {
                 m_nAction = 1;
-                DoApplySetting(this.EditingDecreeSetting);
-                m_nAction = 0;
+                try
+                {
+                    DoApplySetting(this.EditingDecreeSetting);
+                }
+                finally
+                {
+                    m_nAction = 0;
+                }
             }
         }
 
@@ -76,8 +82,14 @@ namespace KingAssist
             if (m_nAction == 0)
             {
                 m_nAction = 2;
-                DoRetireAll();
-                m_nAction = 0;
+                try
+                {
+                    DoRetireAll();
+                }
+                finally
+                {
+                    m_nAction = 0;
+                }
             }
         }
 
