@@ -78,8 +78,9 @@ namespace KingAssist
 		public override void OnTick()
 		{
 			// While a loot check is pending, the escort step waits so the loot runs first on this
-			// tick.
-			if (m_bAutoYunbiao && !m_bCheckJiebiao)
+			// tick, and the escort step runs after it.
+			bool bLootFirst = m_bCheckJiebiao;
+			if (m_bAutoYunbiao && !bLootFirst)
 			{
 				DoYunbiao();
 			}
@@ -88,6 +89,11 @@ namespace KingAssist
 			{
 				m_bCheckJiebiao = false;
 				DoJiebiao();
+			}
+
+			if (m_bAutoYunbiao && bLootFirst)
+			{
+				DoYunbiao();
 			}
 		}
 
@@ -158,13 +164,17 @@ namespace KingAssist
 				{
 					// Remaining escort time is (endTime minus server seconds) × 1000. For example,
 					// 90 s left gives 90,000 ms, so the next tick comes at 92 s. When this is 0 or
-					// less, nothing is rescheduled.
+					// less, the status is polled again after 2 s.
 					int ms = (int) ((long) rsp.runningInfo.endTime - (long) User.Player.GetServerSecondTime()) * 1000;
 					if (ms > 0)
 					{
 						var t = new TimeSpan(0, 0, 0, 0, ms);
 						User.LogInfo(string.Format("正在运镖，下次将在{0}以后进行", t));
 						Change((int) t.TotalMilliseconds + 2000);
+					}
+					else
+					{
+						Change(2000);
 					}
 				}
 				else if (rsp.status == 0 && rsp.idleInfo != null)

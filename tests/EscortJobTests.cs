@@ -123,6 +123,23 @@ namespace KingAssist.Tests
         }
 
         [Fact]
+        public void LootSwitchedOnWithTheEscortLetsTheEscortStartAfterTheLoots()
+        {
+            using (ProgramHarness h = new ProgramHarness(At(12, 0)))
+            {
+                Control page = PageJobs.Tab(h, "镖行四海");
+                Set(h, page, "txtSilverRefresh", "1");
+                h.Ui(() =>
+                {
+                    PageJobs.Get<CheckBox>(page, "chkJiebiao").Checked = true;
+                    return PageJobs.Get<CheckBox>(page, "chkAutoYunbiao").Checked = true;
+                });
+                Assert.True(h.WaitForRequest("Escort.startEscort"), h.LogBox);
+                Assert.Equal(2, h.Sent("Escort.loot").Length);
+            }
+        }
+
+        [Fact]
         public void LootPicksByQualityCountryWhiteAndBlackListsWithEnemiesImported()
         {
             // The player's corps (1) from the login on; the country list puts it in country 1.
