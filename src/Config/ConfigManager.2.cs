@@ -114,7 +114,7 @@ namespace KingAssist.Config
             catch (System.Exception ex)
             {
                 success = false;
-                User.showSystemMsg("LoadFromBytes: " + ex.Message);
+                if (User != null) User.showSystemMsg("LoadFromBytes: " + ex.Message);
             }
             return success;
         }
@@ -131,7 +131,7 @@ namespace KingAssist.Config
             catch (System.Exception ex)
             {
                 success = false;
-                User.showSystemMsg("LoadFromFile: " + ex.Message);
+                if (User != null) User.showSystemMsg("LoadFromFile: " + ex.Message);
             }
             return success;
         }
@@ -222,7 +222,7 @@ namespace KingAssist.Config
             }
             catch (System.Exception ex)
             {
-                User.showSystemMsg("LoadConfigUrl: " + ex.Message);
+                if (User != null) User.showSystemMsg("LoadConfigUrl: " + ex.Message);
             }
             return versionId;
         }
