@@ -44,7 +44,7 @@ namespace KingAssist.Config
         }
     }
 
-    internal class LevelConfig
+    internal class LevelConfigRecord
     {
         public int level;
         public int playLevel;
