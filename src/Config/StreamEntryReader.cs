@@ -90,7 +90,10 @@ namespace KingAssist.Config
         public String ReadString(Int16 nBytes)
         {
             byte[] sBytes = new byte[nBytes];
-            LastRead += FileStreamImpl.Read(sBytes, 0, nBytes);
+            int nRead = 0, n;
+            while (nRead < nBytes && (n = FileStreamImpl.Read(sBytes, nRead, nBytes - nRead)) > 0)
+                nRead += n;
+            LastRead += nRead;
             String sVal = Encoding.UTF8.GetString(sBytes, 0, nBytes);
             return sVal;
         }
