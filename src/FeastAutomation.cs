@@ -148,8 +148,9 @@ namespace KingAssist
             }
             catch (Exception E)
             {
-                // On any exception, the error is logged and no new Change is made.
+                // On any exception, the error is logged and the next tick comes after a minute.
                 User.LogInfo("_AutoHeroFeast: " + E.Message);
+                base.Change(60 * 1000);
             }
         }
 
