@@ -378,7 +378,7 @@ namespace KingAssist
             {
                 // 阵型信息是否改变
                 FormationInfo storedInfo = m_User.Player.ZhenxingData.GetZhenxingInfo(m_EditingZhenxingName);
-                if (!storedInfo.IsSameFormation(info))
+                if (info != null && !storedInfo.IsSameFormation(info))
                 {
                     SaveZhenxing(info);
                 }
@@ -542,6 +542,7 @@ namespace KingAssist
             // 刷新英雄列表
             zhenxingUI.ClearHeroes();
             zhenxingUI.FoceDraw();
+            RefreshHeroList();
 
             // 重新选一个阵型
             if (listZheng.Items.Count > 0)
@@ -643,7 +644,14 @@ namespace KingAssist
             {
                 m_User.Player.ZhenxingData.RemoveZhenxingInfo(m_EditingZhenxingName);
                 m_bListChanged = true;
-                listZheng.Items.RemoveAt(listZheng.SelectedIndex);
+                for (int i = listZheng.Items.Count - 1; i >= 0; --i)
+                {
+                    FormationInfo item = listZheng.Items[i] as FormationInfo;
+                    if (item != null && item.name == m_EditingZhenxingName)
+                    {
+                        listZheng.Items.RemoveAt(i);
+                    }
+                }
             }
 
             zhenInfo.name = txtSaveName.Text.Trim();
