@@ -292,7 +292,7 @@ namespace KingAssist
 			else
 			{
 				Formation zhenxingInfo = this.m_EditManager.GetFormation(this.m_EditingZhenxingName);
-				if (!zhenxingInfo.IsSameFormation(currentZhengxingInfo))
+				if (currentZhengxingInfo != null && !zhenxingInfo.IsSameFormation(currentZhengxingInfo))
 				{
 					this._Zhengxing_Save_Create(currentZhengxingInfo);
 				}
@@ -449,6 +449,7 @@ namespace KingAssist
 				this.m_EditingZhenxingName = string.Empty;
 				this.battleZhenUI1.ClearFormation();
 				this.battleZhenUI1.FoceDraw();
+				this.UpdateNoUseHeroList();
 				if (this.listZheng.Items.Count > 0)
 				{
 					this.listZheng.SelectedIndex = 0;
@@ -532,7 +533,15 @@ namespace KingAssist
 			{
 				this.m_EditManager.RemoveFormation(this.m_EditingZhenxingName);
 				this.m_bListChanged = true;
-				this.listZheng.Items.RemoveAt(this.listZheng.SelectedIndex);
+				for (int i = 0; i < this.listZheng.Items.Count; i++)
+				{
+					Formation listItem = this.listZheng.Items[i] as Formation;
+					if (listItem != null && listItem.name == this.m_EditingZhenxingName)
+					{
+						this.listZheng.Items.RemoveAt(i);
+						break;
+					}
+				}
 			}
 			currentZhengxingInfo.name = this.txtSaveName.Text.Trim();
 			this._Zhengxing_Save_Create(currentZhengxingInfo);
