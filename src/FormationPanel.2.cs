@@ -204,8 +204,11 @@ namespace KingAssist
             if (this.Visible == false) //如果控件不在当前显示页面
                 return;
 
-            PaintEventArgs pea = new PaintEventArgs(this.CreateGraphics(), this.DisplayRectangle);
-            this.OnPaint(pea);
+            using (Graphics g = this.CreateGraphics())
+            {
+                PaintEventArgs pea = new PaintEventArgs(g, this.DisplayRectangle);
+                this.OnPaint(pea);
+            }
         }
         /// <summary>
         /// Everything is drawn into a buffer from BufferedGraphicsManager.Current and copied to the
@@ -533,7 +536,7 @@ namespace KingAssist
 
                     //找另外一个做主将
                     int nSelectIndex = m_HeroCtrlList.IndexOf(m_SelectedObj) + 1;
-                    for (int n = 0; n < m_HeroCtrlList.Count; n++)
+                    for (int n = 0; n < m_HeroCtrlList.Count - 1; n++)
                     {
                         if (nSelectIndex >= m_HeroCtrlList.Count)
                         {
