@@ -352,7 +352,7 @@ namespace KingAssist
 
 					//设置下一个最有可能的主将
 					int pos = m_posList.IndexOf(m_selObj) + 1;
-					for (int i = 0; i < m_posList.Count; i++)
+					for (int i = 0; i < m_posList.Count - 1; i++)
 					{
 						if (pos >= m_posList.Count)
 						{
@@ -465,8 +465,11 @@ namespace KingAssist
 
 			// Paints at once with a new Graphics instead of invalidating, and draws nothing while
 			// the control is hidden.
-			PaintEventArgs eventArgs = new PaintEventArgs(this.CreateGraphics(), this.DisplayRectangle);
-			OnPaint(eventArgs);
+			using (Graphics g = this.CreateGraphics())
+			{
+				PaintEventArgs eventArgs = new PaintEventArgs(g, this.DisplayRectangle);
+				OnPaint(eventArgs);
+			}
 		}
 
 		/// <summary>
