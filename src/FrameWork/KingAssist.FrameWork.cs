@@ -225,6 +225,7 @@ namespace KingAssist.FrameWork
             catch (System.Exception e)
             {
                 LogInfo("InitSetting: " + e.Message);
+                m_SettingXmlDoc.RemoveAll();
                 XmlElement xmlElement = m_SettingXmlDoc.CreateElement("setting");
                 m_SettingXmlDoc.AppendChild(xmlElement);
             }
