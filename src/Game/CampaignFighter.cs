@@ -209,7 +209,7 @@ namespace KingAssist.Game
             }
             catch (Exception)
             {
-
+                ret = RequestResult.Error;
             }
             finally
             {
