@@ -49,8 +49,11 @@ namespace KingAssist.Game
                 // name is ignored.
                 ZhengxingListDict[zhenInfo.name].chief = zhenInfo.chief;
                 // The list is cleared before AddRange so the slots are replaced, not appended.
-                ZhengxingListDict[zhenInfo.name].PosVoList.Clear();
-                ZhengxingListDict[zhenInfo.name].PosVoList.AddRange(zhenInfo.PosVoList);
+                if (!ReferenceEquals(ZhengxingListDict[zhenInfo.name], zhenInfo))
+                {
+                    ZhengxingListDict[zhenInfo.name].PosVoList.Clear();
+                    ZhengxingListDict[zhenInfo.name].PosVoList.AddRange(zhenInfo.PosVoList);
+                }
             }
         }
 
