@@ -138,6 +138,7 @@ namespace KingAssist.Game
 			}
 			catch (Exception)
 			{
+				result = GameResult.Error;
 			}
 			finally
 			{
