@@ -208,10 +208,10 @@ internal class GameAssistant : BaseAssistant
                     int diff = 0;
                     foreach (BagItemVo bagItem in Player.BagItems)
                     {
-                        // An existing entry counts as matched only when its idx matches and its
-                        // count differs. The stored count is overwritten, and diff holds the
-                        // signed change. For example, stored 5 and new 8 gives a diff of 3.
-                        if (bagItem.idx == itemVo.idx && bagItem.n != itemVo.n)
+                        // An existing entry counts as matched when its idx matches. The stored
+                        // count is overwritten, and diff holds the signed change. For example,
+                        // stored 5 and new 8 gives a diff of 3.
+                        if (bagItem.idx == itemVo.idx)
                         {
                             name = bagItem.realName;
                             diff = itemVo.n - bagItem.n;
@@ -1527,6 +1527,7 @@ internal class GameAssistant : BaseAssistant
                 return;
             }
             int s = SettingStore.Inst().ReconnectSeconds;
+            m_ReConnectNum = 0;
             OutputDebugString(string.Format("根据用户设置{0}秒后重新连接开始", s));
             // The delay comes from the user setting. For example, 30 seconds schedules
             // ReConnectTimerCallback once after 30,000 ms.
