@@ -1649,6 +1649,7 @@ namespace KingAssist
                     return;
                 }
                 int nSecond = AccountManager.Inst().ReconnectSeconds;
+                m_ReConnectNum = 0;
                 LogInfo(string.Format("根据用户设置{0}秒后重新连接开始", nSecond));
                 m_ReConnectTimer.Change(nSecond * 1000, Timeout.Infinite);
             }
