@@ -328,11 +328,14 @@ namespace KingAssist
 						break;
 					case "64":
 					{
-						// The item is looked up by its name, and its idx is used without a null
-						// check.
+						// The item is looked up by its name and used only when the player
+						// holds it.
 						var item = User.Player.oui4578847("初级经验书");
-						var reqItem = GameUtils.createUseItemRequestVO(item.idx, 1, "3");
-						User.m_MessageBag.UseItem(reqItem);
+						if (item != null)
+						{
+							var reqItem = GameUtils.createUseItemRequestVO(item.idx, 1, "3");
+							User.m_MessageBag.UseItem(reqItem);
+						}
 					}
 						break;
 					case "70":
