@@ -424,6 +424,7 @@ namespace KingAssist
         {
             if(s._type == ResultPagenation.CLIENT_ERROR)
             {
+                m_LoginState = LoginState.Normal;
                 // The error text is decrypted from the packet body and shown asynchronously, so
                 // the receive callback is not held up by the message box.
                 this.BeginInvoke(new AppHelper.StringHandler(ShowMessage), new object[] { SessionHost.Decrypt(s.packetBuffer, s.bodyOffset, s.packetLength) });
