@@ -147,9 +147,10 @@ namespace KingAssist
 
                     User.ShowMessage(string.Format("开始挑战{0}第<{1}>关", AccountMerger.GetStageName("LONG_MARCH"), myStatusVo.curStation + 1));
                     ResultCode ret = User.MapNavigator.RunBattle("LONG_MARCH", enemy, fightZhengxingVo);
-                    // Any result other than Success marks the run as failed. For TimeOut, Error
-                    // and NoFood the loop breaks before this flag is used.
-                    m_isFailed = ret != ResultCode.Success;
+                    // Any result other than Success, TimeOut, Error or NoFood marks the run as
+                    // failed. Those three end the pass and leave the flag clear.
+                    m_isFailed = ret != ResultCode.Success && ret != ResultCode.TimeOut
+                        && ret != ResultCode.Error && ret != ResultCode.NoFood;
 
                     // 显示翻牌奖励
                     if (ret == ResultCode.Success)
