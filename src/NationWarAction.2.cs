@@ -233,11 +233,11 @@ namespace KingAssist
                             continue;
 
                         CityInfo troopCity = User.Player.yut16245756.GetCityInfoByID(troop.city);
-                        // A troop elsewhere is retreated if its city is unknown, if the city is
+                        // A troop elsewhere is retreated if its city is unknown or has no situation data, if the city is
                         // idle with no start time, or, with TimeFirst on, if its battle starts
                         // more than 1200 s after the target's. Example: target at t=1000 and troop
                         // city at t=2300 gives 1300 > 1200, so it is retreated.
-                        if (troopCity == null
+                        if (troopCity == null || troopCity.citySituationVo == null
                             || (troopCity.citySituationVo.st == "IDLE" && troopCity.citySituationVo.startT <= 0)
                             || (TimeFirst && troopCity.citySituationVo.startT - ct.citySituationVo.startT > 1200))
                         {
