@@ -100,6 +100,7 @@ namespace NetConnect
                                     }
                                     else
                                     {
+                                        intLen = -1;
                                         break;
                                     }
                                     // The scan stops at the second delimiter, so i2 is its index
@@ -180,7 +181,42 @@ namespace NetConnect
                                         if (int.TryParse(strType, out _type))
                                         {
                                             // Later packets in the same buffer are parsed with the
-                                            // single-length header only, whatever their type.
+                                            // same header rules as the first one.
+                                            if (_type == 2 || _type == 77)
+                                            {
+                                                int lenStart = 0;
+                                                int dataLen = -1;
+                                                int intLen = -1;
+                                                for (i2 = 3; i2 < _recvSize; i2++)
+                                                {
+                                                    if (PendingData[i2] == 41)
+                                                    {
+                                                        if (lenStart == 0)
+                                                        {
+                                                            str1 = _host.DecodeSegment(PendingData, 3, i2 - 3);
+                                                            if (int.TryParse(str1, out dataLen))
+                                                                lenStart = i2 + 1;
+                                                            else
+                                                                break;
+                                                        }
+                                                        else
+                                                        {
+                                                            str1 = _host.DecodeSegment(PendingData, lenStart, i2 - lenStart);
+                                                            if (!int.TryParse(str1, out intLen))
+                                                                intLen = -1;
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+                                                if (dataLen >= 0 && intLen >= 0 && dataLen <= Int32.MaxValue - intLen - (i2 + 1))
+                                                {
+                                                    PacketLength = dataLen + intLen;
+                                                    PacketOffset = i2 + 1;
+                                                    packSize = PacketOffset + PacketLength;
+                                                    b = true;
+                                                }
+                                            }
+                                            else
                                             for (i2 = 3; i2 < _recvSize; i2++)
                                             {
                                                 if (PendingData[i2] == 41)
