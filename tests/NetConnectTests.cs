@@ -84,7 +84,10 @@ namespace KingAssist.Tests
         {
             Write("02)3)2)abcde");
             Write("77)1)1)xy");
-            Assert.Equal(new[] { "2|abcde", "77|xy" }, Frames(2));
+            // the second length still on its way, and a two-length frame after another in one read
+            Write("02)3)");
+            Write("2)abcde63)2)ok02)1)1)xy");
+            Assert.Equal(new[] { "2|abcde", "77|xy", "2|abcde", "63|ok", "2|xy" }, Frames(5));
         }
 
         [Fact]

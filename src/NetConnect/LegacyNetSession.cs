@@ -95,7 +95,7 @@ namespace NetConnect
                                         aux = _host.DecodeBytes(packetBuffer, 3, i - 3);
                                         if (int.TryParse(aux, out tempLength) && tempLength >= 0)
                                         {
-                                            flag = true;
+                                            flag = false;
                                             // continue moves the scan past the first ')' so that
                                             // the next ')' ends the second length.
                                             _flag = i + 1;
@@ -117,6 +117,7 @@ namespace NetConnect
                                         }
                                         else
                                         {
+                                            tempLength2 = -1;
                                             //说明数据不全，等下次接收命令
                                             break;
                                         }
@@ -208,8 +209,48 @@ namespace NetConnect
                                         aux = _host.DecodeBytes(packetBuffer, 0, 2);
                                         if (int.TryParse(aux, out _type))
                                         {
-                                            // Frames after the first in one buffer are always read
-                                            // with a single length field, whatever their type.
+                                            // Frames after the first in one buffer are read with
+                                            // the same framing as the first, chosen by their type.
+                                            if (_type == 2 || _type == 77)
+                                            {
+                                                int start2 = 0;
+                                                int len1 = -1;
+                                                int len2 = -1;
+                                                for (i = 3; i < _recvSize; ++i)
+                                                {
+                                                    if (packetBuffer[i] == (byte)')')
+                                                    {
+                                                        if (start2 == 0)
+                                                        {
+                                                            aux = _host.DecodeBytes(packetBuffer, 3, i - 3);
+                                                            if (!int.TryParse(aux, out len1) || len1 < 0)
+                                                            {
+                                                                len1 = -1;
+                                                                break;
+                                                            }
+                                                            start2 = i + 1;
+                                                        }
+                                                        else
+                                                        {
+                                                            aux = _host.DecodeBytes(packetBuffer, start2, i - start2);
+                                                            if (!int.TryParse(aux, out len2) || len2 < 0)
+                                                            {
+                                                                len2 = -1;
+                                                            }
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+                                                if (len1 >= 0 && len2 >= 0 &&
+                                                    len2 <= int.MaxValue - (i + 1) - len1)
+                                                {
+                                                    packetLength = len1 + len2;
+                                                    bodyOffset = i + 1;
+                                                    packageSize = bodyOffset + packetLength;  //包长
+                                                    flag = true;
+                                                }
+                                            }
+                                            else
                                             for (i = 3; i < _recvSize; ++i)
                                             {
                                                 if ((char)packetBuffer[i] == ')')
