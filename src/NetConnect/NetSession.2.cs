@@ -95,7 +95,13 @@ namespace NetConnect
             if (_Closed)
                 return;
             _Closed = true;
-            _client.Shutdown(SocketShutdown.Both);
+            try
+            {
+                _client.Shutdown(SocketShutdown.Both);
+            }
+            catch (SocketException)
+            {
+            }
             _client.Close();
             _client = null;
 
