@@ -426,21 +426,21 @@ namespace KingAssist
                 }
 
                 this.cmboLevels.Items.Clear();
-                int iSel = 0;
+                int iSel = -1;
                 for (int i = iStartLevel; i <= iEndLevel; ++i)
                 {
                     this.cmboLevels.Items.Add(i.ToString());
                     if (buildVo.upTargetLevel == i)
                     {
                         // Example: level 5 with a cap of 8 lists 5 to 8; a target of 7 gives index
-                        // 2. A target outside the range leaves index 0, the current level.
+                        // 2. A target outside the range leaves nothing selected.
                         iSel = i - iStartLevel;
                     }
                 }
 
                 // With one item nothing is selected. Setting the index after Clear raises
                 // SelectedIndexChanged, which writes that level back as the target.
-                if (this.cmboLevels.Items.Count > 1)
+                if (this.cmboLevels.Items.Count > 1 && iSel >= 0)
                 {
                     this.cmboLevels.SelectedIndex = iSel;
                 }
