@@ -522,9 +522,9 @@ namespace KingAssist
 
                     // 保存 SubNode
                     XmlNode platNode = GetSubNode(gameNode, platName);
-                    // Uses the path GameNode/Plat_name/loginName, the layout LoadSetting walks, so
-                    // loginName must also be a valid element name.
-                    XmlNode accNode = GetSubNode(platNode, gameAccount.loginName);
+                    // Uses the path GameNode/Plat_name/loginName, the layout LoadSetting walks, with
+                    // loginName encoded into a valid element name.
+                    XmlNode accNode = GetSubNode(platNode, XmlConvert.EncodeLocalName(gameAccount.loginName));
                     // The record passed in is written to the file, not the cached one.
                     WriteObjectToNode(accNode, gameAccount);
                 }

@@ -149,7 +149,11 @@ namespace KingAssist.Tests
                 Menu(h, "menuLogin");
                 LoginForm again = OpenDialog<LoginForm>(h);
                 Assert.Equal("pw1", h.Ui(() => Find<TextBox>(again, "textPassword").Text));
-                h.Ui(() => { again.Close(); return 0; });
+                // an e-mail address as the login name is remembered too
+                h.Ui(() => Find<TextBox>(again, "textName").Text = "1st@mail.com");
+                Click(h, again, "button1");
+                Assert.True(h.WaitUntil(() => again.IsDisposed), "closed");
+                Assert.Contains("<loginName>1st@mail.com</loginName>", SettingXml());
             }
         }
 
