@@ -99,9 +99,9 @@ namespace KingAssist
 						formation.chief = -1;
 						this.User.LogInfo(string.Format("开始挑战{0}第<{1}>关", KingAssist.Game.GameUtils.GetActivityTypeName("LONG_MARCH"), myStatus.curStation + 1));
 						KingAssist.Game.RequestResult result = this.User.configUpdater.Process("LONG_MARCH", hitStatusVo, formation);
-						// Any result but Success counts as a loss; Failed falls through to the
-						// pause and leads to a restart on the next pass.
-						this.m_isFailed = (result != KingAssist.Game.RequestResult.Success);
+						// Only Failed counts as a loss; it falls through to the pause and leads to
+						// a restart on the next pass.
+						this.m_isFailed = (result == KingAssist.Game.RequestResult.Failed);
 						if (result == KingAssist.Game.RequestResult.Success)
 						{
 							this.TurnRewardCards();

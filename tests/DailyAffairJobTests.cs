@@ -191,6 +191,28 @@ namespace KingAssist.Tests
         }
 
         [Fact]
+        public void LongMarchShortOfFoodTriesAgainWithoutRestarting()
+        {
+            // Fights cost more food than the player has, and the heroes stay as the first look has them.
+            string scenario = ProgramHarness.Scenario("\"costFd\":300", "\"costFd\":99999", "{\"food\":300,", "{\"food\":99999,",
+                "{\"heros\":[{\"idx\":1,\"hp\":0,\"mor\":0},{\"idx\":2,\"hp\":0,\"mor\":0},",
+                "{\"heros\":[{\"idx\":1,\"hp\":3000,\"mor\":100},{\"idx\":2,\"hp\":1000,\"mor\":100},");
+            using (ProgramHarness h = new ProgramHarness(scenario))
+            {
+                DailyAffairPage page = PageDriver.Open<DailyAffairPage>(h);
+                CheckBox auto = h.Ui(() => PageDriver.Ctl<CheckBox>(page, "chkAutoLongMarch"));
+                h.Ui(() => auto.Checked = true);
+                Assert.True(h.WaitForLog("1小时后再次尝试"), h.LogBox);
+                // The next pass fights again instead of starting the march over.
+                h.Ui(() => auto.Checked = false);
+                h.Ui(() => auto.Checked = true);
+                Assert.True(h.WaitUntil(() => h.LogBox.Split(new[] { "1小时后再次尝试" }, StringSplitOptions.None).Length == 3), h.LogBox);
+                Assert.Equal(2, h.Sent("LongMarch.challengeNext").Length);
+                Assert.Empty(h.Sent("LongMarch.restart"));
+            }
+        }
+
+        [Fact]
         public void LongMarchBuysNothingWithoutCoinsAndFlipsAllCardsAtOnceWhenChosen()
         {
             string scenario = ProgramHarness.Scenario("push SCProp {\"pvs\":[{\"p\":\"XIYU_COIN\",\"v\":\"1000\"}]}", "");
