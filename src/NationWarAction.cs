@@ -419,7 +419,7 @@ namespace KingAssist
                         if (m_WarCityIds.Contains(troopInfo.city)) continue;
 
                         CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(troopInfo.city);
-                        if (cityInfo == null || (cityInfo.citySituationVo.st == "IDLE" && cityInfo.citySituationVo.startT <= 0)
+                        if (cityInfo == null || cityInfo.citySituationVo == null || (cityInfo.citySituationVo.st == "IDLE" && cityInfo.citySituationVo.startT <= 0)
                             || (TimeFirst && cityInfo.citySituationVo.startT - ctInfo.citySituationVo.startT > 1200))
                         {
                             User.RetreatTroop(troopInfo);
