@@ -109,7 +109,13 @@ namespace NetConnect
                 return;
 
              _Closed = true;
-             _client.Shutdown(SocketShutdown.Both);             
+             try
+             {
+                _client.Shutdown(SocketShutdown.Both);
+             }
+             catch (SocketException)
+             {
+             }
              _client.Close();
              _client = null;
         }        
