@@ -97,6 +97,16 @@ namespace KingAssist.Tests
             Assert.Empty(Frames(0));
             Write("2)ok");
             Assert.Equal(new[] { "7|ok" }, Frames(1));
+
+            // but not past the largest frame: a peer that goes on sending is cut off
+            Write("63)2000000000)");
+            m_Peer.Send(new byte[NetSession.MaxPacketSize]);
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (m_Client.IsConnected && DateTime.Now < end)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.False(m_Client.IsConnected);
         }
     }
 }

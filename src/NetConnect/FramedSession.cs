@@ -56,6 +56,11 @@ namespace NetConnect
                 PendingData = newBuff;
                 _recvSize += read;
             }
+            if (_recvSize > MaxPacketSize)
+            {
+                _host.OnSessionClosed(this);
+                return;
+            }
             if (_recvSize >= 5)
             {
                 String str1 = _host.DecodeSegment(PendingData, 0, 2);

@@ -58,6 +58,11 @@ namespace NetConnect
 
                     _recvSize += recv_len;
                 }
+                if (_recvSize > MaxPacketSize)
+                {
+                    _host.OnSessionClosed(this);
+                    return;
+                }
 
                 //格式 类型(两位数字)  数据长度)  数据
 

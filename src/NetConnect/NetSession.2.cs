@@ -20,6 +20,10 @@ namespace NetConnect
         /// spans several receives.
         /// </summary>
         public static int DefaultBufferSize = 1024;
+        /// <summary>
+        /// Most bytes a session buffers while a packet is incomplete; beyond it the peer is cut off.
+        /// </summary>
+        public static int MaxPacketSize = 1024 * 1024;
         protected int _id;
         protected Socket _client;
         protected SessionHost _host;
@@ -157,6 +161,11 @@ namespace NetConnect
                     Array.Copy(receiveBuffer, 0, newBuff, _recvSize, read);
                     PendingData = newBuff;
                     _recvSize += read;
+                }
+                if (_recvSize > MaxPacketSize)
+                {
+                    _host.OnSessionClosed(this);
+                    return;
                 }
                 // Fewer than 5 bytes cannot hold a header, so the data waits for the next receive.
                 if (_recvSize >= 5)

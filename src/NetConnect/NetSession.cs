@@ -26,6 +26,11 @@ namespace NetConnect
         /// </summary>
         public static int DefaultBufferSize = 1024;
 
+        /// <summary>
+        /// Most bytes a session buffers while a frame is incomplete; beyond it the peer is cut off.
+        /// </summary>
+        public static int MaxPacketSize = 1024 * 1024;
+
         protected byte[] receiveBuffer;
         /// <summary>
         /// While a frame is handed to ValidatePacket, packetBuffer starts with that frame, _type is
@@ -176,6 +181,11 @@ namespace NetConnect
                     packetBuffer = buf;
 
                     _recvSize += recv_len;
+                }
+                if (_recvSize > MaxPacketSize)
+                {
+                    _host.OnSessionClosed(this);
+                    return;
                 }
 
                 //格式 类型(两位数字)  数据长度)  数据
