@@ -53,6 +53,12 @@ namespace KingAssist.Tests
             Assert.Equal(3, back.hero.idx);
             Assert.Equal(new object[] { 1, 2, 3 }, (object[])back.ids);
             Assert.Equal("x", ((Inner)back.heros.GetValue(0)).nm);
+
+            // a standard encoder's escapes
+            Outer esc = new Outer();
+            esc.Parse("{\"name\":\"\\u5f20\\u98de a\\/b\",\"lv\":7}");
+            Assert.Equal("张飞 a/b", esc.name);
+            Assert.Equal(7, esc.lv);
         }
 
         [Fact]

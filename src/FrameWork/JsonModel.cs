@@ -551,6 +551,23 @@ namespace KingAssist.FrameWork
                         {
                             tokenValue += "\r";
                         }
+                        else if (c == '/')
+                        {
+                            tokenValue += "/";
+                        }
+                        else if (c == 'b')
+                        {
+                            tokenValue += "\b";
+                        }
+                        else if (c == 'f')
+                        {
+                            tokenValue += "\f";
+                        }
+                        else if (c == 'u')
+                        {
+                            tokenValue += (char)Convert.ToInt32(jsonText.Substring(pos, 4), 16);
+                            pos += 4;
+                        }
                         else
                         {
                             throw new Exception("Invalid escape sequence '\\" + c + "'");
