@@ -411,9 +411,9 @@ namespace KingAssist
                 vo.Parse(result);
                 // The pushed city is found by vo.st.id.
                 CityInfo ct = this.User.Player.yut16245756.GetCityInfoByID(vo.st.id);
-                // Only a tracked city causes a tick one second later, so the freed formations can
-                // be sent again.
-                if (ct != null && this.fightingCities.Contains(ct.id))
+                // Only a tracked city that is idle again causes a tick one second later, so the
+                // freed formations can be sent again.
+                if (ct != null && this.fightingCities.Contains(ct.id) && vo.st.st == "IDLE")
                 {
                     this.fightingCities.Remove(ct.id);
                     this.Change(1000);

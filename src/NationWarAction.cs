@@ -108,8 +108,8 @@ namespace KingAssist
         }
 
         /// <summary>
-        /// Treats any city-situation message for a tracked city as the end of its war. The id is
-        /// dropped, the next tick is pulled to one second, and the end is logged.
+        /// Treats a city-situation message that shows a tracked city idle as the end of its war. The
+        /// id is dropped, the next tick is pulled to one second, and the end is logged.
         /// </summary>
         void OnSCCitySituation(string result)
         {
@@ -121,7 +121,7 @@ namespace KingAssist
                 // Looks the city up by the id carried in vo.st. An unknown id gives null and only
                 // the pause check below runs.
                 CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(vo.st.id);
-                if (cityInfo != null && m_WarCityIds.Contains(cityInfo.id))
+                if (cityInfo != null && m_WarCityIds.Contains(cityInfo.id) && vo.st.st == "IDLE")
                 {
                     m_WarCityIds.Remove(cityInfo.id);
 

@@ -118,9 +118,12 @@ namespace KingAssist.Tests
                 Assert.True(h.WaitUntil(() => h.Ui(() => WarPages.Get<ListView>(h, page, "lstMyTroops").Items.Cast<ListViewItem>()
                     .Any(i => i.SubItems[0].Text == "守" && i.SubItems[1].Text == "许昌"))), "troop listed");
 
-                // the war's result ends it and lets personal war run again
+                // a situation update while the battle goes on does not end it; the war's result does, and
+                // lets personal war run again
+                h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":4,\"owner\":\"桃园\",\"st\":\"STARTED\",\"startT\":1767240900,\"attCorps\":\"黄巾军\"}}");
                 h.Server.SendPush("{\"_type\":\"SCNationalWarResult\",\"city\":\"许昌\",\"winSide\":\"RIGHT\",\"attCorps\":\"黄巾军\",\"defCorps\":\"桃园\"}");
                 Assert.True(h.WaitForLog("<许昌>城战结束，防守方<桃园>获得胜利"), h.LogBox);
+                Assert.DoesNotMatch("<许昌>城战结束(?!，)", h.LogBox);
                 Assert.False(h.Client.PausePersonalWar);
             }
         }
