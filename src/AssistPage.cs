@@ -666,7 +666,7 @@ namespace KingAssist
             {
 
                 XmlDocument doc = this.oui4608207();
-                if (this.m_User.IsSettingOutdated(doc))
+                if (doc != null && this.m_User.IsSettingOutdated(doc))
                 {
                     if (this.m_User.SaveSetting(doc, true))
                     {
@@ -708,7 +708,8 @@ namespace KingAssist
         /// <summary>
         /// Builds one document with a root element named setting. Each page's LoadFromXml receives
         /// the document in tab order, followed by the auto-upgrade flag, formations and decrees. If
-        /// any step throws, the message is logged and the partly filled document is still returned.
+        /// any step throws, the message is logged and null is returned, so no partial document is
+        /// saved.
         /// </summary>
         public XmlDocument oui4608207()
         {
@@ -757,6 +758,7 @@ namespace KingAssist
             catch (Exception exception)
             {
                 this.m_User.LogInfo("oui4608207: " + exception.Message);
+                hr = null;
             }
             return hr;
         }

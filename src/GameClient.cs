@@ -2877,7 +2877,7 @@ namespace KingAssist
             // Saves the panel's current settings document only when IsSettingOutdated reports it
             // has changed; true is passed on to SaveSetting.
             XmlDocument xmlDoc = m_MainForm.ert4609657.oui4608207();
-            if (this.IsSettingOutdated(xmlDoc))
+            if (xmlDoc != null && this.IsSettingOutdated(xmlDoc))
             {
                 SaveSetting(xmlDoc, true);
             }
