@@ -870,7 +870,7 @@ namespace KingAssist
 
         private void combTargetClass_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Rebuilds combTargetItem for the chosen class and then selects its first entry.
+            // Rebuilds combTargetItem for the chosen class and then selects its first entry, if any.
             combTargetItem.Items.Clear();
             if (combTargetClass.SelectedIndex == 0)
             {
@@ -917,7 +917,10 @@ namespace KingAssist
                 }
                 combTargetItem.Items.AddRange(arrCity.ToArray());
             }
-            combTargetItem.SelectedIndex = 0;
+            if (combTargetItem.Items.Count > 0)
+            {
+                combTargetItem.SelectedIndex = 0;
+            }
         }
 
         private void combCityType_SelectedIndexChanged(object sender, EventArgs e)
@@ -1159,20 +1162,21 @@ namespace KingAssist
 
         private void txtMaxZhanji_TextChanged(object sender, EventArgs e)
         {
-            if (m_WorkPersonalWar != null)
+            if (m_WorkPersonalWar != null && chkMaxZhanji.Checked)
             {
                 // If the text does not parse, TryParse writes 0 into MaxZhanji. The null check
-                // ignores edits made before SetUser creates the action.
+                // ignores edits made before SetUser creates the action, and an unticked box keeps
+                // the cap at 999.
                 Int32.TryParse(txtMaxZhanji.Text, out m_WorkPersonalWar.MaxZhanji);
             }
         }
 
         private void txtFoodlimit_TextChanged(object sender, EventArgs e)
         {
-            if (m_WorkPersonalWar != null)
+            if (m_WorkPersonalWar != null && chkFoodLimit.Checked)
             {
                 // Handled the same way as the kill limit: text that is not a number stores 0 in
-                // FoodLimit.
+                // FoodLimit, and an unticked box keeps the limit at 0.
                 Int32.TryParse(txtFoodlimit.Text, out m_WorkPersonalWar.FoodLimit);
             }
         }

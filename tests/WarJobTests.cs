@@ -365,10 +365,16 @@ namespace KingAssist.Tests
         [Fact]
         public void PausesAtTheFoodFloorStopsAtTheKillCapAndDefendsBeforeAttacking()
         {
-            // a personal war (no corps) under way in 陈留
-            using (ProgramHarness h = new ProgramHarness(WarPages.Noon("\"startT\":1767241200,\"attCorps\":\"桃园\",\"attFlag\":\"桃\"", "\"startT\":1767239400")))
+            // a personal war (no corps) under way in 陈留; both limits stored changed but switched off
+            string setting = "<setting><个人城战><txtFoodlimit>300000</txtFoodlimit><txtMaxZhanji>100</txtMaxZhanji>"
+                + "<chkFoodLimit>False</chkFoodLimit><chkMaxZhanji>False</chkMaxZhanji></个人城战></setting>";
+            using (ProgramHarness h = new ProgramHarness(WarPages.Noon("\"startT\":1767241200,\"attCorps\":\"桃园\",\"attFlag\":\"桃\"", "\"startT\":1767239400"), settingXml: setting))
             {
                 Control page = WarPages.Open(h, "个人城战");
+                PersonalCityWarAction war = (PersonalCityWarAction)typeof(PagePersonalWar).GetField("m_WorkPersonalWar",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
+                Assert.Equal(0, war.FoodLimit);
+                Assert.Equal(999, war.MaxZhanji);
                 CheckBox auto = WarPages.Get<CheckBox>(h, page, "chkAutoPersonalWar");
                 CheckBox food = WarPages.Get<CheckBox>(h, page, "chkFoodLimit");
                 CheckBox kills = WarPages.Get<CheckBox>(h, page, "chkMaxZhanji");
