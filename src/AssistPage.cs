@@ -4,8 +4,8 @@
  * wires in the GameClient and its logger. sda4574448 then moves OnGameDataLoaded onto the
  * UI thread, which hands the client to every page, arms the daily timer and sets m_bInit. Exit
  * only saves settings and notifies pages once m_bInit is set, and it always detaches the log
- * handler. Log text, timer callbacks and formation-dialog events can arrive off the UI thread, so
- * most of them are moved back with BeginInvoke or InvokeIfAlive.
+ * handler and disarms the daily timer. Log text, timer callbacks and formation-dialog events can
+ * arrive off the UI thread, so most of them are moved back with BeginInvoke or InvokeIfAlive.
  */
 namespace KingAssist
 {
@@ -703,6 +703,8 @@ namespace KingAssist
             }
             // Resetting the flag makes a second Exit skip the save and page notification.
             this.m_bInit = false;
+            // OnGameDataLoaded arms the timer again for the next user.
+            this.m_DailyCheckTimer.Change(-1, -1);
         }
 
         /// <summary>
@@ -929,6 +931,10 @@ namespace KingAssist
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing)
+            {
+                this.m_DailyCheckTimer.Dispose();
             }
             base.Dispose(disposing);
         }
