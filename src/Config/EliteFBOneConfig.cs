@@ -1,10 +1,10 @@
 /*
  * The elite dungeon tables: the stage groups (StagePrizeConfig, GrabTypeConfig.cs), the stages of
  * the first elite mode with their random prize table id, the random prizes (EliteFbRewardConfig,
- * PrizeConfig.cs), the stages of the second mode (EliteFBDetail2Config, iop4580204.cs) and the
- * hero positions of level-2 elite stages (EliteLv2PosConfig), with their loaders. Each loader
- * reads the columns in the order of its row class's fields; the entry names are plain names of
- * this program's data. The elite extra table is read by no lookup.
+ * PrizeConfig.cs), the stages of the second mode (EliteFBDetail2Config,
+ * ProduceLevelConfigReader.cs) and the hero positions of level-2 elite stages (EliteLv2PosConfig),
+ * with their loaders. Each loader reads the columns in the order of its row class's fields; the
+ * entry names are plain names of this program's data. The elite extra table is read by no lookup.
  */
 using System;
 using System.Collections.Generic;
