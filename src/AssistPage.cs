@@ -1,7 +1,7 @@
 /*
  * Hosts ten sub-page controls, one per tab, and passes each lifecycle call (enter, leave, SetUser,
  * SetActive, LoadFromXml, LoadUISetting, OnExit) to the first ISubPage found on every tab. Init
- * wires in the GameClient and its logger. sda4574448 then moves OnGameDataLoaded onto the
+ * wires in the GameClient and its logger. BeginLoadGameData then moves OnGameDataLoaded onto the
  * UI thread, which hands the client to every page, arms the daily timer and sets m_bInit. Exit
  * only saves settings and notifies pages once m_bInit is set, and it always detaches the log
  * handler and disarms the daily timer. Log text, timer callbacks and formation-dialog events can
@@ -277,7 +277,7 @@ namespace KingAssist
 
         /// <summary>
         /// Nearly every other member dereferences m_User without a null check, so Init must run
-        /// before sda4574448 and before the user can click anything. Exit is the one path
+        /// before BeginLoadGameData and before the user can click anything. Exit is the one path
         /// that tolerates a null user.
         /// </summary>
         public void Init(GameClient user)
@@ -431,9 +431,9 @@ namespace KingAssist
         /// Requests manor information only when the player's building list is empty, before the UI
         /// update is queued.
         /// </summary>
-        public void sda4574448() //登录后加载数据
+        public void BeginLoadGameData() //登录后加载数据
         {
-            if (this.m_User.Player.rte4572701.buildingVos.Count == 0)
+            if (this.m_User.Player.Buildings.buildingVos.Count == 0)
                 this.m_User.manorMessage.getManorInfo();
 
             // Moves the UI work onto this control's thread. The call is skipped by InvokeIfAlive
@@ -450,7 +450,7 @@ namespace KingAssist
             this.Enabled = true;
             this._UpdateUserInfo();
             this.m_User.LoadBuzhenInfo(
-                this.m_User.Player.iop4571749, "Buzhen");
+                this.m_User.Player.Formations, "Buzhen");
             this.m_User.LoadDecreeSettings();
             // The JunFu page gets the user first and is skipped in the loop below, so its SetUser
             // runs exactly once.
@@ -485,7 +485,7 @@ namespace KingAssist
                 this.CheckDailyAffair(true);
             }
             this.m_bInit = true;
-            this.m_User.TopForm.opi4604057();
+            this.m_User.TopForm.ShowAssistPage();
 
             this.UpdateOpenFlashBtn();
 
@@ -528,7 +528,7 @@ namespace KingAssist
                     this.btnAutoUpgrade.Text = "正在暂停";
                     break;
                 case ActionStatus.Finished:
-                    if (m_User.Player.weq4572311.LEVEL >= 30)
+                    if (m_User.Player.Resource.LEVEL >= 30)
                     {
                         grpAutoUpgrade.Visible = false;
                     }
@@ -549,21 +549,21 @@ namespace KingAssist
         /// </summary>
         private void _UpdateUserInfo()
         {
-            this.labelRoleName.Text = this.m_User.Player.weq4572248.nickName;
-            this.labelLevel.Text = this.m_User.Player.weq4572311.LEVEL.ToString();
-            this.labelExp.Text = this.GetLabelText(this.m_User.Player.weq4572311.EXP);
+            this.labelRoleName.Text = this.m_User.Player.LoginInfo.nickName;
+            this.labelLevel.Text = this.m_User.Player.Resource.LEVEL.ToString();
+            this.labelExp.Text = this.GetLabelText(this.m_User.Player.Resource.EXP);
 
             // EXP is multiplied by 100 as an int and divided as a double, then truncated. EXP
             // 2,500 of 10,000 gives 25%.
-            double percent = this.m_User.Player.weq4572311.EXP * 100 / (double)this.m_User.Player.weq4572311.LEVEL_UP_EXP;
+            double percent = this.m_User.Player.Resource.EXP * 100 / (double)this.m_User.Player.Resource.LEVEL_UP_EXP;
             this.labelExpPercent.Text = string.Format("{0}%", (int)percent);
 
-            this.labelGold.Text = this.GetLabelText(this.m_User.Player.weq4572311.GOLD);
-            this.labelCoin.Text = this.GetLabelText(this.m_User.Player.weq4572311.SILVER);
-            this.labelFood.Text = this.GetLabelText(this.m_User.Player.weq4572311.FOOD);
-            this.labelCredit.Text = this.GetLabelText(this.m_User.Player.weq4572311.EXPLOIT);
-            this.labelIron.Text = this.GetLabelText(this.m_User.Player.weq4572311.IRON);
-            this.labelCorps.Text = m_User.Player.weq4572311.CORPS_NAME;
+            this.labelGold.Text = this.GetLabelText(this.m_User.Player.Resource.GOLD);
+            this.labelCoin.Text = this.GetLabelText(this.m_User.Player.Resource.SILVER);
+            this.labelFood.Text = this.GetLabelText(this.m_User.Player.Resource.FOOD);
+            this.labelCredit.Text = this.GetLabelText(this.m_User.Player.Resource.EXPLOIT);
+            this.labelIron.Text = this.GetLabelText(this.m_User.Player.Resource.IRON);
+            this.labelCorps.Text = m_User.Player.Resource.CORPS_NAME;
         }
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace KingAssist
             if (this.m_bInit)
             {
 
-                XmlDocument doc = this.oui4608207();
+                XmlDocument doc = this.BuildSettingsXml();
                 if (doc != null && this.m_User.IsSettingOutdated(doc))
                 {
                     if (this.m_User.SaveSetting(doc, true))
@@ -713,7 +713,7 @@ namespace KingAssist
         /// any step throws, the message is logged and null is returned, so no partial document is
         /// saved.
         /// </summary>
-        public XmlDocument oui4608207()
+        public XmlDocument BuildSettingsXml()
         {
             XmlDocument hr = new XmlDocument();
             try
@@ -754,12 +754,12 @@ namespace KingAssist
                         "0");
 
                 this.m_User.SaveBuzhenInfo(hr,
-                    this.m_User.Player.iop4571749, "Buzhen");
+                    this.m_User.Player.Formations, "Buzhen");
                 this.m_User.SaveDecreeSettings(hr);
             }
             catch (Exception exception)
             {
-                this.m_User.LogInfo("oui4608207: " + exception.Message);
+                this.m_User.LogInfo("BuildSettingsXml: " + exception.Message);
                 hr = null;
             }
             return hr;
@@ -785,7 +785,7 @@ namespace KingAssist
             try
             {
                 this.m_User.LoadBuzhenInfo(
-                    this.m_User.Player.iop4571749, "Buzhen");
+                    this.m_User.Player.Formations, "Buzhen");
                 this.m_User.LoadDecreeSettings();
                 IEnumerator enumerator = this.MainTab.TabPages.GetEnumerator();
                 while (enumerator.MoveNext())
@@ -822,7 +822,7 @@ namespace KingAssist
         /// </summary>
         private void btnBuzhen_Click(object sender, EventArgs e)
         {
-            FormationForm buzhenDlg = new FormationForm(this.m_User, this.m_User.Player.iop4571749);
+            FormationForm buzhenDlg = new FormationForm(this.m_User, this.m_User.Player.Formations);
             buzhenDlg.ZhenxingListChanged += new GameClient.VoidHandler(this.buzhenDlg_ZhenxingListChanged);
             buzhenDlg.ShowDialog(this);
             buzhenDlg.ZhenxingListChanged -= new GameClient.VoidHandler(this.buzhenDlg_ZhenxingListChanged);
@@ -918,7 +918,7 @@ namespace KingAssist
         /// </summary>
         private void UpdateAllZhenxingList()
         {
-            this.m_PageDaily.iou4583262();
+            this.m_PageDaily.RefreshBuzhenList();
             this.m_PageDaily2.RefreshComboItems();
             this.m_PageCorp.RefreshZhenCombos();
             this.m_PagePersonalWar.RefreshTeamCombos();

@@ -42,13 +42,13 @@ namespace KingAssist {
                 return;
             try{
                 // Below level 26 the pass ends without any message.
-                if (User.Player.weq4572311.LEVEL < 26)
+                if (User.Player.Resource.LEVEL < 26)
                     return;//未开启此功能
                 if (this.cityId <= 0){
                     User.m_Logger.LogImportant("请选择需要剿匪的城市");
                     return;
                 }
-                CityInfo city = User.Player.pio4572404.GetCityInfoByID(this.cityId);
+                CityInfo city = User.Player.Map.GetCityInfoByID(this.cityId);
                 if (city.openStatus == CityMap.OPEN_DISABLE_CLOUD || city.openStatus == CityMap.OPEN_DISABLE_ROAD){
                     User.m_Logger.LogImportant("该城市尚未开启！");
                     return;
@@ -123,7 +123,7 @@ namespace KingAssist {
                 if (!rogueVo.CanSweep(rogueType)) {
                     // 打普通剿匪
                     FightResponseVo configtype = User.m_MessageRogue.startRogueKill(nCicyId, rogueType);
-                    CityInfo currCity = User.Player.pio4572404.GetCityInfoByID(nCicyId);
+                    CityInfo currCity = User.Player.Map.GetCityInfoByID(nCicyId);
                     User.m_Logger.LogTips(string.Format("开始<{0}>城剿匪", currCity.name));
                     // 开始剿匪战斗
                     RequestResult eEndState = User.configUpdater.Process("CITY_ROGUE", configtype, saveVo);

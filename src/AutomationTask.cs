@@ -311,10 +311,10 @@ namespace KingAssist
             Thread.Sleep(500);
 
             ManorBuilding vo;
-            // Upgrades keep being queued while pio4578457() is below queueNum. Each pass refreshes
+            // Upgrades keep being queued while GetUpgradingBuildingCount() is below queueNum. Each pass refreshes
             // estate data so the comparison sees the new queue. The loop stops early when no
             // building qualifies or an upgrade does not start.
-            while (User.Player.pio4578457() < User.Player.rte4572701.queueNum)
+            while (User.Player.GetUpgradingBuildingCount() < User.Player.Buildings.queueNum)
             {
                 vo = _GetNextUpgradeBuilding();
                 if (vo == null)
@@ -327,7 +327,7 @@ namespace KingAssist
                 // The building is looked up again by field after the request. A positive
                 // levelSeconds counts as a started upgrade; otherwise the attempt is logged as
                 // failed and queuing stops.
-                vo = User.Player.rte4572701.dsa4578598(vo.field);
+                vo = User.Player.Buildings.GetBuildingByField(vo.field);
 
                 if (vo.levelSeconds > 0)
                 {
@@ -349,9 +349,9 @@ namespace KingAssist
             // The next tick comes from the earliest running upgrade. delay starts at -1 and takes
             // remain + 500 for the smallest positive remaining time. For example, remaining times
             // of 30000 and 12000 ms give 30500 and then 12500.
-            Int64 now = User.Player.eqw4584713();
+            Int64 now = User.Player.GetServerTime();
             int remain;
-            foreach (ManorBuilding build in User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in User.Player.Buildings.buildingVos)
             {
                 remain = (int)(build.LevelEndTime - now);
                 if (remain > 0)
@@ -382,9 +382,9 @@ namespace KingAssist
         {
             // The office building from GetOfficeBuildingVo is checked first. It is returned when
             // it is below upTargetLevel and its LevelEndTime is strictly earlier than now.
-            ManorBuilding vo = this.User.Player.rte4572701.GetOfficeBuildingVo();
+            ManorBuilding vo = this.User.Player.Buildings.GetOfficeBuildingVo();
 
-            Int64 now = User.Player.eqw4584713();
+            Int64 now = User.Player.GetServerTime();
             if (vo.upTargetLevel > vo.level && vo.LevelEndTime < now)
             {
                 return vo;
@@ -392,7 +392,7 @@ namespace KingAssist
 
             ManorBuilding ret = null;
 
-            foreach (ManorBuilding build in this.User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in this.User.Player.Buildings.buildingVos)
             {
                 // GJF buildings that hold products are never chosen here.
                 if (build.type == "GJF" && build.products > 0)
@@ -440,7 +440,7 @@ namespace KingAssist
             ArmamentTrainInfoVo gjfVo;
             ArmamentItemVo armamentVo;
 
-            foreach (ManorBuilding build in User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in User.Player.Buildings.buildingVos)
             {
                 if (build.type != "GJF")
                 {
@@ -485,19 +485,19 @@ namespace KingAssist
                         request.costGold = findArmament.goldCost;
                         request.field = build.field;
 
-                        // Picks the free hero with the highest intl. Heroes keyed in ewq4593964
+                        // Picks the free hero with the highest intl. Heroes keyed in HeroesByIndex
                         // are skipped, and the strict comparison keeps the earliest hero on a tie.
                         // If no free hero has intl above 0, heroIndex keeps the request's initial
                         // value.
                         int heroLeadership = 0;
 
                         //寻找统帅最高的未被占用的英雄。
-                        lock (User.Player.iop4582700.pio4572451)
+                        lock (User.Player.DataManager.Heroes)
                         {
                             // The hero list is locked for the whole scan.
-                            foreach (HeroInfo hero in User.Player.iop4582700.pio4572451)
+                            foreach (HeroInfo hero in User.Player.DataManager.Heroes)
                             {
-                                if (User.Player.rte4572701.ewq4593964.ContainsKey(hero.idx))
+                                if (User.Player.Buildings.HeroesByIndex.ContainsKey(hero.idx))
                                 {
                                     continue;
                                 }
@@ -549,7 +549,7 @@ namespace KingAssist
         /// </summary>
         private void _HavestJCGJF()
         {
-            foreach (ManorBuilding build in User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in User.Player.Buildings.buildingVos)
             {
                 if (build.type == "GJF" || build.type == "JC")
                 {
@@ -578,13 +578,13 @@ namespace KingAssist
 
             // The JufuPage decree setting is switched for the harvest and restored afterwards. The
             // restore runs only when _HarvestProducts returns normally.
-            User.TopForm.ert4609657.JufuPage.UpdateHavestDecreeSetting();
+            User.TopForm.m_AssistPage.JufuPage.UpdateHavestDecreeSetting();
 
             User.manorMessage.getManorInfo();
 
             _HarvestProducts();
 
-            User.TopForm.ert4609657.JufuPage.RestoreDecreeSetting();
+            User.TopForm.m_AssistPage.JufuPage.RestoreDecreeSetting();
 
             // 每小时收获一次
             m_HarvestTimer.Change(60 * 60 * 1000, Timeout.Infinite);
@@ -606,7 +606,7 @@ namespace KingAssist
             Boolean bFull3 = false;//全部将精铁库收获满
             String name;
 
-            foreach (ManorBuilding build in this.User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in this.User.Player.Buildings.buildingVos)
             {
                 // SP and MH buildings fill silver, NT and MC fill food, and LTC fills iron.
                 // Buildings with no products are passed over.
@@ -623,7 +623,7 @@ namespace KingAssist
                         // and bFull1 is set.
                         name = Game.BuildingNames.getBuildNameByType(build.type);
                         //收获之前检查资源库容量
-                        if (User.Player.weq4572311.SILVER + build.products > User.Player.weq4572311.MAX_SILVER)
+                        if (User.Player.Resource.SILVER + build.products > User.Player.Resource.MAX_SILVER)
                         {
                             bFull1 = true;
                             User.m_Logger.LogImportant("银库已满，暂不收获" + name);
@@ -649,7 +649,7 @@ namespace KingAssist
                         }
                         name = Game.BuildingNames.getBuildNameByType(build.type);
                         //收获之前检查资源库容量
-                        if (User.Player.weq4572311.FOOD + build.products > User.Player.weq4572311.MAX_FOOD)
+                        if (User.Player.Resource.FOOD + build.products > User.Player.Resource.MAX_FOOD)
                         {
                             bFull2 = true;
                             User.m_Logger.LogImportant("粮仓已满，暂不收获" + name);
@@ -675,7 +675,7 @@ namespace KingAssist
                         }
                         name = Game.BuildingNames.getBuildNameByType(build.type);
                         //收获之前检查资源库容量
-                        if (User.Player.weq4572311.IRON + build.products > User.Player.weq4572311.MAX_IRON)
+                        if (User.Player.Resource.IRON + build.products > User.Player.Resource.MAX_IRON)
                         {
                             bFull3 = true;
                             User.m_Logger.LogImportant("精铁库已满，暂不收获炼铁厂");
@@ -716,7 +716,7 @@ namespace KingAssist
             // to trainMinute * 60 of buildings where training just started.
             int nextTimer = 999999;
 
-            foreach (ManorBuilding build in User.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding build in User.Player.Buildings.buildingVos)
             {
                 if (build.type != "JC")
                 {
@@ -760,8 +760,8 @@ namespace KingAssist
                     {
                         continue;
                     }
-                    // A hero keyed in ewq4593964 is logged as busy and is not sent.
-                    if (User.Player.rte4572701.ewq4593964.ContainsKey(TrainSlots[build.field].heroVo.idx))
+                    // A hero keyed in HeroesByIndex is logged as busy and is not sent.
+                    if (User.Player.Buildings.HeroesByIndex.ContainsKey(TrainSlots[build.field].heroVo.idx))
                     {
                         User.LogInfo(String.Format("英雄<{0}>正在忙碌，无法进行训练", TrainSlots[build.field].heroVo.nm));
                         continue;

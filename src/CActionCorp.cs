@@ -59,12 +59,12 @@ namespace KingAssist
 			{
 				// The joined faction is fetched only when it is not already loaded. The second
 				// check then covers an account that is in no faction.
-				if (User.Player.opi4612153.iop4591951 == null)
+				if (User.Player.Corps.JoinedCorps == null)
 				{
 					User.corpsJoinMessage.GetJoinedCorps();
 				}
 
-				if (User.Player.opi4612153.iop4591951 == null)
+				if (User.Player.Corps.JoinedCorps == null)
 				{
 					User.LogInfo("你没有加入势力，无法进行捐献");
 					return;
@@ -72,7 +72,7 @@ namespace KingAssist
 
 				// The VIP level is checked only when a config entry for the donation exists.
 				VipFuncitonOpenLevelConfig vipfunc = User.Config.getVIPFuncOpenConfig("军团捐献");
-				if (vipfunc != null && User.Player.weq4572311.VIP_LEVEL < vipfunc.level)
+				if (vipfunc != null && User.Player.Resource.VIP_LEVEL < vipfunc.level)
 				{
 					User.LogInfo("VIP等级不足，无法进行势力捐献");
 					return;

@@ -178,7 +178,7 @@ namespace KingAssist
                     if (selHeroItem.Count > 1)
                     {
                         heroIds.Add(decrHero.heroIdx);
-                        HeroInfo vo = User.Player.iop4582700.tyu4578707(decrHero.heroIdx);
+                        HeroInfo vo = User.Player.DataManager.FindById(decrHero.heroIdx);
 
                         if (sInfo.Length > 0)
                             sInfo.Append("\r\n");
@@ -213,7 +213,7 @@ namespace KingAssist
                 {
                     if (decrHero.heroIdx > 0)
                     {
-                        HeroInfo vo = User.Player.iop4582700.tyu4578707(decrHero.heroIdx);
+                        HeroInfo vo = User.Player.DataManager.FindById(decrHero.heroIdx);
                         heroNames.Add(vo.nm);
                     }
                 }

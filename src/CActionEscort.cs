@@ -336,9 +336,9 @@ namespace KingAssist
 					string str = string.Format("开始劫镖，品质：{0}，玩家：{1}", car.config.quality, car.playerName);
 					User.LogInfo(str);
 					var rsp = User.m_MessageEscort.loot(car.id);
-					// The loot reply is handled by oui4602013 together with CustomFormation, which
+					// The loot reply is handled by Process together with CustomFormation, which
 					// turns it into a RequestResult.
-					var result = User.configUpdater.oui4602013("ESCORT", rsp, CustomFormation);
+					var result = User.configUpdater.Process("ESCORT", rsp, CustomFormation);
 					switch (result)
 					{
 						case RequestResult.Success:
@@ -379,7 +379,7 @@ namespace KingAssist
 						if (horseItem.config == null || horseItem.canLootCount <= 0)
 							continue;
 
-						if (horseItem.playerName == User.Player.weq4572248.nickName)
+						if (horseItem.playerName == User.Player.LoginInfo.nickName)
 							continue;
 
 						int id = ESCORT_QUALITY.IndexOf(horseItem.config.quality);
@@ -435,11 +435,11 @@ namespace KingAssist
 		public HeroTeamVo GetDefaultSaveFormation(EscortDefResponseVo defVo)
 		{
 			List<int> retList = new List<int>();
-			lock (User.Player.iop4582700.pio4572451)
+			lock (User.Player.DataManager.Heroes)
 			{
-				for (int i = 0; i < User.Player.iop4582700.pio4572451.Count; i++)
+				for (int i = 0; i < User.Player.DataManager.Heroes.Count; i++)
 				{
-					var heroInfo = User.Player.iop4582700.pio4572451[i];
+					var heroInfo = User.Player.DataManager.Heroes[i];
 					if (!defVo.IsUsedHero(heroInfo.idx))
 					{
 						retList.Add(heroInfo.idx);

@@ -114,7 +114,7 @@ namespace KingAssist
             {
                 User.travelMessage.viewStep(nStep);
                 FightResponseVo fightVo = User.travelMessage.attack(nStep);
-                RequestResult result = User.configUpdater.oui4602013(MarchTypes.TRAVEL, fightVo, FightFormation);
+                RequestResult result = User.configUpdater.Process(MarchTypes.TRAVEL, fightVo, FightFormation);
                 if (result != RequestResult.Success)
                 {
                     // 战斗未胜利则逃跑

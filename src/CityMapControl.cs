@@ -4,8 +4,8 @@
  * zooms around the pointer. Pointing at a city reports it to the page (OnCityEntered, null when the
  * pointer leaves it), and clicking a city opens a menu whose items call the page back: go there
  * (OnCityHovered), clear bandits (OnCityLeft), spar with its hero (OnCitySelected) and add it as a
- * personal war target (OnClickAddPersonalWar). yut4599315 fits the whole map into the control,
- * uty4594510 repaints (from any thread) and weq4600453 centres the view on a city.
+ * personal war target (OnClickAddPersonalWar). ResetView fits the whole map into the control,
+ * RefreshMap repaints (from any thread) and CenterOnCity centres the view on a city.
  */
 using System;
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ namespace KingAssist
             set
             {
                 m_BkColor = value;
-                uty4594510();
+                RefreshMap();
             }
         }
 
@@ -65,7 +65,7 @@ namespace KingAssist
             set
             {
                 m_nCurCity = value;
-                uty4594510();
+                RefreshMap();
             }
         }
 
@@ -78,13 +78,13 @@ namespace KingAssist
         public void Init(Dictionary<int, CityInfo> dict)
         {
             m_CityDict = dict;
-            yut4599315();
+            ResetView();
         }
 
         /// <summary>
-        /// ResetView: scales and centres the view so every city fits into the control.
+        /// Scales and centres the view so every city fits into the control.
         /// </summary>
-        public void yut4599315()
+        public void ResetView()
         {
             if (m_CityDict == null || m_CityDict.Count == 0)
             {
@@ -102,13 +102,13 @@ namespace KingAssist
             float sy = (float)(this.Height - 2 * MAP_MARGIN) / Math.Max(1, maxY - minY);
             m_fScale = Math.Max(MIN_SCALE, Math.Min(MAX_SCALE, Math.Min(sx, sy)));
             m_ptCenter = new PointF((minX + maxX) / 2.0f, (minY + maxY) / 2.0f);
-            uty4594510();
+            RefreshMap();
         }
 
         /// <summary>
-        /// RefreshMap: repaints the map; callable from any thread.
+        /// Repaints the map; callable from any thread.
         /// </summary>
-        public void uty4594510()
+        public void RefreshMap()
         {
             if (!this.IsHandleCreated)
             {
@@ -125,9 +125,9 @@ namespace KingAssist
         }
 
         /// <summary>
-        /// CenterOnCity: moves the view centre to the city and frames it as the found city.
+        /// Moves the view centre to the city and frames it as the found city.
         /// </summary>
-        public void weq4600453(int cityId)
+        public void CenterOnCity(int cityId)
         {
             if (m_CityDict == null || !m_CityDict.ContainsKey(cityId))
             {

@@ -13,7 +13,7 @@ namespace KingAssist
     class CorpsManager
     {
         // 已加入的军团
-        public CorpsInfoVo iop4591951;
+        public CorpsInfoVo JoinedCorps;
         // 军团占领的城池
         public List<CityInfoVo> OccupiedCities = new List<CityInfoVo>();
         // 军团消息数量
@@ -21,7 +21,7 @@ namespace KingAssist
 
         public void UpdateJoinedCorps(JoinedCorpsResponseVo vo)
         {
-            iop4591951 = vo.corps;
+            JoinedCorps = vo.corps;
         }
 
         public void UpdateOccupyCities(CorpsOccupyCitiesResponseVo vo)

@@ -200,7 +200,7 @@ namespace KingAssist
 
         private void btnEliteFBBuzhen_Click(object sender, EventArgs e)
         {
-           FormationForm dlg =  new FormationForm(m_user,m_user.Player.iop4571749);
+           FormationForm dlg =  new FormationForm(m_user,m_user.Player.Formations);
            // The main formation page's handler is attached only while the modal dialog is open, so
            // formation edits made here refresh that page; removing with a new delegate works
            // because delegates compare by target and method.
@@ -250,19 +250,19 @@ namespace KingAssist
         {
             // Asks the server for the joined faction only when none is cached; the second check
             // reads the result of that call.
-            if (m_user.Player.opi4612153.iop4591951 == null)
+            if (m_user.Player.Corps.JoinedCorps == null)
             {
                 m_user.corpsJoinMessage.GetJoinedCorps();
             }
-            if (m_user.Player.opi4612153.iop4591951 != null)
+            if (m_user.Player.Corps.JoinedCorps != null)
             {
                 // Occupied cities are requested only when the cached list is empty; if it is still
                 // empty afterwards the chooser panel is hidden and the message label takes its
                 // place.
-                if (m_user.Player.opi4612153.OccupiedCities.Count == 0)
+                if (m_user.Player.Corps.OccupiedCities.Count == 0)
                 {
                     m_user.corpsJoinMessage.CorpsOccupyCities("");
-                    if (m_user.Player.opi4612153.OccupiedCities.Count == 0)
+                    if (m_user.Player.Corps.OccupiedCities.Count == 0)
                     {
                         // The label sits under the panel inside the same group box, so hiding the
                         // panel is what makes the message visible.
@@ -273,10 +273,10 @@ namespace KingAssist
                     {
                         // The city list is locked while it is copied, since it is shared with
                         // other code that may change it.
-                        lock (m_user.Player.opi4612153.OccupiedCities)
+                        lock (m_user.Player.Corps.OccupiedCities)
                         {
                             lstCorpCities.Items.Clear();
-                            foreach (CityInfoVo item in m_user.Player.opi4612153.OccupiedCities)
+                            foreach (CityInfoVo item in m_user.Player.Corps.OccupiedCities)
                             {
                                 lstCorpCities.Items.Add(item);
                             }
@@ -342,7 +342,7 @@ namespace KingAssist
 
         private void btnMilitiaBuzhen_Click(object sender, EventArgs e)
         {
-            FormationForm dlg = new FormationForm(m_user, m_user.Player.iop4571749);
+            FormationForm dlg = new FormationForm(m_user, m_user.Player.Formations);
             dlg.ZhenxingListChanged += new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
             dlg.ShowDialog(this);
             dlg.ZhenxingListChanged -= new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
@@ -391,7 +391,7 @@ namespace KingAssist
             TrainSlot bvo;
             ListViewItem lvItem;
 
-            foreach (ManorBuilding bd in m_user.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding bd in m_user.Player.Buildings.buildingVos)
             {
                 // Only buildings of type "JC" become training slots; all other manor buildings are
                 // skipped.
@@ -468,9 +468,9 @@ namespace KingAssist
             // The picker is refilled from the locked hero list each time, so it always shows the
             // current heroes.
             combTrainHeros.Items.Clear();
-            lock (m_user.Player.iop4582700.pio4572451)
+            lock (m_user.Player.DataManager.Heroes)
             {
-                foreach (HeroInfo hero in m_user.Player.iop4582700.pio4572451)
+                foreach (HeroInfo hero in m_user.Player.DataManager.Heroes)
                 {
                     combTrainHeros.Items.Add(hero);
                 }
@@ -541,9 +541,9 @@ namespace KingAssist
         {
             // Fills the left-hand hero chooser from the locked shared hero list.
             lstAllHeros.Items.Clear();
-            lock (m_user.Player.iop4582700.pio4572451)
+            lock (m_user.Player.DataManager.Heroes)
             {
-                foreach (HeroInfo hero in m_user.Player.iop4582700.pio4572451)
+                foreach (HeroInfo hero in m_user.Player.DataManager.Heroes)
                 {
                     lstAllHeros.Items.Add(hero);
                 }
@@ -593,7 +593,7 @@ namespace KingAssist
 
         private void btnLongMarchBuzhen_Click(object sender, EventArgs e)
         {
-            FormationForm dlg = new FormationForm(m_user, m_user.Player.iop4571749);
+            FormationForm dlg = new FormationForm(m_user, m_user.Player.Formations);
             dlg.ZhenxingListChanged += new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
             dlg.ShowDialog(this);
             dlg.ZhenxingListChanged -= new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
@@ -878,7 +878,7 @@ namespace KingAssist
                 {
                     LongMarchSupplyOption nO = new LongMarchSupplyOption();
                     nO.heroIdx = h.index;
-                    nO.heroName = m_user.Player.iop4582700.tyu4578707(h.index).nm;
+                    nO.heroName = m_user.Player.DataManager.FindById(h.index).nm;
                     // A front-line hero without an entry gets a new one with an HP limit of 60 and
                     // a morale limit of 0. For example, a table of A, B, C and a formation of C, D
                     // gives C (kept), D (new, 60/0), then A and B.
@@ -954,7 +954,7 @@ namespace KingAssist
 
         private void btnRogueBuzhen_Click(object sender, EventArgs e)
         {
-            FormationForm dlg = new FormationForm(m_user, m_user.Player.iop4571749);
+            FormationForm dlg = new FormationForm(m_user, m_user.Player.Formations);
             dlg.ZhenxingListChanged += new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
             dlg.ShowDialog(this);
             dlg.ZhenxingListChanged -= new GameClient.VoidHandler(m_user.TopForm.BuzhenPage.buzhenDlg_ZhenxingListChanged);
@@ -968,7 +968,7 @@ namespace KingAssist
 
             if (!string.IsNullOrEmpty(cityName))
             {
-                CityInfo city = m_user.Player.pio4572404.GetCityByName(cityName);
+                CityInfo city = m_user.Player.Map.GetCityByName(cityName);
                 if (city != null)
                 {
                     m_WorkRogue.cityId = city.id;
@@ -1117,7 +1117,7 @@ namespace KingAssist
                 InitAllHeroList();
 
                 // Only cities that have a raid product name are offered for raids.
-                foreach (CityInfo city in m_user.Player.pio4572404.m_CityDict.Values)
+                foreach (CityInfo city in m_user.Player.Map.m_CityDict.Values)
                 {
                     if (!string.IsNullOrEmpty(city.Product1RealName))  //目前只显示有剿匪奖励的城市
                         combRogueCityList.Items.Add(city.name);
@@ -1176,9 +1176,9 @@ namespace KingAssist
                 foreach (string id in ids)
                 {
                     ci = null;
-                    lock (m_user.Player.opi4612153.OccupiedCities)
+                    lock (m_user.Player.Corps.OccupiedCities)
                     {
-                        foreach (CityInfoVo city in m_user.Player.opi4612153.OccupiedCities)
+                        foreach (CityInfoVo city in m_user.Player.Corps.OccupiedCities)
                         {
                             // A saved id is kept only when the faction still occupies that city;
                             // other ids are dropped without notice.
@@ -1289,7 +1289,7 @@ namespace KingAssist
                             // BuildHeroTrainingSetting writes for an empty slot, clears the hero.
                             if (heroid > 0)
                             {
-                                vData.heroVo = m_user.Player.iop4582700.tyu4578707(heroid);
+                                vData.heroVo = m_user.Player.DataManager.FindById(heroid);
                             }
                             else
                             {
@@ -1343,7 +1343,7 @@ namespace KingAssist
 
                     // Heroes the player no longer has are skipped, so their limits are not
                     // restored.
-                    HeroInfo hvo = m_user.Player.iop4582700.tyu4578707(heroid);
+                    HeroInfo hvo = m_user.Player.DataManager.FindById(heroid);
                     if (hvo != null)
                     {
                         LongMarchSupplyOption o = new LongMarchSupplyOption();
@@ -1443,9 +1443,9 @@ namespace KingAssist
 
             // Every formation combo gets its placeholder first and then the same formations in the
             // same order, so index 0 always means automatic or strongest.
-            lock (m_user.Player.iop4571749.ZhengxingListDict)
+            lock (m_user.Player.Formations.ZhengxingListDict)
             {
-                foreach (Formation comb in m_user.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation comb in m_user.Player.Formations.ZhengxingListDict.Values)
                 {
                     combEliteFBBuzhen.Items.Add(comb);
                     combMilitiaBuzhen.Items.Add(comb);
@@ -1508,7 +1508,7 @@ namespace KingAssist
             if (c == "精英")
             {
                 //组合1
-                List<EliteFBGroup2Config> ecgs = m_user.Config.GetEliteFB2GroupsByLevel(m_user.Player.weq4572311.LEVEL);
+                List<EliteFBGroup2Config> ecgs = m_user.Config.GetEliteFB2GroupsByLevel(m_user.Player.Resource.LEVEL);
                 foreach (EliteFBGroup2Config evo in ecgs)
                 {
                     combEliteFBChapter.Items.Add(evo);
@@ -1517,7 +1517,7 @@ namespace KingAssist
             else
             {
                 //组合2
-                List<StagePrizeConfig> sgcs = m_user.Config.GetEliteFBGroupsByLevel(m_user.Player.weq4572311.LEVEL);
+                List<StagePrizeConfig> sgcs = m_user.Config.GetEliteFBGroupsByLevel(m_user.Player.Resource.LEVEL);
                 foreach (StagePrizeConfig sg2 in sgcs)
                 {
                     combEliteFBChapter.Items.Add(sg2);

@@ -109,7 +109,7 @@ namespace KingAssist
                 KingAssist.Game.WineInfoResponseVo wine = null;
                 // The wine step runs only at LEVEL 36 or above. wineHero is called when wineTms is
                 // 0, and after a success the info is read again so NextTime is current.
-                if (User.Player.weq4572311.LEVEL >= 36)
+                if (User.Player.Resource.LEVEL >= 36)
                 {
                     wine = User.heroMessage.getWineInfo();
                     if (wine.wineTms == 0)
@@ -174,7 +174,7 @@ namespace KingAssist
                     request.free = false;
                 }
                 request.type = "COMMON_FIVE";
-                int count = User.Player.eqw4610765("烈酒");
+                int count = User.Player.GetItemCount("烈酒");
                 if (count < 10)
                 {
                     User.LogInfo(String.Format("烈酒不足"));
@@ -244,7 +244,7 @@ namespace KingAssist
             try
             {
                 KingAssist.Game.RefreshTimesVo feastInfo = User.heroMessage.GetFeastInfo();
-                int count = User.Player.eqw4610765("烈酒");
+                int count = User.Player.GetItemCount("烈酒");
                 if (count < 10)
                 {
                     User.LogInfo(String.Format("烈酒不足"));

@@ -359,7 +359,7 @@ namespace KingAssist
 			this.battleZhenUI1.ZhenxingName = zhenInfo.name;
 			foreach (HeroSlotVo current in zhenInfo.PosVoList)
 			{
-				HeroInfo heroInfo = this.m_User.Player.iop4582700.tyu4578707(current.index);
+				HeroInfo heroInfo = this.m_User.Player.DataManager.FindById(current.index);
 				if (heroInfo != null)
 				{
 					this.battleZhenUI1.SetHeroAt(heroInfo, current.x, current.y);
@@ -377,9 +377,9 @@ namespace KingAssist
 			this.listHeros.Items.Clear();
 			Formation currentZhengxingInfo = this.battleZhenUI1.BuildSaveData();
 			object pvtOwnHerosList;
-			lock (pvtOwnHerosList = this.m_User.Player.iop4582700.pio4572451)
+			lock (pvtOwnHerosList = this.m_User.Player.DataManager.Heroes)
 			{
-				foreach (HeroInfo current in this.m_User.Player.iop4582700.pio4572451)
+				foreach (HeroInfo current in this.m_User.Player.DataManager.Heroes)
 				{
 					bool flag2 = false;
 					if (currentZhengxingInfo != null)
@@ -478,12 +478,12 @@ namespace KingAssist
 				this.battleZhenUI1.ZhenxingName = currentZhengxingInfo.name;
 			}
 			object pvtOwnHerosList;
-			lock (pvtOwnHerosList = this.m_User.Player.iop4582700.pio4572451)
+			lock (pvtOwnHerosList = this.m_User.Player.DataManager.Heroes)
 			{
 				List<HeroInfo> list = new List<HeroInfo>();
-				for (int i = 0; i < 5 && i < this.m_User.Player.iop4582700.pio4572451.Count; i++)
+				for (int i = 0; i < 5 && i < this.m_User.Player.DataManager.Heroes.Count; i++)
 				{
-					HeroInfo heroInfo = this.m_User.Player.iop4582700.pio4572451[i];
+					HeroInfo heroInfo = this.m_User.Player.DataManager.Heroes[i];
 					HeroConfig heroConfig = this.m_User.Config.getHero(heroInfo.nm);
 					if (HeroFilterFuc.IsRightHero("近程", heroConfig))
 					{

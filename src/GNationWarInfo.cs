@@ -30,7 +30,7 @@ namespace KingAssist
         }
 
         // 出征部队数量，bAll为false时不计留在1号城的部队
-        public int ert4606054(bool bAll)
+        public int GetTroopsCount(bool bAll)
         {
             int count = 0;
             lock (myTroops)
@@ -45,13 +45,13 @@ namespace KingAssist
         }
 
         // 某一方(LEFT/RIGHT)的部队数量
-        public int ert4606054(string side)
+        public int GetTroopsCount(string side)
         {
-            return sda4606803(side).Count;
+            return GetHasTroopCity(side).Count;
         }
 
         // 在城市中的部队
-        public List<MyTroopsInfoVo> sda4606803()
+        public List<MyTroopsInfoVo> GetHasTroopCity()
         {
             List<MyTroopsInfoVo> list = new List<MyTroopsInfoVo>();
             lock (myTroops)
@@ -66,10 +66,10 @@ namespace KingAssist
         }
 
         // 某一方(LEFT/RIGHT)的部队
-        public List<MyTroopsInfoVo> sda4606803(string side)
+        public List<MyTroopsInfoVo> GetHasTroopCity(string side)
         {
             List<MyTroopsInfoVo> list = new List<MyTroopsInfoVo>();
-            foreach (MyTroopsInfoVo troop in sda4606803())
+            foreach (MyTroopsInfoVo troop in GetHasTroopCity())
             {
                 if (troop.sd == side)
                     list.Add(troop);

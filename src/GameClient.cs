@@ -255,7 +255,7 @@ namespace KingAssist
             this.m_HandlerDict = new Dictionary<string, List<FrameWork.ResponseHandlers.ResponseCallback>>();
 
             // 玩家数据
-            this.m_Player = PlayerState.weq4593855();
+            this.m_Player = PlayerState.Create();
 
             // 配置数据
             this.m_Config = new KingAssist.Config.ConfigManager();
@@ -425,7 +425,7 @@ namespace KingAssist
         public void UpdateBagItem(SCBagUpdateVo bagUpdateVo)
         {
             //道具更新会影响已打开的弹出框。所以在这里处理道具更新，但是加锁，避免遍历背包过程中更新背包
-            Monitor.Enter(Player.sda4572358);
+            Monitor.Enter(Player.BagItems);
             try
             {
                 // Each deleted index removes at most one bag entry. Because the scan runs
@@ -435,11 +435,11 @@ namespace KingAssist
                 {
                     foreach (int iItemIdx in bagUpdateVo.deleted)
                     {
-                        for (int k = Player.sda4572358.Count - 1; k >= 0; --k)
+                        for (int k = Player.BagItems.Count - 1; k >= 0; --k)
                         {
-                            if (iItemIdx == Player.sda4572358[k].idx)
+                            if (iItemIdx == Player.BagItems[k].idx)
                             {
-                                Player.sda4572358.RemoveAt(k);
+                                Player.BagItems.RemoveAt(k);
                                 break;
                             }
                         }
@@ -456,7 +456,7 @@ namespace KingAssist
                         // An existing entry keeps its object and only gets the new count, and the
                         // difference is recorded. For example, owning 5 and receiving Number 8
                         // records "+ 3", while an unchanged count records nothing.
-                        foreach (BagItemVo havedItem in Player.sda4572358)
+                        foreach (BagItemVo havedItem in Player.BagItems)
                         {
                             if (havedItem.idx == item.idx)
                             {
@@ -482,7 +482,7 @@ namespace KingAssist
                             {
                                 newItem.realName = itemConfig.showName;
                             }
-                            Player.sda4572358.Add(newItem);
+                            Player.BagItems.Add(newItem);
 
                             itemName = newItem.realName;
                             itemCount = newItem.n;
@@ -510,7 +510,7 @@ namespace KingAssist
             {
                 // Exit runs in finally, so a failure while parsing or looking up config cannot
                 // leave the bag list locked for other threads.
-                Monitor.Exit(Player.sda4572358);
+                Monitor.Exit(Player.BagItems);
             }
         }
 
@@ -545,7 +545,7 @@ namespace KingAssist
             scCitySituationVo.Parse(result);
 
             //修改记录
-            CityInfo info = Player.pio4572404.GetCityInfoByID(scCitySituationVo.st.id);
+            CityInfo info = Player.Map.GetCityInfoByID(scCitySituationVo.st.id);
             if (info != null)
             {
                 if (info.citySituationVo == null)
@@ -648,7 +648,7 @@ namespace KingAssist
             SCHeroUpdateVo scvo = new SCHeroUpdateVo();
             scvo.Parse(result);
 
-            Player.iop4582700.uty4593901(scvo.hero);
+            Player.DataManager.UpdateHeroes(scvo.hero);
         }
 
         private void OnSCIdentityChange(string result)
@@ -674,13 +674,13 @@ namespace KingAssist
             scvo.Parse(result);
             if (scvo.heroIndex > 0)
             {
-                if (!Player.rte4572701.ewq4593964.ContainsKey(scvo.heroIndex))
+                if (!Player.Buildings.HeroesByIndex.ContainsKey(scvo.heroIndex))
                 {
-                    Player.rte4572701.ewq4593964.Add(scvo.heroIndex, scvo);
+                    Player.Buildings.HeroesByIndex.Add(scvo.heroIndex, scvo);
                 }
                 else
                 {
-                    GameUtils.CopyMatchingMembers(scvo, Player.rte4572701.ewq4593964[scvo.heroIndex]);
+                    GameUtils.CopyMatchingMembers(scvo, Player.Buildings.HeroesByIndex[scvo.heroIndex]);
                 }
             }
             else
@@ -690,9 +690,9 @@ namespace KingAssist
                 // Removes the first entry whose field equals the message's field. If none matches,
                 // iFindNubmerKey stays -1 and nothing changes; an entry stored under a
                 // non-positive key is never removed here.
-                foreach (int iNumberKey in Player.rte4572701.ewq4593964.Keys)
+                foreach (int iNumberKey in Player.Buildings.HeroesByIndex.Keys)
                 {
-                    if (Player.rte4572701.ewq4593964[iNumberKey].field == scvo.field)
+                    if (Player.Buildings.HeroesByIndex[iNumberKey].field == scvo.field)
                     {
                         iFindNubmerKey = iNumberKey;
                         break;
@@ -700,7 +700,7 @@ namespace KingAssist
                 }
                 if (iFindNubmerKey > 0)
                 {
-                    Player.rte4572701.ewq4593964.Remove(iFindNubmerKey);
+                    Player.Buildings.HeroesByIndex.Remove(iFindNubmerKey);
                 }
             }
         }
@@ -756,7 +756,7 @@ namespace KingAssist
             scvo.Parse(result);
 
             //修改记录
-            CityInfo city = Player.pio4572404.GetCityByName(scvo.city);
+            CityInfo city = Player.Map.GetCityByName(scvo.city);
             if (city != null && city.citySituationVo != null)
             {
                 city.citySituationVo.st = "IDLE";
@@ -796,7 +796,7 @@ namespace KingAssist
             scvo.Parse(result);
 
             //修改记录
-            Player.pio4572404.OpenCity(scvo.cityId, scvo.level);
+            Player.Map.OpenCity(scvo.cityId, scvo.level);
             if (this.CityUpdated != null)
             {
                 this.CityUpdated(scvo.cityId);
@@ -829,8 +829,8 @@ namespace KingAssist
             PlayerPropertiesResponseVo playerPropertiesResponseVo = new PlayerPropertiesResponseVo();
             playerPropertiesResponseVo.Parse(result);
             string resChange;
-            Player.weq4572311.Load(playerPropertiesResponseVo, out resChange);
-            m_MainForm.ert4609657.UpdateUserInfo();
+            Player.Resource.Load(playerPropertiesResponseVo, out resChange);
+            m_MainForm.m_AssistPage.UpdateUserInfo();
             if (!string.IsNullOrEmpty(resChange) && LogResChange)
             {
                 m_Logger.LogTips(resChange);
@@ -860,7 +860,7 @@ namespace KingAssist
                 this.m_NeeadArrivedCityId = 0;
                 this.m_ArrivedEvent.Set();
             }
-            this.m_MainForm.das4586257.qwe4599455(scvo.cityId);
+            this.m_MainForm.WorldMap.SetCurrentCity(scvo.cityId);
         }
 
         private void OnSCTransportUnit(string result)
@@ -1038,12 +1038,12 @@ namespace KingAssist
         public void OpenFlash()
         {
             m_NetConnect.ReopenFlash();
-            m_MainForm.asd4586460();
+            m_MainForm.ReloadFlash();
         }
 
         public void CloseFlash()
         {
-            m_MainForm.iou4585462();
+            m_MainForm.CloseFlash();
             m_NetConnect.CloseProxy();
         }
 
@@ -1059,7 +1059,7 @@ namespace KingAssist
             try
             {
                 // 获取配置数据地址
-                string szNotice = m_Config.ReadConfigUrl(NETConnect.weq4573855());
+                string szNotice = m_Config.ReadConfigUrl(NETConnect.GetConfigUrlData());
                 m_Config.GameVersion = NETConnect.Version;
                 if (string.IsNullOrEmpty(szNotice))
                 {
@@ -1101,7 +1101,7 @@ namespace KingAssist
                     else
                     {
                         //下载文件
-                        retData = NETConnect.ert4573902(szNotice, string.Empty);
+                        retData = NETConnect.GetRemoteHttpFileBytes(szNotice, string.Empty);
                         ok = m_Config.LoadFromBytes(retData);
                     }
                     //下载文件不成功
@@ -1127,7 +1127,7 @@ namespace KingAssist
                         else
                         {
                             //下载文件
-                            retData = NETConnect.ert4573902(sb_patchUrl.ToString(), string.Empty);
+                            retData = NETConnect.GetRemoteHttpFileBytes(sb_patchUrl.ToString(), string.Empty);
                             ok = m_Config.LoadFromBytes(retData);
                         }
                     }
@@ -1156,14 +1156,14 @@ namespace KingAssist
             // The order matters here: city data is built from the loaded config, the flash UI and
             // AI panel are created before the city dictionary is handed to the map, and the
             // assistant connection and keep-alive start last.
-            Player.pio4572404.Init(this.m_Config);
+            Player.Map.Init(this.m_Config);
             this.configTool = new KingAssist.Config.PlayerNameGenerator(m_Config);
 
-            m_MainForm.opi4603605(); // 生成FLASH UI，并加载FLASH文件、界面显示
+            m_MainForm.InitTabControl(); // 生成FLASH UI，并加载FLASH文件、界面显示
 
-            this.m_MainForm.ert4609657.Init(this); // 创建"AI"UI
+            this.m_MainForm.m_AssistPage.Init(this); // 创建"AI"UI
 
-            this.m_MainForm.das4586257.SetCityDict(Player.pio4572404.m_CityDict);
+            this.m_MainForm.WorldMap.SetCityDict(Player.Map.m_CityDict);
             this.m_MainForm.KeyDown += new System.Windows.Forms.KeyEventHandler(m_LoginForm_KeyDown);
 
             proxyClient.Connect();
@@ -1262,7 +1262,7 @@ namespace KingAssist
             {
                 //timeleft)(type)
                 //type: 1，试用; 2，充值
-                if (Player.weq4572311.LEVEL >= FreeTrialLevel)
+                if (Player.Resource.LEVEL >= FreeTrialLevel)
                 {
                     string[] items = data.Split(';');
                     int leftSeconds = 0;
@@ -1273,9 +1273,9 @@ namespace KingAssist
                     }
                     else
                     {
-                        if (!m_MainForm.ert4609657.Enabled)
+                        if (!m_MainForm.m_AssistPage.Enabled)
                         {
-                            m_MainForm.ert4609657.sda4574448();
+                            m_MainForm.m_AssistPage.BeginLoadGameData();
                         }
                         // The remaining seconds become vipRemaining; for example, 90000 becomes 1
                         // day 1 hour. The title is then refreshed and, because less than two days
@@ -1341,24 +1341,24 @@ namespace KingAssist
                         // also enabled and the title refreshed.
                         this.connectState = PlayerRank.Vip;
                         //显示试用界面
-                        if (Player.weq4572311.LEVEL >= FreeTrialLevel)
+                        if (Player.Resource.LEVEL >= FreeTrialLevel)
                         {
                             string sSrv = m_NetConnect.Server;
                             sSrv = sSrv.Substring(sSrv.IndexOf('.') + 1);
                             //是个人用户，再次请求试用
-                            string key = string.Format("{0}|{1}", sSrv, Player.weq4572248.account);
-                            proxyClient.SendLevelReport(key, Player.weq4572311.LEVEL);
+                            string key = string.Format("{0}|{1}", sSrv, Player.LoginInfo.account);
+                            proxyClient.SendLevelReport(key, Player.Resource.LEVEL);
                         }
-                        else if (!string.IsNullOrEmpty(Player.weq4572248.account))
+                        else if (!string.IsNullOrEmpty(Player.LoginInfo.account))
                         {
                             string sSrv = m_NetConnect.Server;
                             sSrv = sSrv.Substring(sSrv.IndexOf('.') + 1);
 
-                            string key = string.Format("{0}|{1}", sSrv, Player.weq4572248.account);
-                            proxyClient.SendLevelReport(key, Player.weq4572311.LEVEL);
-                            if (!m_MainForm.ert4609657.Enabled)
+                            string key = string.Format("{0}|{1}", sSrv, Player.LoginInfo.account);
+                            proxyClient.SendLevelReport(key, Player.Resource.LEVEL);
+                            if (!m_MainForm.m_AssistPage.Enabled)
                             {
-                                m_MainForm.ert4609657.sda4574448();
+                                m_MainForm.m_AssistPage.BeginLoadGameData();
                             }
                             m_MainForm.BeginInvoke(new GameClient.VoidHandler(UpdateTitle));
                         }
@@ -1382,9 +1382,9 @@ namespace KingAssist
                         {
                             m_VipExpiryTimer.Change((int)vipRemaining.TotalSeconds * 1000, Timeout.Infinite);
                         }
-                        if (!m_MainForm.ert4609657.Enabled)
+                        if (!m_MainForm.m_AssistPage.Enabled)
                         {
-                            m_MainForm.ert4609657.sda4574448();
+                            m_MainForm.m_AssistPage.BeginLoadGameData();
                         }
                         m_MainForm.BeginInvoke(new KingAssist.GameClient.VoidHandler(this.UpdateTitle));
                     }
@@ -1399,7 +1399,7 @@ namespace KingAssist
                     && !string.IsNullOrEmpty(items[1])
                     && items[1] == "NoNick")
                 {
-                    proxyClient.SendRoleCreate(GetServerKey(), GetLoginName(), Player.weq4572248.nickName);
+                    proxyClient.SendRoleCreate(GetServerKey(), GetLoginName(), Player.LoginInfo.nickName);
                 }
             }
             else if (s._type == 7)
@@ -1417,9 +1417,9 @@ namespace KingAssist
 
                     this.vipRemaining = this.m_spPersonVIPLeft = new TimeSpan(int.Parse(items[2]), 0, 0, 0);
                     m_VipExpiryTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    if (!m_MainForm.ert4609657.Enabled)
+                    if (!m_MainForm.m_AssistPage.Enabled)
                     {
-                        m_MainForm.ert4609657.sda4574448();
+                        m_MainForm.m_AssistPage.BeginLoadGameData();
                     }
                     m_MainForm.BeginInvoke(new GameClient.VoidHandler(UpdateTitle));
                 }
@@ -1441,9 +1441,9 @@ namespace KingAssist
 
                     this.vipRemaining = this.m_spCorpVIPLeft = new TimeSpan(int.Parse(items[2]), 0, 0, 0);
                     m_VipExpiryTimer.Change(Timeout.Infinite, Timeout.Infinite);
-                    if (!m_MainForm.ert4609657.Enabled)
+                    if (!m_MainForm.m_AssistPage.Enabled)
                     {
-                        m_MainForm.ert4609657.sda4574448();
+                        m_MainForm.m_AssistPage.BeginLoadGameData();
                     }
                     m_MainForm.BeginInvoke(new GameClient.VoidHandler(UpdateTitle));
                 }
@@ -1469,7 +1469,7 @@ namespace KingAssist
         public override void OnIdle()
         {
             // Each idle tick is handed to the main form, which does the main-thread scheduling.
-            m_MainForm.qwe4586164();
+            m_MainForm.RefreshUI();
         }
 
         public override bool PreExit()
@@ -1506,7 +1506,7 @@ namespace KingAssist
             // m_bExited is set before any connection closes, so OnCloseConnectWithMyServer ignores
             // the resulting disconnect and InvokeIfAlive stops posting to the UI.
             this.m_bExited = true;
-            m_MainForm.ert4609657.Exit();
+            m_MainForm.m_AssistPage.Exit();
             // Every callback list is cleared and the dictionary emptied, so late responses find no
             // handler to run.
             foreach (List<FrameWork.ResponseHandlers.ResponseCallback> l in this.m_HandlerDict.Values)
@@ -1660,7 +1660,7 @@ namespace KingAssist
             // up, so 3.6 days shows 4, and anything at or under one day shows the
             // less-than-one-day text. The Vip state below the trial level shows only the trial
             // tag. It must run on the UI thread because it sets Form.Text.
-            string szTitle = string.Format("{0}-{1}", Player.weq4572248.nickName, NETConnect.ServerTitle);
+            string szTitle = string.Format("{0}-{1}", Player.LoginInfo.nickName, NETConnect.ServerTitle);
             if (this.connectState == KingAssist.PlayerRank.Normal
                 || this.connectState == KingAssist.PlayerRank.IsCorpVIP)
             {
@@ -1684,7 +1684,7 @@ namespace KingAssist
             }
             else if (this.connectState == KingAssist.PlayerRank.Vip)
             {
-                if (Player.weq4572311.LEVEL >= FreeTrialLevel)
+                if (Player.Resource.LEVEL >= FreeTrialLevel)
                 {
                     string month = string.Empty;
                     if (vipRemaining.TotalDays > 1)
@@ -1736,7 +1736,7 @@ namespace KingAssist
                 // The session is wrapped as JSON, for example {"session":"abc"}, and sent through
                 // NETConnect before any data request.
                 string clt = "{\"session\":\"" + this.NETConnect.Session + "\"}";
-                NETConnect.rte4591062(clt);
+                NETConnect.SendSessionData(clt);
 
                 this.propertiesMessage.GetProperties();
                 this.heroMessage.GetPlayerHeroList();
@@ -1779,21 +1779,21 @@ namespace KingAssist
         public void OnLoginInfoReceived(string loginInfo)
         {
             // 解析数据
-            Player.weq4572248.Parse(loginInfo);
+            Player.LoginInfo.Parse(loginInfo);
             // 添加新手引导功能
             int guide = -1;
             // An unparsable guide value leaves guide at 0. Values below -1 store step "0", any
             // other value is stored as received, and every value except -1 creates the guide
             // action once. For example, "-5" stores "0" and creates a guide, while "-1" stores
             // "-1" and does not.
-            int.TryParse(Player.weq4572248.guide, out guide);
+            int.TryParse(Player.LoginInfo.guide, out guide);
             if (guide < -1)
             {
                 Player.m_guideStep = "0";
             }
             else
             {
-                Player.m_guideStep = Player.weq4572248.guide;
+                Player.m_guideStep = Player.LoginInfo.guide;
             }
             if (guide != -1 && this.m_GuideAction == null)
             {
@@ -1828,9 +1828,9 @@ namespace KingAssist
             }
             // The session id is stored before the settings file and log are initialised from
             // account, server and login name.
-            NETConnect.Session = Player.weq4572248.sessionId;
+            NETConnect.Session = Player.LoginInfo.sessionId;
             //构造配置文件
-            InitSetting(m_Player.weq4572248.account, m_NetConnect.Server, m_NetConnect.LoginName);
+            InitSetting(m_Player.LoginInfo.account, m_NetConnect.Server, m_NetConnect.LoginName);
 
             // 记录日志
             this.m_Logger.InitLog(GetLoginName(), m_NetConnect.Server);
@@ -1854,7 +1854,7 @@ namespace KingAssist
                 this.m_GuideAction.Start();
             }
             //小于30级  自动升级
-            else if (Player.weq4572311.LEVEL < 30)
+            else if (Player.Resource.LEVEL < 30)
             {
                 this.ConfirmAutoUpgrade();
             }
@@ -1869,20 +1869,20 @@ namespace KingAssist
                 {
                     m_VipExpiryTimer.Change((int)vipRemaining.TotalSeconds * 1000, Timeout.Infinite);
                 }
-                m_MainForm.ert4609657.sda4574448();
+                m_MainForm.m_AssistPage.BeginLoadGameData();
             }
             else if (connectState == KingAssist.PlayerRank.None)
             {
                 string sCorpName = "";
-                if (Player.opi4612153.iop4591951 != null)
+                if (Player.Corps.JoinedCorps != null)
                 {
-                    sCorpName = Player.opi4612153.iop4591951.corpsName;
+                    sCorpName = Player.Corps.JoinedCorps.corpsName;
                 }
                 proxyClient.SendLoginSettings(string.Format("{0}_", PlatName), GetLoginName(), true, sCorpName);
             }
-            else if (Player.weq4572311.LEVEL < FreeTrialLevel)
+            else if (Player.Resource.LEVEL < FreeTrialLevel)
             {
-                m_MainForm.ert4609657.sda4574448();
+                m_MainForm.m_AssistPage.BeginLoadGameData();
             }
         }
 
@@ -1963,9 +1963,9 @@ namespace KingAssist
             if (this.m_ActionUpgrade.WorkStatus == ActionStatus.Finished)
             {
                 m_Logger.LogTips("自动升级完成");
-                if (Player.weq4572311.LEVEL >= 29)
+                if (Player.Resource.LEVEL >= 29)
                 {
-                    m_MainForm.ert4609657.BeginInvoke(new KingAssist.GameClient.VoidHandler(UpdateAutoUpgradeUI)); // 修复30级之后继续自动升级的问题
+                    m_MainForm.m_AssistPage.BeginInvoke(new KingAssist.GameClient.VoidHandler(UpdateAutoUpgradeUI)); // 修复30级之后继续自动升级的问题
                 }
                 else
                 {
@@ -1976,12 +1976,12 @@ namespace KingAssist
             {
                 m_Logger.LogTips("自动升级已暂停");
             }
-            m_MainForm.ert4609657.BeginInvoke(new KingAssist.GameClient.VoidHandler(m_MainForm.ert4609657.UpdateAutoUpgradeUI));
+            m_MainForm.m_AssistPage.BeginInvoke(new KingAssist.GameClient.VoidHandler(m_MainForm.m_AssistPage.UpdateAutoUpgradeUI));
         }
 
         private void UpdateAutoUpgradeUI()
         {
-            m_MainForm.ert4609657.HideAutoUpgradeUI();
+            m_MainForm.m_AssistPage.HideAutoUpgradeUI();
             // In no-flash mode the flash view is left alone. Otherwise it is closed and reopened
             // so it reflects the state left behind by auto-levelling.
             if (!m_MainForm.NoFlashMode)
@@ -1996,7 +1996,7 @@ namespace KingAssist
         {
             // Applies the opened-city list, then raises CityUpdated with -1 because any number of
             // cities may have changed.
-            this.Player.pio4572404.UpdateOpenedCities(openCities);
+            this.Player.Map.UpdateOpenedCities(openCities);
             if (this.CityUpdated != null)
             {
                 this.CityUpdated(-1);
@@ -2010,7 +2010,7 @@ namespace KingAssist
             // search.
             Player.m_CurCityID = cityID;
             Player.m_CityState = cityState;
-            m_MainForm.das4586257.qwe4599455(cityID);
+            m_MainForm.WorldMap.SetCurrentCity(cityID);
         }
 
         // 更新当前战役章节
@@ -2018,7 +2018,7 @@ namespace KingAssist
         {
             // The chapter is stored first, then CityUpdated fires with -1 so listeners redraw
             // everything.
-            this.Player.asd4598207 = curChapter;
+            this.Player.CurChapter = curChapter;
             if (this.CityUpdated != null)
             {
                 this.CityUpdated(-1);
@@ -2033,7 +2033,7 @@ namespace KingAssist
             // succeeded.
             KingAssist.Game.GoResponseVo responseVo = null;
             // searching route
-            List<int> path = Player.pio4572404.SearchPath(Player.m_CurCityID, dstID);
+            List<int> path = Player.Map.SearchPath(Player.m_CurCityID, dstID);
             if (path != null)
             {
                 // go
@@ -2045,11 +2045,11 @@ namespace KingAssist
 
                 if (responseVo != null && responseVo.ok)
                 {
-                    CityInfo srcInfo = Player.pio4572404.GetCityInfoByID(Player.m_CurCityID);
-                    CityInfo destInfo = Player.pio4572404.GetCityInfoByID(dstID);
+                    CityInfo srcInfo = Player.Map.GetCityInfoByID(Player.m_CurCityID);
+                    CityInfo destInfo = Player.Map.GetCityInfoByID(dstID);
                     // Travel time is the unit's arrival time minus the player's current time, both
                     // in milliseconds, divided by 1000; 45,000 ms is logged as 00:00:45.
-                    TimeSpan spArrivedTimeSpan = new TimeSpan(0, 0, (int)((responseVo.unit.ArriveTime - Player.eqw4584713()) / 1000));
+                    TimeSpan spArrivedTimeSpan = new TimeSpan(0, 0, (int)((responseVo.unit.ArriveTime - Player.GetServerTime()) / 1000));
                     LogInfo(string.Format("从{0}移动到{1}, {2}后到达", srcInfo.name, destInfo.name, spArrivedTimeSpan));
 
                     // notify ui it's going...
@@ -2097,7 +2097,7 @@ namespace KingAssist
             // ToLevel. It returns as soon as the item runs out, leaving later heroes untouched,
             // and the loop ends only when Hero.lv changes as item results are applied.
             List<int> HeroIDX = new List<int>();
-            foreach (KingAssist.Game.HeroInfo item in Player.iop4582700.pio4572451)
+            foreach (KingAssist.Game.HeroInfo item in Player.DataManager.Heroes)
             {
                 if (s_MainUpgradeHeroList.Contains(item.nm))
                 {
@@ -2107,10 +2107,10 @@ namespace KingAssist
 
             foreach (int HeroIndex in HeroIDX)
             {
-                KingAssist.Game.HeroInfo Hero = Player.iop4582700.tyu4578707(HeroIndex); //根据武将Index获取武将信息
+                KingAssist.Game.HeroInfo Hero = Player.DataManager.FindById(HeroIndex); //根据武将Index获取武将信息
                 while (Hero.lv < ToLevel)
                 {
-                    BagItemVo UseItem = Player.oui4578847(UseItemName);
+                    BagItemVo UseItem = Player.GetBagItemByName(UseItemName);
                     if (UseItem == null) //没有当前道具
                     {
                         return;
@@ -2126,7 +2126,7 @@ namespace KingAssist
             // requirements are met, upgrades color when every slot is at 1, raises a green hero's
             // feature to the hero's level, and upgrades star when the items and silver are enough.
             List<int> HeroIDX = new List<int>();
-            foreach (KingAssist.Game.HeroInfo item in Player.iop4582700.pio4572451)
+            foreach (KingAssist.Game.HeroInfo item in Player.DataManager.Heroes)
             {
                 if (s_MainUpgradeHeroList.Contains(item.nm))
                 {
@@ -2136,7 +2136,7 @@ namespace KingAssist
 
             foreach (int HeroIndex in HeroIDX)
             {
-                KingAssist.Game.HeroInfo Hero = Player.iop4582700.tyu4578707(HeroIndex); //根据武将Index获取武将信息
+                KingAssist.Game.HeroInfo Hero = Player.DataManager.FindById(HeroIndex); //根据武将Index获取武将信息
                 KingAssist.Config.HeroGrowConfig item = m_Config.GetHeroGrowConfig(Hero.army, Hero.phs, Hero.clr);
                 if (item != null)
                 {
@@ -2154,7 +2154,7 @@ namespace KingAssist
                         KingAssist.Config.ItemConfig boook = m_Config.getItemByItemID(items0[0]);
                         int amount = 999999;
                         int.TryParse(items0[1], out amount);
-                        BagItemVo itmVo0 = Player.oui4578847(boook.showName);
+                        BagItemVo itmVo0 = Player.GetBagItemByName(boook.showName);
                         if (itmVo0 != null && itmVo0.n >= amount)
                         {
                             heroList.Add(1);
@@ -2167,7 +2167,7 @@ namespace KingAssist
                         KingAssist.Config.ItemConfig boook = m_Config.getItemByItemID(items0[0]);
                         int amount = 999999;
                         int.TryParse(items0[1], out amount);
-                        BagItemVo itmVo0 = Player.oui4578847(boook.showName);
+                        BagItemVo itmVo0 = Player.GetBagItemByName(boook.showName);
                         if (itmVo0 != null && itmVo0.n >= amount)
                         {
                             heroList.Add(2);
@@ -2180,7 +2180,7 @@ namespace KingAssist
                         KingAssist.Config.ItemConfig boook = m_Config.getItemByItemID(items0[0]);
                         int amount = 999999;
                         int.TryParse(items0[1], out amount);
-                        BagItemVo itmVo0 = Player.oui4578847(boook.showName);
+                        BagItemVo itmVo0 = Player.GetBagItemByName(boook.showName);
                         if (itmVo0 != null && itmVo0.n >= amount)
                         {
                             heroList.Add(3);
@@ -2193,7 +2193,7 @@ namespace KingAssist
                         KingAssist.Config.ItemConfig boook = m_Config.getItemByItemID(items0[0]);
                         int amount = 999999;
                         int.TryParse(items0[1], out amount);
-                        BagItemVo itmVo0 = Player.oui4578847(boook.showName);
+                        BagItemVo itmVo0 = Player.GetBagItemByName(boook.showName);
                         if (itmVo0 != null && itmVo0.n >= amount)
                         {
                             heroList.Add(4);
@@ -2261,8 +2261,8 @@ namespace KingAssist
                 // Star upgrade needs at least upCost of the hero's star item and at least
                 // silverCost silver, both taken from the cost entry for the hero's current star.
                 KingAssist.Config.HeroGetUpCostConfig starCost = m_Config.getHeroUpStarCost(Hero.star);
-                BagItemVo itmVo1 = Player.oui4578847(StarItem.showName);
-                if (itmVo1 != null && itmVo1.n >= starCost.upCost && Player.weq4572311.SILVER >= starCost.silverCost)
+                BagItemVo itmVo1 = Player.GetBagItemByName(StarItem.showName);
+                if (itmVo1 != null && itmVo1.n >= starCost.upCost && Player.Resource.SILVER >= starCost.silverCost)
                 {
                     KingAssist.Game.UpgradeHeroStarRequestVo UpgradeHeroStarRequestVo = new KingAssist.Game.UpgradeHeroStarRequestVo(); //发送请求
                     UpgradeHeroStarRequestVo.index = Hero.idx;
@@ -2461,9 +2461,9 @@ namespace KingAssist
             // Takes the first five heroes, in list order, whose config passes the army filter, and
             // arranges them with BuildTroopFromHeroes. It returns null if no hero matches.
             List<int> heroidxList = new List<int>();
-            lock (Player.iop4582700.pio4572451)
+            lock (Player.DataManager.Heroes)
             {
-                foreach (KingAssist.Game.HeroInfo hero in Player.iop4582700.pio4572451)
+                foreach (KingAssist.Game.HeroInfo hero in Player.DataManager.Heroes)
                 {
                     KingAssist.Config.HeroConfig HeroConfig = Config.getHero(hero.nm);
                     if (KingAssist.Game.HeroFilterFuc.IsRightHero(limitArmy, HeroConfig))
@@ -2497,19 +2497,19 @@ namespace KingAssist
             // 300, 50 with nPower 250 take the 100 hero and then the 300 hero, total 400.
             List<int> heroidxList = new List<int>();
             int vpower = 0;
-            lock (Player.iop4582700.pio4572451)
+            lock (Player.DataManager.Heroes)
             {
-                for (int vi = 0; vi < Player.iop4582700.pio4572451.Count; vi++)
+                for (int vi = 0; vi < Player.DataManager.Heroes.Count; vi++)
                 {
-                    KingAssist.Game.HeroInfo hero1 = Player.iop4582700.pio4572451[vi];
+                    KingAssist.Game.HeroInfo hero1 = Player.DataManager.Heroes[vi];
                     if (vpower + hero1.power >= nPower)
                     {
-                        for (int vj = vi + 1; vj < Player.iop4582700.pio4572451.Count; vj++)
+                        for (int vj = vi + 1; vj < Player.DataManager.Heroes.Count; vj++)
                         {
-                            KingAssist.Game.HeroInfo hero2 = Player.iop4582700.pio4572451[vj];
+                            KingAssist.Game.HeroInfo hero2 = Player.DataManager.Heroes[vj];
                             if (vpower + hero2.power < nPower)
                             {
-                                hero1 = Player.iop4582700.pio4572451[vj - 1];
+                                hero1 = Player.DataManager.Heroes[vj - 1];
                                 break;
                             }
                         }
@@ -2550,7 +2550,7 @@ namespace KingAssist
             // 5. The list must not be longer than DefaultHeroSlots.
             foreach (int nIndex in heroIdxList)
             {
-                KingAssist.Game.HeroInfo heroItem = Player.iop4582700.tyu4578707(nIndex);
+                KingAssist.Game.HeroInfo heroItem = Player.DataManager.FindById(nIndex);
                 KingAssist.Config.HeroConfig HeroConfig = Config.getHero(heroItem.nm);
                 if (KingAssist.Game.HeroFilterFuc.IsRightHero("近程", HeroConfig))
                 {
@@ -2594,7 +2594,7 @@ namespace KingAssist
             }
             if (zhenManager == null)
             {
-                zhenManager = Player.iop4571749;
+                zhenManager = Player.Formations;
             }
             // The registry is emptied before the formation node is looked up, so a file without
             // that node leaves no formations.
@@ -2634,7 +2634,7 @@ namespace KingAssist
                     valNode = voNode.SelectSingleNode("y");
                     vo.y = int.Parse(valNode.InnerText);
 
-                    if (Player.iop4582700.tyu4578707(vo.index) != null)
+                    if (Player.DataManager.FindById(vo.index) != null)
                     {
                         buzhenVo.PosVoList.Add(vo);
                     }
@@ -2658,7 +2658,7 @@ namespace KingAssist
             }
             if (zhenManager == null)
             {
-                zhenManager = Player.iop4571749;
+                zhenManager = Player.Formations;
             }
             XmlNode node = root.SelectSingleNode(nodeName);
 
@@ -2876,7 +2876,7 @@ namespace KingAssist
         {
             // Saves the panel's current settings document only when IsSettingOutdated reports it
             // has changed; true is passed on to SaveSetting.
-            XmlDocument xmlDoc = m_MainForm.ert4609657.oui4608207();
+            XmlDocument xmlDoc = m_MainForm.m_AssistPage.BuildSettingsXml();
             if (xmlDoc != null && this.IsSettingOutdated(xmlDoc))
             {
                 SaveSetting(xmlDoc, true);
@@ -3006,7 +3006,7 @@ namespace KingAssist
                             // reported as synced.
                             if (SaveSetting(xmlDoc, false))
                             {
-                                m_MainForm.ert4609657.UpdateSettingToUI();
+                                m_MainForm.m_AssistPage.UpdateSettingToUI();
                                 UpdateCloudUpdateMessage("成功同步云服务器配置文件到本地");
                             }
                         }
@@ -3058,7 +3058,7 @@ namespace KingAssist
             {
                 return this.m_NetConnect.LoginName;
             }
-            return this.Player.weq4572248.account;
+            return this.Player.LoginInfo.account;
         }
 
         private void ShowMessage(string msg)
@@ -3090,12 +3090,12 @@ namespace KingAssist
             // Shows the account details and, on OK, sends the entered card with server key, login
             // name and nickname. The result comes back as a packet handled in OnProxyDataReceived.
             RechargeDlg dlg = new RechargeDlg(false);
-            dlg.AccountInfo = string.Format("{0}区：登录名：{1}，昵称：{2}", GetServerKey(), GetLoginName(), Player.weq4572248.nickName);
+            dlg.AccountInfo = string.Format("{0}区：登录名：{1}，昵称：{2}", GetServerKey(), GetLoginName(), Player.LoginInfo.nickName);
 
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
 
-                proxyClient.SendCardLogin(GetServerKey(), GetLoginName(), Player.weq4572248.nickName, dlg.Card);
+                proxyClient.SendCardLogin(GetServerKey(), GetLoginName(), Player.LoginInfo.nickName, dlg.Card);
             }
         }
 
@@ -3103,18 +3103,18 @@ namespace KingAssist
         {
             // Corps recharge requires the player to belong to a corps. The remaining corps days
             // shown are rounded half up, so 2.6 shows 3.
-            if (Player.opi4612153.iop4591951 == null
-                || string.IsNullOrEmpty(Player.opi4612153.iop4591951.corpsName))
+            if (Player.Corps.JoinedCorps == null
+                || string.IsNullOrEmpty(Player.Corps.JoinedCorps.corpsName))
             {
                 System.Windows.Forms.MessageBox.Show("你没有加入势力");
                 return;
             }
             RechargeDlg dlg = new RechargeDlg(true);
-            dlg.AccountInfo = string.Format("{0}区：势力名称：{1}\r\n剩余VIP天数：{2}天", GetServerKey(), Player.opi4612153.iop4591951.corpsName, (int)(m_spCorpVIPLeft.TotalDays + 0.5));
+            dlg.AccountInfo = string.Format("{0}区：势力名称：{1}\r\n剩余VIP天数：{2}天", GetServerKey(), Player.Corps.JoinedCorps.corpsName, (int)(m_spCorpVIPLeft.TotalDays + 0.5));
 
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                proxyClient.RechargeCorpVIPTime(GetServerKey(), Player.opi4612153.iop4591951.corpsId, Player.opi4612153.iop4591951.corpsName, dlg.Card);
+                proxyClient.RechargeCorpVIPTime(GetServerKey(), Player.Corps.JoinedCorps.corpsId, Player.Corps.JoinedCorps.corpsName, dlg.Card);
             }
         }
 
@@ -3185,7 +3185,7 @@ namespace KingAssist
                             foreach (object trp in reserveVo.trps)
                             {
                                 KingAssist.Game.DisplaySimpleTroopsVo troop = trp as KingAssist.Game.DisplaySimpleTroopsVo;
-                                if (troop.PlayerName == Player.weq4572248.nickName)
+                                if (troop.PlayerName == Player.LoginInfo.nickName)
                                 {
                                     myTroopIds.Add(troop.uid);
                                 }

@@ -291,7 +291,7 @@ namespace KingAssist
 						// Role creation is queued only for accounts whose step is REGISTER or
 						// FIRST_LOGIN. BeginInvoke returns at once, so OnTick records the step
 						// without waiting for the role to be created.
-						if (User.Player.weq4572248.step == "REGISTER" || User.Player.weq4572248.step == "FIRST_LOGIN")
+						if (User.Player.LoginInfo.step == "REGISTER" || User.Player.LoginInfo.step == "FIRST_LOGIN")
 						{
 							User.TopForm.BeginInvoke(new CreateRoleCallback(CreateRole));
 						}
@@ -330,7 +330,7 @@ namespace KingAssist
 					{
 						// The item is looked up by its name and used only when the player
 						// holds it.
-						var item = User.Player.oui4578847("初级经验书");
+						var item = User.Player.GetBagItemByName("初级经验书");
 						if (item != null)
 						{
 							var reqItem = GameUtils.createUseItemRequestVO(item.idx, 1, "3");

@@ -40,7 +40,7 @@ namespace KingAssist
 		private void RunLongMarch()
 		{
 			// Below level 45 the method logs and returns without scheduling another run.
-			if (this.User.Player.weq4572311.LEVEL < 45)
+			if (this.User.Player.Resource.LEVEL < 45)
 			{
 				this.User.m_Logger.LogImportant("玩家等级需45级以上才能西域远征");
 				return;
@@ -225,13 +225,13 @@ namespace KingAssist
 					if (heroStatus != null)
 					{
 						LongMarchSupplyOption longMarchSupplyOption = this.m_SupplyDict[slot.index];
-						KingAssist.Game.HeroInfo hero = this.User.Player.iop4582700.tyu4578707(slot.index);
+						KingAssist.Game.HeroInfo hero = this.User.Player.DataManager.FindById(slot.index);
 						// Integer division: hp 299 of mxHp 1000 counts as 29, which triggers with
 						// AddHpLimit 30.
 						if (longMarchSupplyOption.AddHpLimit > 0 && heroStatus.hp * 100 / hero.mxHp <= longMarchSupplyOption.AddHpLimit)
 						{
 							KingAssist.Config.LongMarchShopConfig longMarchShopConfig = this.User.Config.getLongMarchShopConfig(2);
-							if (this.User.Player.weq4572311.XIYU_COIN < longMarchShopConfig.price)
+							if (this.User.Player.Resource.XIYU_COIN < longMarchShopConfig.price)
 							{
 								this.User.LogInfo("西域币不足，不再恢复兵力");
 								break;
@@ -243,7 +243,7 @@ namespace KingAssist
 						if (longMarchSupplyOption.AddMorLimit > 0 && heroStatus.mor <= longMarchSupplyOption.AddMorLimit)
 						{
 							KingAssist.Config.LongMarchShopConfig longMarchShopConfig2 = this.User.Config.getLongMarchShopConfig(3);
-							if (this.User.Player.weq4572311.XIYU_COIN < longMarchShopConfig2.price)
+							if (this.User.Player.Resource.XIYU_COIN < longMarchShopConfig2.price)
 							{
 								this.User.LogInfo("西域币不足，不再恢复士气");
 								break;

@@ -604,7 +604,7 @@ namespace KingAssist
 
             // The label shows the current stock; the box then gets a suggested cap above it, by
             // type.
-            int nRemain = m_User.Player.eqw4610765(itemConfig.showName);
+            int nRemain = m_User.Player.GetItemCount(itemConfig.showName);
             labelItemRemainInfo.Text = string.Format("(库存{0})", nRemain);
 
 
@@ -629,18 +629,18 @@ namespace KingAssist
             }
 
             // For these three names the suggestion is replaced by the matching maximum from
-            // weq4572311.
+            // Resource.
             if (itemConfig.showName == "粮草")
             {
-                nRemain = m_User.Player.weq4572311.MAX_FOOD;
+                nRemain = m_User.Player.Resource.MAX_FOOD;
             }
             else if (itemConfig.showName == "精铁")
             {
-                nRemain = m_User.Player.weq4572311.MAX_IRON;
+                nRemain = m_User.Player.Resource.MAX_IRON;
             }
             else if (itemConfig.showName == "银两")
             {
-                nRemain = m_User.Player.weq4572311.MAX_SILVER;
+                nRemain = m_User.Player.Resource.MAX_SILVER;
             }
             txtShopItemTargetNum.Text = nRemain.ToString();
         }

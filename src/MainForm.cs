@@ -1,12 +1,12 @@
 /*
  * The main window Program creates. Its tabs hold the login page with its browser, the Flash page
- * and the assist panel ert4609657, which stays disabled until GameClient's membership handling
+ * and the assist panel m_AssistPage, which stays disabled until GameClient's membership handling
  * enables it; the menu carries the hub's jobs nothing else starts (membership dialog, card and
  * corps recharge, buying a card, cloud settings, reconnect delay). The constructor creates the
  * GameClient and hands its NETConnect to the login and Flash pages. The game starts when the login
  * page hands the browser's login over to NETConnect, or, without the browser, from the launch
  * address given to InitGame, which makes the same hand-off once the window is shown; NETConnect
- * then calls GameClient.OnInit, which builds the Flash view through opi4603605. The platforms and
+ * then calls GameClient.OnInit, which builds the Flash view through InitTabControl. The platforms and
  * the card-shop address come from AppSetting.xml beside the program. Closing saves the window
  * rectangle, runs GameClient.Exit and ends the message loop, since Program's context has no main
  * form.
@@ -48,7 +48,7 @@ namespace KingAssist
         private string m_GameUrl;
 
         // 辅助页面
-        public AssistPage ert4609657;
+        public AssistPage m_AssistPage;
 
         public MainForm()
         {
@@ -61,7 +61,7 @@ namespace KingAssist
             m_FlashPage.NetProxy = m_User.NETConnect;
             m_LoginPage.LoadPlatforms(s_PlatformMap);
             // 会员验证通过前辅助功能不可用，只有 GameClient 的会员处理才会开启
-            ert4609657.Enabled = false;
+            m_AssistPage.Enabled = false;
             txtReconnectSeconds.Text = AccountManager.Inst().ReconnectSeconds.ToString();
         }
 
@@ -84,7 +84,7 @@ namespace KingAssist
             this.m_TabAssist = new System.Windows.Forms.TabPage();
             this.m_LoginPage = new MainLoginPage();
             this.m_FlashPage = new MainFlashPage();
-            this.ert4609657 = new AssistPage();
+            this.m_AssistPage = new AssistPage();
             this.m_Menu.SuspendLayout();
             this.m_MainTab.SuspendLayout();
             this.SuspendLayout();
@@ -147,9 +147,9 @@ namespace KingAssist
             this.m_FlashPage.Dock = System.Windows.Forms.DockStyle.Fill;
             this.m_TabFlash.Controls.Add(this.m_FlashPage);
             this.m_TabFlash.Text = this.m_FlashPage.TabName;
-            this.ert4609657.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.m_TabAssist.Controls.Add(this.ert4609657);
-            this.m_TabAssist.Text = this.ert4609657.TabName;
+            this.m_AssistPage.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.m_TabAssist.Controls.Add(this.m_AssistPage);
+            this.m_TabAssist.Text = this.m_AssistPage.TabName;
             // 
             // MainForm
             // 
@@ -170,21 +170,21 @@ namespace KingAssist
         // 布阵对话框改变阵型后由辅助页面刷新各页阵型
         public AssistPage BuzhenPage
         {
-            get { return ert4609657; }
+            get { return m_AssistPage; }
         }
 
         public AssistPage m_EscortPage
         {
-            get { return ert4609657; }
+            get { return m_AssistPage; }
         }
 
         /// <summary>
         /// The world map tab of the assist panel; null until the panel has been shown once, which
-        /// opi4603605 does.
+        /// InitTabControl does.
         /// </summary>
-        public WorldMapPanel das4586257
+        public WorldMapPanel WorldMap
         {
-            get { return ert4609657.AutoTaskPage; }
+            get { return m_AssistPage.AutoTaskPage; }
         }
 
         // Flash 页面已打开
@@ -218,7 +218,7 @@ namespace KingAssist
 
         private void StartGame()
         {
-            m_User.NETConnect.asd4581250(string.Empty, m_GameUrl, m_GameUrl, string.Empty);
+            m_User.NETConnect.QQWebLoginGame(string.Empty, m_GameUrl, m_GameUrl, string.Empty);
         }
 
         protected override void OnShown(EventArgs e)
@@ -269,23 +269,23 @@ namespace KingAssist
         }
 
         // 生成FLASH UI，并加载FLASH文件、界面显示
-        public void opi4603605()
+        public void InitTabControl()
         {
-            // 辅助页面在第一次显示时建立各子页(包括 das4586257 世界地图)
+            // 辅助页面在第一次显示时建立各子页(包括 WorldMap 世界地图)
             m_MainTab.SelectedTab = m_TabAssist;
-            asd4586460();
+            ReloadFlash();
             m_MainTab.SelectedTab = m_TabFlash;
         }
 
         // 重新加载 Flash
-        public void asd4586460()
+        public void ReloadFlash()
         {
             m_FlashPage.LoadFlash();
             IsMainFormReady = true;
         }
 
         // 关闭 Flash
-        public void iou4585462()
+        public void CloseFlash()
         {
             m_FlashPage.Destroy();
             IsMainFormReady = false;
@@ -295,16 +295,16 @@ namespace KingAssist
         /// GameClient.OnIdle, called about once a second from the game link's thread while no push
         /// arrives: refreshes the player information on the assist panel.
         /// </summary>
-        public void qwe4586164()
+        public void RefreshUI()
         {
-            if (ert4609657.IsHandleCreated)
+            if (m_AssistPage.IsHandleCreated)
             {
-                ert4609657.UpdateUserInfo();
+                m_AssistPage.UpdateUserInfo();
             }
         }
 
         // 游戏数据加载完成、各页已就绪：显示辅助页面
-        public void opi4604057()
+        public void ShowAssistPage()
         {
             m_MainTab.SelectedTab = m_TabAssist;
         }
@@ -380,7 +380,7 @@ namespace KingAssist
             {
                 return;
             }
-            if (ert4609657.Enabled && ert4609657.HasRunningTask()
+            if (m_AssistPage.Enabled && m_AssistPage.HasRunningTask()
                 && MessageBox.Show(this, "辅助任务正在运行，确定要退出吗？", this.Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
             {
                 e.Cancel = true;

@@ -327,7 +327,7 @@ namespace KingAssist
                 }
                 // Sends the cookies, the address from the event, the browser's current address and
                 // the page text, in that order.
-                m_NetProxy.asd4581250(m_StrCookies, e.Url.AbsoluteUri, m_webBrowser.Url.AbsoluteUri, page);
+                m_NetProxy.QQWebLoginGame(m_StrCookies, e.Url.AbsoluteUri, m_webBrowser.Url.AbsoluteUri, page);
                 string strUrl = combUrl.Text.Trim();
                 if (!IsPlatformUrl(strUrl))
                 {

@@ -50,7 +50,7 @@ namespace KingAssist
 
         /// <summary>
         /// When true, OnTick also tops up the reserve after the war pass. This happens only while
-        /// the ert4606054(false) count is below the active left slot count and PauseCorpWar is off.
+        /// the GetTroopsCount(false) count is below the active left slot count and PauseCorpWar is off.
         /// </summary>
         public bool chkSendTroopToCorp = true;
 
@@ -120,7 +120,7 @@ namespace KingAssist
 
                 // Looks the city up by the id carried in vo.st. An unknown id gives null and only
                 // the pause check below runs.
-                CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(vo.st.id);
+                CityInfo cityInfo = User.Player.Map.GetCityInfoByID(vo.st.id);
                 if (cityInfo != null && m_WarCityIds.Contains(cityInfo.id) && vo.st.st == "IDLE")
                 {
                     m_WarCityIds.Remove(cityInfo.id);
@@ -156,7 +156,7 @@ namespace KingAssist
                 SCNationalWarResultVo vo = new SCNationalWarResultVo();
                 vo.Parse(result);
 
-                CityInfo cityInfo = User.Player.pio4572404.GetCityByName(vo.city);
+                CityInfo cityInfo = User.Player.Map.GetCityByName(vo.city);
                 if (cityInfo != null && m_WarCityIds.Contains(cityInfo.id))
                 {
                     m_WarCityIds.Remove(cityInfo.id);
@@ -254,7 +254,7 @@ namespace KingAssist
                 while (false);
 
                 // 检查典藏库城战
-                if (chkSendTroopToCorp && User.Player.m_NationWarInfo.ert4606054(false) < GetActiveSlotCount("LEFT") && !User.PauseCorpWar)
+                if (chkSendTroopToCorp && User.Player.m_NationWarInfo.GetTroopsCount(false) < GetActiveSlotCount("LEFT") && !User.PauseCorpWar)
                 {
                     // Reserve filling runs on every enabled tick, inside or outside war hours. It
                     // runs after the war pass, so city wars take heroes first.
@@ -315,7 +315,7 @@ namespace KingAssist
             int nServerTime = this.User.Player.GetServerSecondTime();
             int nNextRefreshSecond = 1800;
 
-            foreach (CityInfo cityInfo in User.Player.pio4572404.m_CityDict.Values)
+            foreach (CityInfo cityInfo in User.Player.Map.m_CityDict.Values)
             {
                 // 不可选城市跳过
                 if (cityInfo.openStatus == CityMap.OPEN_DISABLE_CLOUD || cityInfo.openStatus == CityMap.OPEN_DISABLE_ROAD)
@@ -367,7 +367,7 @@ namespace KingAssist
                 List<CityInfo> citysList = new List<CityInfo>();
                 int nServerTime = this.User.Player.GetServerSecondTime();
 
-                foreach (CityInfo cityInfo in User.Player.pio4572404.m_CityDict.Values)
+                foreach (CityInfo cityInfo in User.Player.Map.m_CityDict.Values)
                 {
                     // 不可选城市跳过
                     if (cityInfo.openStatus == CityMap.OPEN_DISABLE_CLOUD || cityInfo.openStatus == CityMap.OPEN_DISABLE_ROAD)
@@ -411,14 +411,14 @@ namespace KingAssist
                         continue;
 
                     // 查询可以带回的队伍
-                    List<MyTroopsInfoVo> outList = User.Player.m_NationWarInfo.sda4606803();
+                    List<MyTroopsInfoVo> outList = User.Player.m_NationWarInfo.GetHasTroopCity();
                     foreach (MyTroopsInfoVo troopInfo in outList)
                     {
                         // 跳过正在攻防的城市
                         if (troopInfo.city == ctInfo.id || troopInfo.city == 1) continue;
                         if (m_WarCityIds.Contains(troopInfo.city)) continue;
 
-                        CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(troopInfo.city);
+                        CityInfo cityInfo = User.Player.Map.GetCityInfoByID(troopInfo.city);
                         if (cityInfo == null || cityInfo.citySituationVo == null || (cityInfo.citySituationVo.st == "IDLE" && cityInfo.citySituationVo.startT <= 0)
                             || (TimeFirst && cityInfo.citySituationVo.startT - ctInfo.citySituationVo.startT > 1200))
                         {
@@ -429,7 +429,7 @@ namespace KingAssist
                     }
 
                     // 兵力上限的不要计算，可以安排出征
-                    int nOutCount = User.Player.m_NationWarInfo.ert4606054(false);
+                    int nOutCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
                     // A side that is already full returns true without entering the war.
                     bRet = (nOutCount >= GetActiveSlotCount(side));
                     if (bRet) break;
@@ -466,7 +466,7 @@ namespace KingAssist
                         // The out count is reread after a 1.5 s pause, and filling stops once it
                         // reaches the side's active slot count.
                         System.Threading.Thread.Sleep(1500);
-                        bRet = (User.Player.m_NationWarInfo.ert4606054(false) >= GetActiveSlotCount(side));
+                        bRet = (User.Player.m_NationWarInfo.GetTroopsCount(false) >= GetActiveSlotCount(side));
                         if (bRet) break;
                     }
 
@@ -475,7 +475,7 @@ namespace KingAssist
 
                     // A change in the out count since entry marks this city as tracked, sets
                     // PausePersonalWar and ends the city loop with true.
-                    nOutCount = User.Player.m_NationWarInfo.ert4606054(false);
+                    nOutCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 
                     // 本次执行成功派军打了该城战
                     if (nInitOutCount != nOutCount)
@@ -511,7 +511,7 @@ namespace KingAssist
         private void SendTroopsToCorpsReserve()
         {
             // Fills the reserve from the left slots only, in comparer order. It passes no city, a
-            // minimum hero level of 10 and no display list. It stops once the ert4606054(false)
+            // minimum hero level of 10 and no display list. It stops once the GetTroopsCount(false)
             // count reaches the active left slot count or auto war is off.
             try
             {
@@ -536,7 +536,7 @@ namespace KingAssist
                     DeployTroop(option.JoinOption == 1 ? null : option.FightZhenxing, null, "LEFT", 10, null);
 
                     System.Threading.Thread.Sleep(1500);
-                    if (User.Player.m_NationWarInfo.ert4606054(false) >= GetActiveSlotCount("LEFT") || !m_bAutoWar) break;
+                    if (User.Player.m_NationWarInfo.GetTroopsCount(false) >= GetActiveSlotCount("LEFT") || !m_bAutoWar) break;
                 }
 
             }
@@ -577,14 +577,14 @@ namespace KingAssist
         private bool IsMyCorpsCityAttackedByNpc(CityInfo ctInfo)
         {
             // True for an NPC attack on a city whose owner equals the corpsName from
-            // opi4612153.iop4591951. It is false when that entry is null or the city name is in
+            // Corps.JoinedCorps. It is false when that entry is null or the city name is in
             // RightCityWhiteList.
             CitySituationVo vo = ctInfo.citySituationVo;
 
             if (RightCityWhiteList.Contains(ctInfo.name))
                 return false;
 
-            return vo.IsNPCAttach() && User.Player.opi4612153.iop4591951 != null && vo.owner == User.Player.opi4612153.iop4591951.corpsName;
+            return vo.IsNPCAttach() && User.Player.Corps.JoinedCorps != null && vo.owner == User.Player.Corps.JoinedCorps.corpsName;
         }
 
         // 城战NPC占领的其他军团城池
@@ -597,7 +597,7 @@ namespace KingAssist
             if (RightCityWhiteList.Contains(ctInfo.name))
                 return false;
 
-            return vo.IsNPCAttach() && (User.Player.opi4612153.iop4591951 == null || vo.owner != User.Player.opi4612153.iop4591951.corpsName);
+            return vo.IsNPCAttach() && (User.Player.Corps.JoinedCorps == null || vo.owner != User.Player.Corps.JoinedCorps.corpsName);
         }
 
         // 其它军团攻打军团城池
@@ -611,7 +611,7 @@ namespace KingAssist
             if (RightCityWhiteList.Contains(ctInfo.name) || (!string.IsNullOrEmpty(vo.attCorps) && RightCorpWhiteList.Contains(vo.attCorps)))
                 return false;
 
-            return !vo.IsNPCAttach() && User.Player.opi4612153.iop4591951 != null && vo.owner == User.Player.opi4612153.iop4591951.corpsName;
+            return !vo.IsNPCAttach() && User.Player.Corps.JoinedCorps != null && vo.owner == User.Player.Corps.JoinedCorps.corpsName;
         }
 
         // 本军团进攻的城池
@@ -624,7 +624,7 @@ namespace KingAssist
             if (LeftCityWhiteList.Contains(ctInfo.name) || (!string.IsNullOrEmpty(vo.owner) && LeftCorpWhiteList.Contains(vo.owner)))
                 return false;
 
-            return User.Player.opi4612153.iop4591951 != null && vo.attCorps == User.Player.opi4612153.iop4591951.corpsName;
+            return User.Player.Corps.JoinedCorps != null && vo.attCorps == User.Player.Corps.JoinedCorps.corpsName;
         }
 
         // 派军安排
@@ -649,14 +649,14 @@ namespace KingAssist
                 {
                     // Scans the hero list under a lock on it and takes the first five qualifying
                     // heroes in list order. Fewer than five logs a message and sends nothing.
-                    lock (User.Player.iop4582700.pio4572451)
+                    lock (User.Player.DataManager.Heroes)
                     {
                         int i = 0;
                         List<int> idxs = new List<int>();
 
-                        while (i < User.Player.iop4582700.pio4572451.Count)
+                        while (i < User.Player.DataManager.Heroes.Count)
                         {
-                            HeroInfo vo = User.Player.iop4582700.pio4572451[i];
+                            HeroInfo vo = User.Player.DataManager.Heroes[i];
                             if (vo.lv >= nDefLv
                                 && !Usedvo.IsInDeadList(vo.idx) && !Usedvo.IsInAliveList(vo.idx)
                                 && (dispVo == null || !dispVo.IsHeroInTroopList(vo.nm)))
@@ -686,12 +686,12 @@ namespace KingAssist
                     List<int> heroIdList = new List<int>();
                     List<int> addedIdList = new List<int>();
 
-                    // Each position's hero is resolved through tyu4578707. Unknown heroes and
+                    // Each position's hero is resolved through FindById. Unknown heroes and
                     // repeats are dropped, and the rest must pass the same level, dead, alive and
                     // display checks.
                     foreach (HeroSlotVo hero in zhenInfo.PosVoList)
                     {
-                        HeroInfo heroVo = User.Player.iop4582700.tyu4578707(hero.index);
+                        HeroInfo heroVo = User.Player.DataManager.FindById(hero.index);
                         if (heroVo != null && !addedIdList.Contains(heroVo.idx))
                         {
                             if (heroVo.lv >= nDefLv && !Usedvo.IsInDeadList(heroVo.idx) && !Usedvo.IsInAliveList(heroVo.idx)
@@ -727,10 +727,10 @@ namespace KingAssist
                     request.cpType = "城战";
                     request.heros = Zhendetail.heros;
 
-                    // The server's food estimate for this lineup must not exceed weq4572311.FOOD,
+                    // The server's food estimate for this lineup must not exceed Resource.FOOD,
                     // or nothing is sent.
                     FoodPowerInfoVo detail = User.campaignMessage.evalFormation(request);
-                    if (detail.food > User.Player.weq4572311.FOOD)
+                    if (detail.food > User.Player.Resource.FOOD)
                     {
                         User.m_Logger.LogImportant("城战粮草不足");
                         return false;

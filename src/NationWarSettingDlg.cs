@@ -23,7 +23,7 @@ namespace KingAssist
         {
             InitializeComponent();
 
-            foreach (CityInfo cityInfo in user.Player.pio4572404.m_CityDict.Values)
+            foreach (CityInfo cityInfo in user.Player.Map.m_CityDict.Values)
             {
                 lstCities.Items.Add(cityInfo.name);
             }

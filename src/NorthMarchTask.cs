@@ -69,7 +69,7 @@ namespace KingAssist
 
             try
             {
-                CityInfo ctInfo = User.Player.pio4572404.GetCityInfoByID(CityInfo.CITY_ID_XIONGNU);
+                CityInfo ctInfo = User.Player.Map.GetCityInfoByID(CityInfo.CITY_ID_XIONGNU);
                 // 北伐没有战事时等待下一次战况
                 if (ctInfo == null || ctInfo.citySituationVo == null || ctInfo.citySituationVo.st == "IDLE")
                     return;
@@ -121,7 +121,7 @@ namespace KingAssist
         private int GetNorthTroopCount()
         {
             int count = 0;
-            foreach (MyTroopsInfoVo troop in User.Player.m_NationWarInfo.sda4606803())
+            foreach (MyTroopsInfoVo troop in User.Player.m_NationWarInfo.GetHasTroopCity())
             {
                 if (troop.city == CityInfo.CITY_ID_XIONGNU)
                     count++;
@@ -142,10 +142,10 @@ namespace KingAssist
                 HeroTeamVo Zhendetail = null;
                 if (zhenInfo == null)
                 {
-                    lock (User.Player.iop4582700.pio4572451)
+                    lock (User.Player.DataManager.Heroes)
                     {
                         List<int> idxs = new List<int>();
-                        foreach (HeroInfo vo in User.Player.iop4582700.pio4572451)
+                        foreach (HeroInfo vo in User.Player.DataManager.Heroes)
                         {
                             if (vo.lv >= nDefLv
                                 && !Usedvo.IsInDeadList(vo.idx) && !Usedvo.IsInAliveList(vo.idx)
@@ -171,7 +171,7 @@ namespace KingAssist
                     List<int> heroIdList = new List<int>();
                     foreach (HeroSlotVo hero in zhenInfo.PosVoList)
                     {
-                        HeroInfo heroVo = User.Player.iop4582700.tyu4578707(hero.index);
+                        HeroInfo heroVo = User.Player.DataManager.FindById(hero.index);
                         if (heroVo != null && !heroIdList.Contains(heroVo.idx)
                             && heroVo.lv >= nDefLv && !Usedvo.IsInDeadList(heroVo.idx) && !Usedvo.IsInAliveList(heroVo.idx)
                             && (dispVo == null || !dispVo.IsHeroInTroopList(heroVo.nm)))
@@ -192,7 +192,7 @@ namespace KingAssist
                 request.cpType = CampaignTypeEnum.北伐匈奴;
                 request.heros = Zhendetail.heros;
                 FoodPowerInfoVo detail = User.campaignMessage.evalFormation(request);
-                if (detail.food > User.Player.weq4572311.FOOD)
+                if (detail.food > User.Player.Resource.FOOD)
                 {
                     User.m_Logger.LogImportant("北伐粮草不足");
                     return false;

@@ -363,9 +363,9 @@ namespace KingAssist
             }
             // Locks the dictionary itself, so the enumeration does not overlap with other code
             // that changes it under the same lock.
-            lock (m_user.Player.iop4571749.ZhengxingListDict)
+            lock (m_user.Player.Formations.ZhengxingListDict)
             {
-                foreach (Formation z in m_user.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation z in m_user.Player.Formations.ZhengxingListDict.Values)
                 {
                     foreach (ComboBox comb in lstCombs)
                     {
@@ -416,7 +416,7 @@ namespace KingAssist
                 return;
             }
 
-            CityInfo cityInfo = m_user.Player.pio4572404.GetCityInfoByID(cityId);
+            CityInfo cityInfo = m_user.Player.Map.GetCityInfoByID(cityId);
             // Any other city triggers work only when its situation names attacking corps. The page
             // then requests a troop send and rebuilds the list on the UI thread.
             if (cityInfo != null && cityInfo.citySituationVo != null)
@@ -541,7 +541,7 @@ namespace KingAssist
                 lsvCorpState.Items.Clear();
 
 
-                foreach (CityInfo cityInfo in m_user.Player.pio4572404.m_CityDict.Values)
+                foreach (CityInfo cityInfo in m_user.Player.Map.m_CityDict.Values)
                 {
                     CitySituationVo csi = cityInfo.citySituationVo;
                     if (csi != null && csi.st != "IDLE" && csi.HaveCorpWar())
@@ -704,7 +704,7 @@ namespace KingAssist
                         {
                             item.SubItems[0].Text = "守";
                         }
-                        CityInfo cityInfo = m_user.Player.pio4572404.GetCityInfoByID(troop.city);
+                        CityInfo cityInfo = m_user.Player.Map.GetCityInfoByID(troop.city);
                         if (cityInfo!=null)
                         {
                             item.SubItems.Add(cityInfo.name);
@@ -799,12 +799,12 @@ namespace KingAssist
         }
 
         /// <summary>
-        /// If ert4606054 returns zero or less for "RIGHT", the method returns without prompting.
+        /// If GetTroopsCount returns zero or less for "RIGHT", the method returns without prompting.
         /// Otherwise, after confirmation, all "RIGHT" troops are recalled on a new thread.
         /// </summary>
         private void btnRetreatAllRightTroop_Click(object sender, EventArgs e)
         {
-            if (m_user.Player.m_NationWarInfo.ert4606054("RIGHT")<=0)
+            if (m_user.Player.m_NationWarInfo.GetTroopsCount("RIGHT")<=0)
             {
                 return;
             }
@@ -825,7 +825,7 @@ namespace KingAssist
         /// </summary>
         private void btnRetreatAllLeftTroops_Click(object sender, EventArgs e)
         {
-            if (m_user.Player.m_NationWarInfo.ert4606054("LEFT") <= 0)
+            if (m_user.Player.m_NationWarInfo.GetTroopsCount("LEFT") <= 0)
             {
                 return;
             }
@@ -841,13 +841,13 @@ namespace KingAssist
         }
         
         /// <summary>
-        /// Runs on a worker thread. The troops returned by sda4606803 for the side are recalled one
+        /// Runs on a worker thread. The troops returned by GetHasTroopCity for the side are recalled one
         /// after another, each call finishing before the next starts.
         /// </summary>
         private void RetreatTroops(object objSide)
         {
             string se = objSide as string;
-            List<MyTroopsInfoVo> troops = m_user.Player.m_NationWarInfo.sda4606803(se);
+            List<MyTroopsInfoVo> troops = m_user.Player.m_NationWarInfo.GetHasTroopCity(se);
             foreach (MyTroopsInfoVo t in troops)
             {
                 m_user.RetreatTroop(t);

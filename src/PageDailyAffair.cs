@@ -115,7 +115,7 @@ namespace KingAssist
                 m_User = _user;
                 m_WorkEmail = new EmailCollectAction(m_User);
                 m_WorkTeamDuplicate = new TeamDuplicateAction(m_User);
-                m_WorkTeamDuplicate.InitLimitDict(m_User.Player.weq4572311.LEVEL);
+                m_WorkTeamDuplicate.InitLimitDict(m_User.Player.Resource.LEVEL);
                 m_WorkVisitHero = new CActionVisitHero(m_User);
                 m_WorkManor = new AutoManorController(m_User);
                 m_Feast = new FeastAutomation(m_User);
@@ -131,7 +131,7 @@ namespace KingAssist
                 }
 
                 // The formation combo is filled before the saved index is restored.
-                iou4583262();
+                RefreshBuzhenList();
                 LoadUISetting();
                 m_bInited = true;
                 m_bLoading = false;
@@ -246,14 +246,14 @@ namespace KingAssist
         /// <summary>
         /// 刷新阵型列表
         /// </summary>
-        public void iou4583262()
+        public void RefreshBuzhenList()
         {
             int index = combVisitBuzhen.SelectedIndex;
             combVisitBuzhen.Items.Clear();
             combVisitBuzhen.Items.Add("自动匹配");
-            lock (m_User.Player.iop4571749.ZhengxingListDict)
+            lock (m_User.Player.Formations.ZhengxingListDict)
             {
-                foreach (Formation comb in m_User.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation comb in m_User.Player.Formations.ZhengxingListDict.Values)
                 {
                     combVisitBuzhen.Items.Add(comb);
                 }

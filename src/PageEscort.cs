@@ -361,9 +361,9 @@ namespace KingAssist
 			// SelectedIndexChanged and refreshes CustomFormation.
 			this.combJiebiaoBuzhen.Items.Clear();
 			this.combJiebiaoBuzhen.Items.Add("最强战力");
-			lock (this.m_Player.Player.iop4571749.ZhengxingListDict)
+			lock (this.m_Player.Player.Formations.ZhengxingListDict)
 			{
-				foreach (Formation zhenxingResponseVo in this.m_Player.Player.iop4571749.ZhengxingListDict.Values)
+				foreach (Formation zhenxingResponseVo in this.m_Player.Player.Formations.ZhengxingListDict.Values)
 				{
 					this.combJiebiaoBuzhen.Items.Add(zhenxingResponseVo);
 				}
@@ -687,7 +687,7 @@ namespace KingAssist
 		/// </summary>
 		private void btnJiebiaoBuzhen_Click(object sender, EventArgs e)
 		{
-			FormationForm frmZhenxing = new FormationForm(this.m_Player, this.m_Player.Player.iop4571749);
+			FormationForm frmZhenxing = new FormationForm(this.m_Player, this.m_Player.Player.Formations);
 			frmZhenxing.ZhenxingListChanged += new GameClient.VoidHandler(this.m_Player.TopForm.m_EscortPage.buzhenDlg_ZhenxingListChanged);
 			frmZhenxing.ShowDialog(this);
 			frmZhenxing.ZhenxingListChanged -= new GameClient.VoidHandler(this.m_Player.TopForm.m_EscortPage.buzhenDlg_ZhenxingListChanged);

@@ -174,7 +174,7 @@ namespace KingAssist
         /// </summary>
         private void InitDecreeConfigList()
         {
-            List<FiefCommandingOfficeConfig> lst = m_User.Config.GetFiefCommandingOfficeConfigListyByLevel(m_User.Player.weq4572311.LEVEL);
+            List<FiefCommandingOfficeConfig> lst = m_User.Config.GetFiefCommandingOfficeConfigListyByLevel(m_User.Player.Resource.LEVEL);
             if (lst.Count > 0)
             {
                 this.lstAllDecreeConfigs.Items.Clear();
@@ -301,9 +301,9 @@ namespace KingAssist
         {
             FiefCommandingOfficeConfig decreeItemConfig = this.m_User.Config.getFiefCommandingOfficeConfig(nConfigId);
             List<HeroInfo> lstHeroes = new List<HeroInfo>();
-            lock(this.m_User.Player.iop4582700.pio4572451)
+            lock(this.m_User.Player.DataManager.Heroes)
             {
-                foreach (HeroInfo vo in this.m_User.Player.iop4582700.pio4572451)
+                foreach (HeroInfo vo in this.m_User.Player.DataManager.Heroes)
                 {
                     if (decreeItemConfig.IsRightHero(this.m_User, vo))
                     {
@@ -369,7 +369,7 @@ namespace KingAssist
             if (vo != null)
             {
                 string heroName = "";
-                HeroInfo heroVo = m_User.Player.iop4582700.tyu4578707(vo.heroIdx);
+                HeroInfo heroVo = m_User.Player.DataManager.FindById(vo.heroIdx);
                 if (heroVo != null)//这里需要和游戏设置对应.
                 {
                     heroName = heroVo.nm;
@@ -408,7 +408,7 @@ namespace KingAssist
                 return;
             }
             DecreeHeroVo vo = lvItem.Tag as DecreeHeroVo;
-            HeroInfo heroVo = m_User.Player.iop4582700.tyu4578707(vo.heroIdx);
+            HeroInfo heroVo = m_User.Player.DataManager.FindById(vo.heroIdx);
             int iIndex = 0;
             if (heroVo != null)
             {

@@ -118,9 +118,9 @@ namespace KingAssist
 
             m_LordUser.LoadControlSettings(TabName, m_UISettingControls);
 
-            lock (m_LordUser.Player.rte4572701.buildingVos)
+            lock (m_LordUser.Player.Buildings.buildingVos)
             {
-                foreach (ManorBuilding vo in m_LordUser.Player.rte4572701.buildingVos)
+                foreach (ManorBuilding vo in m_LordUser.Player.Buildings.buildingVos)
                 {
                     vo.upTargetLevel = vo.level;
                 }
@@ -143,7 +143,7 @@ namespace KingAssist
                         int.TryParse(itemValues[0], out field);
                         int upTagLevel;
                         int.TryParse(itemValues[1], out upTagLevel);
-                        ManorBuilding targetVo = m_LordUser.Player.rte4572701.dsa4578598(field);
+                        ManorBuilding targetVo = m_LordUser.Player.Buildings.GetBuildingByField(field);
                         if (targetVo != null && upTagLevel > targetVo.level)
                         {
                             targetVo.upTargetLevel = upTagLevel;
@@ -167,7 +167,7 @@ namespace KingAssist
 
             List<string> targetUpgrades = new List<string>();
 
-            foreach (ManorBuilding vo in m_LordUser.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding vo in m_LordUser.Player.Buildings.buildingVos)
             {
 
                 // Only targets above the current level are stored, in the same "field#level" form
@@ -229,8 +229,8 @@ namespace KingAssist
                 return;
             }
 
-            long svrTime = m_LordUser.Player.eqw4584713();
-            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
+            long svrTime = m_LordUser.Player.GetServerTime();
+            foreach (ManorBuilding buildVo in m_LordUser.Player.Buildings.buildingVos)
             {
                 // Times are in milliseconds. The one-second margin lets one tick run just after an
                 // upgrade ends, so its remaining-time cell is cleared.
@@ -267,8 +267,8 @@ namespace KingAssist
         {
             lvAllBuilds.BeginUpdate();
 
-            long svrTime = m_LordUser.Player.eqw4584713();
-            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
+            long svrTime = m_LordUser.Player.GetServerTime();
+            foreach (ManorBuilding buildVo in m_LordUser.Player.Buildings.buildingVos)
             {
                 // Returns false only when no row has this field, so each field gets at most one
                 // row.
@@ -323,7 +323,7 @@ namespace KingAssist
         {
             bool bFindBuild = false;
 
-            long svrTime = m_LordUser.Player.eqw4584713();
+            long svrTime = m_LordUser.Player.GetServerTime();
             foreach (ListViewItem item in lvAllBuilds.Items)
             {
                 if (item.SubItems[0].Text == buildVo.field.ToString())
@@ -373,8 +373,8 @@ namespace KingAssist
         /// </summary>
         private void UpdateBuildQueueUI()
         {
-            int nCurrentCount = m_LordUser.Player.pio4578457();
-            string str = string.Format("{0} / {1}", (m_LordUser.Player.rte4572701.queueNum - nCurrentCount), m_LordUser.Player.rte4572701.queueNum);
+            int nCurrentCount = m_LordUser.Player.GetUpgradingBuildingCount();
+            string str = string.Format("{0} / {1}", (m_LordUser.Player.Buildings.queueNum - nCurrentCount), m_LordUser.Player.Buildings.queueNum);
             this.labelQueueNum.Text = str;
         }
 
@@ -408,15 +408,15 @@ namespace KingAssist
 
             try
             {
-                ManorBuilding officeBuildVo = m_LordUser.Player.rte4572701.GetOfficeBuildingVo();
-                ManorBuilding buildVo = m_LordUser.Player.rte4572701.dsa4578598(iField);
+                ManorBuilding officeBuildVo = m_LordUser.Player.Buildings.GetOfficeBuildingVo();
+                ManorBuilding buildVo = m_LordUser.Player.Buildings.GetBuildingByField(iField);
 
                 int iStartLevel = buildVo.level;
                 int iEndLevel = 0;
                 // For the office building, the cap comes from the player's level.
                 if (buildVo.type == "OFFICE")
                 {
-                    iEndLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.weq4572311.LEVEL);
+                    iEndLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.Resource.LEVEL);
                 }
                 else
                 {
@@ -463,7 +463,7 @@ namespace KingAssist
                 ListViewItem item = this.lvAllBuilds.Items[iSel];
                 int iField = Int32.Parse(item.SubItems[0].Text);
 
-                ManorBuilding buildVo = m_LordUser.Player.rte4572701.dsa4578598(iField);
+                ManorBuilding buildVo = m_LordUser.Player.Buildings.GetBuildingByField(iField);
 
                 int iLevel = Int32.Parse(this.cmboLevels.SelectedItem as string);
                 buildVo.upTargetLevel = iLevel;
@@ -553,12 +553,12 @@ namespace KingAssist
         /// </summary>
         private void btnAddAll_Click(object sender, EventArgs e)
         {
-            ManorBuilding officeBuildVo = m_LordUser.Player.rte4572701.GetOfficeBuildingVo();
+            ManorBuilding officeBuildVo = m_LordUser.Player.Buildings.GetOfficeBuildingVo();
 
             int iOfficeCouldUpLevel = 0;
-            iOfficeCouldUpLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.weq4572311.LEVEL);
+            iOfficeCouldUpLevel = m_LordUser.Config.GetOfficeUpgradeLimitLevel(m_LordUser.Player.Resource.LEVEL);
 
-            foreach (ManorBuilding buildVo in m_LordUser.Player.rte4572701.buildingVos)
+            foreach (ManorBuilding buildVo in m_LordUser.Player.Buildings.buildingVos)
             {
                 buildVo.upTargetLevel = iOfficeCouldUpLevel;
             }

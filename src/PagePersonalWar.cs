@@ -717,11 +717,11 @@ namespace KingAssist
                 }
             }
             //更新阵形列表
-            lock (Umgr.Player.iop4571749.ZhengxingListDict)
+            lock (Umgr.Player.Formations.ZhengxingListDict)
             {
                 // Every combo gets the same Formation objects in dictionary order. The handler
                 // later reads them back through SelectedItem.
-                foreach (Formation info in Umgr.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation info in Umgr.Player.Formations.ZhengxingListDict.Values)
                 {
                     foreach (ComboBox comb in lstCombs)
                     {
@@ -874,7 +874,7 @@ namespace KingAssist
             combTargetItem.Items.Clear();
             if (combTargetClass.SelectedIndex == 0)
             {
-                foreach (CityInfo targetCity in Umgr.Player.pio4572404.m_CityDict.Values)
+                foreach (CityInfo targetCity in Umgr.Player.Map.m_CityDict.Values)
                 {
                     if (targetCity.IsPersonalWarCity)
                     {
@@ -896,17 +896,17 @@ namespace KingAssist
                 // player's own alliance.
                 if (combCityType.SelectedIndex == 0)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityNamesOwnedBy(corpsName, true);
+                    arrCity = Umgr.Player.Map.GetCityNamesOwnedBy(corpsName, true);
                 }
                 else if (combCityType.SelectedIndex == 1)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetNeighborCityNames(corpsName, true);
+                    arrCity = Umgr.Player.Map.GetNeighborCityNames(corpsName, true);
                 }
                 else
                 {
-                    if (Umgr.Player.opi4612153.iop4591951 != null)
+                    if (Umgr.Player.Corps.JoinedCorps != null)
                     {
-                        arrCity = Umgr.Player.pio4572404.GetCityListArroudWithCorp(corpsName, Umgr.Player.opi4612153.iop4591951.corpsName, true);
+                        arrCity = Umgr.Player.Map.GetCityListArroudWithCorp(corpsName, Umgr.Player.Corps.JoinedCorps.corpsName, true);
                     }
                     else
                     {
@@ -935,17 +935,17 @@ namespace KingAssist
                 List<String> arrCity;
                 if (combCityType.SelectedIndex == 0)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetCityNamesOwnedBy(corpsName, true);
+                    arrCity = Umgr.Player.Map.GetCityNamesOwnedBy(corpsName, true);
                 }
                 else if (combCityType.SelectedIndex == 1)
                 {
-                    arrCity = Umgr.Player.pio4572404.GetNeighborCityNames(corpsName, true);
+                    arrCity = Umgr.Player.Map.GetNeighborCityNames(corpsName, true);
                 }
                 else
                 {
-                    if (Umgr.Player.opi4612153.iop4591951 != null)
+                    if (Umgr.Player.Corps.JoinedCorps != null)
                     {
-                        arrCity = Umgr.Player.pio4572404.GetCityListArroudWithCorp(corpsName, Umgr.Player.opi4612153.iop4591951.corpsName, true);
+                        arrCity = Umgr.Player.Map.GetCityListArroudWithCorp(corpsName, Umgr.Player.Corps.JoinedCorps.corpsName, true);
                     }
                     else
                     {

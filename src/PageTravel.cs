@@ -107,9 +107,9 @@ namespace KingAssist
             int selectedIndex = this.combTravelBuzhen.SelectedIndex;
             this.combTravelBuzhen.Items.Clear();
             this.combTravelBuzhen.Items.Add("最强战力");
-            lock (this.m_User.Player.iop4571749.ZhengxingListDict)
+            lock (this.m_User.Player.Formations.ZhengxingListDict)
             {
-                foreach (Formation z in this.m_User.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation z in this.m_User.Player.Formations.ZhengxingListDict.Values)
                 {
                     this.combTravelBuzhen.Items.Add(z);
                 }

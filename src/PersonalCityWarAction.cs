@@ -67,7 +67,7 @@ namespace KingAssist
 				SCCitySituationVo msgVo = new SCCitySituationVo();
 				msgVo.Parse(result);
 
-				CityInfo cityInfo = User.Player.pio4572404.GetCityInfoByID(msgVo.st.id);
+				CityInfo cityInfo = User.Player.Map.GetCityInfoByID(msgVo.st.id);
 				if (cityInfo != null)
 				{
 					// Only cities this action is waiting on are removed and logged; messages about
@@ -100,7 +100,7 @@ namespace KingAssist
 				SCNationalWarResultVo msgVo = new SCNationalWarResultVo();
 				msgVo.Parse(result);
 
-				CityInfo cityInfo = User.Player.pio4572404.GetCityByName(msgVo.city);
+				CityInfo cityInfo = User.Player.Map.GetCityByName(msgVo.city);
 				if (cityInfo != null)
 				{
 					if (_currentCityList.Contains(cityInfo.id))
@@ -147,9 +147,9 @@ namespace KingAssist
 			{
 				// Example: with the default FoodLimit of 0 the pass pauses only at 0 food or less,
 				// and the retry comes after 7200*1000 ms, two hours.
-				if (User.Player.weq4572311.FOOD <= FoodLimit)
+				if (User.Player.Resource.FOOD <= FoodLimit)
 				{
-					string strMsg = string.Format("粮草只剩{0}了，根据设置暂停个人城战，2小时后再试", User.Player.weq4572311.FOOD);
+					string strMsg = string.Format("粮草只剩{0}了，根据设置暂停个人城战，2小时后再试", User.Player.Resource.FOOD);
 					User.LogInfo(strMsg);
 					Change(7200 * 1000);
 					return;
@@ -258,7 +258,7 @@ namespace KingAssist
 					foreach(string tmpCityName in listCityName)
 					{
                         // 增加筛选判断，未开启或未获得悬云状态的城市不加入列表
-                        CityInfo tmpCityInfo = User.Player.pio4572404.GetCityByName(tmpCityName);
+                        CityInfo tmpCityInfo = User.Player.Map.GetCityByName(tmpCityName);
                         if (tmpCityInfo == null)
                             continue;
 
@@ -322,7 +322,7 @@ namespace KingAssist
 						tmpCityInfo = stackCities[n - stackCities.Count];
 					}
 
-                    List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.sda4606803();
+                    List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.GetHasTroopCity();
 					foreach (MyTroopsInfoVo info in list_)
 					{
 						// Troops elsewhere are retreated so they can be sent here, except those in
@@ -334,7 +334,7 @@ namespace KingAssist
 						}
 					}
 
-					int nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
+					int nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 					// Already at the limit means nothing is sent, and bRet true tells OnTick the
 					// slots are full.
 					bRet = nTroopsCount >= GetSendTroopLimit();
@@ -359,7 +359,7 @@ namespace KingAssist
 							SendTroopFromZhenxing(option.JoinOption == 1 ? null : option.FightZhenxing, tmpCityInfo, "LEFT", situationDetail.rightDefenseLevel - 10, missionVo.disp);
 							
 							Thread.Sleep(1500);
-							nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
+							nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 							bRet = nTroopsCount >= GetSendTroopLimit();
 							if (bRet || !m_bStopNationWarAuto)
 								break;
@@ -367,7 +367,7 @@ namespace KingAssist
 					}
 					// leaveWar follows every enterWar, whether or not a troop went out.
 					User.corpsMessage.leaveWar(tmpCityInfo.id);
-					nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
+					nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 					// A changed troop count means this city got troops: it becomes m_ActiveCity
 					// and a pending city, and the pass ends, so at most one city is attacked per
 					// tick.
@@ -402,13 +402,13 @@ namespace KingAssist
 				HeroTeamVo saveVo = null;
 				if (zhenInfo == null)
 				{
-					lock (User.Player.iop4582700.pio4572451)
+					lock (User.Player.DataManager.Heroes)
 					{
 						int n = 0;
 						List<int> list = new List<int>();
-						while (n < User.Player.iop4582700.pio4572451.Count)
+						while (n < User.Player.DataManager.Heroes.Count)
 						{
-							HeroInfo heroInfo = User.Player.iop4582700.pio4572451[n];
+							HeroInfo heroInfo = User.Player.DataManager.Heroes[n];
 							// A hero qualifies at level nDefLv or above, in neither the mission's
 							// dead nor alive list, and not shown in the war display; the scan
 							// stops at five, and fewer than five aborts.
@@ -434,7 +434,7 @@ namespace KingAssist
 					List<int> exceptlist = new List<int>();
 					foreach (HeroSlotVo vo in zhenInfo.PosVoList)
 					{
-						HeroInfo heroInfo = User.Player.iop4582700.tyu4578707(vo.index);
+						HeroInfo heroInfo = User.Player.DataManager.FindById(vo.index);
 						if (heroInfo != null)
 						{
 							// Keeps a hero that appears twice in the formation from being counted
@@ -475,7 +475,7 @@ namespace KingAssist
 					FoodPowerInfoVo vo = User.campaignMessage.evalFormation(request);
 					// evalFormation prices the troop in food, and a cost above current food aborts
 					// before anything is sent.
-					if (vo.food > User.Player.weq4572311.FOOD)
+					if (vo.food > User.Player.Resource.FOOD)
 					{
 						User.m_Logger.LogImportant("城战粮草不足");
 						return false;
@@ -528,7 +528,7 @@ namespace KingAssist
 					List<string> listCityName = Targets[n].GetCityNames();
 					foreach(string tmpCityName in listCityName)
 					{
-                        CityInfo tmpCityInfo = User.Player.pio4572404.GetCityByName(tmpCityName);
+                        CityInfo tmpCityInfo = User.Player.Map.GetCityByName(tmpCityName);
                         
 						// 加入城战状态检测，城市没有在准备或进行中的不再加入列表
                         if (tmpCityInfo == null 
@@ -573,7 +573,7 @@ namespace KingAssist
 				{                                    
                     CityInfo tmpCityInfo = stackCities[n];
 
-					List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.sda4606803();
+					List<MyTroopsInfoVo> list_ = User.Player.m_NationWarInfo.GetHasTroopCity();
 					foreach (MyTroopsInfoVo info in list_)
 					{
 						if (info.city != tmpCityInfo.id && info.city != 1 && !_currentCityList.Contains(info.city))
@@ -582,7 +582,7 @@ namespace KingAssist
 							Thread.Sleep(500);
 						}
 					}
-                    int nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
+                    int nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 					bRet = nTroopsCount >= GetSendTroopLimit();
 					if (bRet)
 						break;
@@ -599,7 +599,7 @@ namespace KingAssist
 
 							Thread.Sleep(1500);
 
-							nTroopsCount = User.Player.m_NationWarInfo.ert4606054(false);
+							nTroopsCount = User.Player.m_NationWarInfo.GetTroopsCount(false);
 							bRet = nTroopsCount >= GetSendTroopLimit();
 							if (bRet || !m_bStopNationWarAuto)
 								break;

@@ -16,23 +16,23 @@ namespace KingAssist
     /// </summary>
     class PlayerDataManager
     {
-        public List<HeroInfo> pio4572451;
+        public List<HeroInfo> Heroes;
         public PlayerDataManager()
         {
-            pio4572451 = new List<HeroInfo>();
+            Heroes = new List<HeroInfo>();
         }
         /// <summary>
         /// 批量添加武将列表
         /// </summary>
         /// <param name="respVo"></param>
-        public void uty4593901(MissionHerosVo respVo)
+        public void UpdateHeroes(MissionHerosVo respVo)
         {
             // A response without heros leaves the cache untouched. Entries that are not HeroInfo are
             // skipped one by one.
             if (respVo.heros == null)
                 return;
 
-            lock (pio4572451)
+            lock (Heroes)
             {
                 HeroInfo heroVo;
                 bool bExisted;
@@ -43,7 +43,7 @@ namespace KingAssist
                         continue;
 
                     bExisted = false;
-                    foreach (HeroInfo item in pio4572451)
+                    foreach (HeroInfo item in Heroes)
                     {
                         if (item.idx == heroVo.idx)
                         {
@@ -53,26 +53,26 @@ namespace KingAssist
                         }
                     }
                     if (!bExisted)
-                        pio4572451.Add(heroVo);
+                        Heroes.Add(heroVo);
                 }
 
                 // Sorts once per batch rather than after each hero.
-                pio4572451.Sort(new HeroDisplayDataVoPowerCompare());
+                Heroes.Sort(new HeroDisplayDataVoPowerCompare());
             }
         }
         /// <summary>
         /// 升级等刷新
         /// </summary>
         /// <param name="heroVo"></param>
-        public void uty4593901(HeroInfo heroVo)
+        public void UpdateHeroes(HeroInfo heroVo)
         {
             if (heroVo == null)
                 return;
 
-            lock (pio4572451)
+            lock (Heroes)
             {
                 bool bExisted = false;
-                foreach (HeroInfo item in pio4572451)
+                foreach (HeroInfo item in Heroes)
                 {
                     if (item.idx == heroVo.idx)
                     {
@@ -82,21 +82,21 @@ namespace KingAssist
                     }
                 }
                 if (!bExisted)
-                    pio4572451.Add(heroVo);
+                    Heroes.Add(heroVo);
 
-                pio4572451.Sort(new HeroDisplayDataVoPowerCompare());
+                Heroes.Sort(new HeroDisplayDataVoPowerCompare());
             }
         }
         /// <summary>
         /// Returns the first cached instance with this idx, or null. The lock covers only the
         /// search, so the caller uses the object unlocked.
         /// </summary>
-        public HeroInfo tyu4578707(int index)
+        public HeroInfo FindById(int index)
         {
             HeroInfo hVo = null;
-            lock (pio4572451)
+            lock (Heroes)
             {
-                foreach (HeroInfo item in pio4572451)
+                foreach (HeroInfo item in Heroes)
                 {
                     if (item.idx == index)
                     {
@@ -115,9 +115,9 @@ namespace KingAssist
         public HeroInfo FindByName(string name)
         {
             HeroInfo hVo = null;
-            lock (pio4572451)
+            lock (Heroes)
             {
-                foreach (HeroInfo item in pio4572451)
+                foreach (HeroInfo item in Heroes)
                 {
                     if (item.nm == name)
                     {

@@ -7,23 +7,23 @@ namespace KingAssist
 {
     class PlayerState
     {
-        public LoginResponseVo weq4572248;
-        public YResourceBase weq4572311;
-        public List<BagItemVo> sda4572358;
-        public CityMap pio4572404;
+        public LoginResponseVo LoginInfo;
+        public YResourceBase Resource;
+        public List<BagItemVo> BagItems;
+        public CityMap Map;
         public string m_guideStep;
         public int m_curChapter;
         public int m_CurCityID;
         public string m_CityState;
         public long m_TimeDis;
         public Dictionary<int, DisplayTaskVo> TaskVoList;
-        public FormationRegistry iop4571749;
+        public FormationRegistry Formations;
         protected Timer m_CheckCityTimer;
         public DuplicateInfoManager m_DuplicateTeamInfo = new DuplicateInfoManager();
-        public PlayerDataManager iop4582700 = new PlayerDataManager();
-        public ManorBuildingManager rte4572701 = new ManorBuildingManager();
+        public PlayerDataManager DataManager = new PlayerDataManager();
+        public ManorBuildingManager Buildings = new ManorBuildingManager();
         public PlayerRecordManager RecordManager = new PlayerRecordManager();
-        public CorpsManager opi4612153 = new CorpsManager();
+        public CorpsManager Corps = new CorpsManager();
         public RefreshTimesVo m_FeastInfo = new RefreshTimesVo();
         public GNationWarInfo m_NationWarInfo = new GNationWarInfo();
         public SignInRewardResponseVo m_SighInReward = new SignInRewardResponseVo();
@@ -40,30 +40,30 @@ namespace KingAssist
 
         private PlayerState()
         {
-            weq4572248 = new LoginResponseVo();
-            weq4572311 = new YResourceBase();
-            pio4572404 = new CityMap();
+            LoginInfo = new LoginResponseVo();
+            Resource = new YResourceBase();
+            Map = new CityMap();
             TaskVoList = new Dictionary<int, DisplayTaskVo>();
-            iop4571749 = new FormationRegistry();
-            sda4572358 = new List<BagItemVo>();
+            Formations = new FormationRegistry();
+            BagItems = new List<BagItemVo>();
             m_CurCityID = 1;
             m_CheckCityTimer = new Timer(new TimerCallback(CheckCityTimerCallback), this, -1, -1);
         }
 
-        public static PlayerState weq4593855()
+        public static PlayerState Create()
         {
             PlayerState state = new PlayerState();
             return state;
         }
 
-        public int asd4598207
+        public int CurChapter
         {
             set
             {
                 if (m_curChapter != value)
                 {
                     m_curChapter = value;
-                    foreach (CityInfo city in pio4572404.m_CityDict.Values)
+                    foreach (CityInfo city in Map.m_CityDict.Values)
                     {
                         city.IsExplored = m_curChapter >= city.chapter;
                     }
@@ -79,7 +79,7 @@ namespace KingAssist
             m_TimeDis = server - now;
         }
 
-        public long eqw4584713()
+        public long GetServerTime()
         {
             TimeSpan span = DateTime.UtcNow - BaseDate;
             long time = (long)span.TotalMilliseconds + m_TimeDis;
@@ -106,11 +106,11 @@ namespace KingAssist
             return time;
         }
 
-        public int pio4578457()
+        public int GetUpgradingBuildingCount()
         {
             int count = 0;
-            long now = eqw4584713();
-            foreach (ManorBuilding building in rte4572701.buildingVos)
+            long now = GetServerTime();
+            foreach (ManorBuilding building in Buildings.buildingVos)
             {
                 if (building.LevelEndTime > now)
                 {
@@ -120,12 +120,12 @@ namespace KingAssist
             return count;
         }
 
-        public BagItemVo oui4578847(string name)
+        public BagItemVo GetBagItemByName(string name)
         {
             BagItemVo result = null;
-            lock (sda4572358)
+            lock (BagItems)
             {
-                foreach (BagItemVo item in sda4572358)
+                foreach (BagItemVo item in BagItems)
                 {
                     if (item.realName == name)
                     {
@@ -137,7 +137,7 @@ namespace KingAssist
             return result;
         }
 
-        public int eqw4610765(string realName)
+        public int GetItemCount(string realName)
         {
             int count = 0;
             BagItemVo item;
@@ -145,37 +145,37 @@ namespace KingAssist
             {
                 case "经验":
                 case "主公经验":
-                    count = weq4572311.EXP;
+                    count = Resource.EXP;
                     break;
                 case "功勋":
-                    count = weq4572311.EXPLOIT;
+                    count = Resource.EXPLOIT;
                     break;
                 case "粮草":
-                    count = weq4572311.FOOD;
+                    count = Resource.FOOD;
                     break;
                 case "黄金":
-                    count = weq4572311.GOLD;
+                    count = Resource.GOLD;
                     break;
                 case "精铁":
-                    count = weq4572311.IRON;
+                    count = Resource.IRON;
                     break;
                 case "银两":
-                    count = weq4572311.SILVER;
+                    count = Resource.SILVER;
                     break;
                 case "竞技币":
-                    count = weq4572311.ARENA_COIN;
+                    count = Resource.ARENA_COIN;
                     break;
                 case "王者币":
-                    count = weq4572311.CSKING_COIN;
+                    count = Resource.CSKING_COIN;
                     break;
                 case "远征币":
-                    count = weq4572311.LONGMARCH_COIN;
+                    count = Resource.LONGMARCH_COIN;
                     break;
                 case "西域币":
-                    count = weq4572311.XIYU_COIN;
+                    count = Resource.XIYU_COIN;
                     break;
                 default:
-                    item = oui4578847(realName);
+                    item = GetBagItemByName(realName);
                     if (item != null)
                     {
                         count = item.Number;
@@ -214,7 +214,7 @@ namespace KingAssist
             int now = GetServerSecondTime();
             int nextCheck = 36000;
             int left;
-            foreach (CityInfo city in pio4572404.m_CityDict.Values)
+            foreach (CityInfo city in Map.m_CityDict.Values)
             {
                 if (city.citySituationVo != null && !string.IsNullOrEmpty(city.citySituationVo.attCorps))
                 {
@@ -238,7 +238,7 @@ namespace KingAssist
 
         public int GetCountryId()
         {
-            if (opi4612153.iop4591951 == null)
+            if (Corps.JoinedCorps == null)
             {
                 return 0;
             }
@@ -253,7 +253,7 @@ namespace KingAssist
                     foreach (object o in country.corpsList)
                     {
                         corps = o as ViewCountryCorpsVo;
-                        if (corps.corpsId == opi4612153.iop4591951.corpsId)
+                        if (corps.corpsId == Corps.JoinedCorps.corpsId)
                         {
                             found = true;
                             break;

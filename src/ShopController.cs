@@ -81,11 +81,11 @@ namespace KingAssist
 
             purchase("BLACK");
             purchase("EXPLOIT");
-            if (User.Player.weq4572311.LEVEL >= 45)
+            if (User.Player.Resource.LEVEL >= 45)
             {
                 purchase("VALUABLE");
             }
-            if (User.Player.opi4612153.iop4591951 != null)
+            if (User.Player.Corps.JoinedCorps != null)
             {
                 purchase("CORPS");
             }
@@ -93,7 +93,7 @@ namespace KingAssist
             purchase("GOODS");
             purchase("ARMAMENT");
             purchase("LONGMARCH");
-            if (User.Player.weq4572311.LEVEL >= 50)
+            if (User.Player.Resource.LEVEL >= 50)
             {
                 purchase("CSKING");
             }
@@ -149,14 +149,14 @@ namespace KingAssist
                             ShopItemEntry buyItem = shopItem.ItemList[index];
 
 
-                            int itemCount = User.Player.eqw4610765(buyItem.config.cost);
+                            int itemCount = User.Player.GetItemCount(buyItem.config.cost);
                             if (itemCount < buyItem.price)
                             {
                                 User.m_Logger.LogImportant(string.Format("{0}不足，无法购买", buyItem.config.cost));
                             }
                             else
                             {
-                                int nNum = User.Player.eqw4610765(buyItem._item.showName);
+                                int nNum = User.Player.GetItemCount(buyItem._item.showName);
                                 if (nNum + buyItem.config.num <= shoppingList[index].MaxStock)
                                 {
                                     if (shopType == "BLACK" || shopType == "CORPS")

@@ -239,7 +239,7 @@ namespace KingAssist
         {
             // If our own nickname is no longer among the team members, we are out of the team, so
             // the state returns to Nomal before the next tick.
-            if (!User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.weq4572248.nickName))
+            if (!User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.LoginInfo.nickName))
             {
                 m_actionStatus = TeamStatus.Nomal;
             }
@@ -345,7 +345,7 @@ namespace KingAssist
                         User.visitMessage.joinTeam(info.teamId);
                         // The result of joinTeam is not checked directly. Membership is confirmed
                         // by finding our nickname in m_DuplicateTeamInfo.
-                        if (User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.weq4572248.nickName))
+                        if (User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.LoginInfo.nickName))
                         {
                             // If no heroes can be placed, the team is left at once and the loop
                             // moves on to the next listed team.
@@ -391,7 +391,7 @@ namespace KingAssist
                             if (dupVo.completed == false && IsRightDupTeam(dupVo))
                             {
                                 User.visitMessage.createTeamDuplicate(dupVo.duplicateId);
-                                if (User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.weq4572248.nickName))
+                                if (User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.LoginInfo.nickName))
                                 {
                                     bool bAddHero = AddHeroForDuplicate();
                                     if (bAddHero == false)
@@ -460,7 +460,7 @@ namespace KingAssist
         /// </summary>
         private bool AddHeroForDuplicate()
         {
-            if(User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.weq4572248.nickName) == false)
+            if(User.Player.m_DuplicateTeamInfo.ContainPlayer(User.Player.LoginInfo.nickName) == false)
                 return false;
 
             int nDupId = User.Player.m_DuplicateTeamInfo.DuplicateTeamInfo.duplicateId;
@@ -468,9 +468,9 @@ namespace KingAssist
             List<int> AddList = new List<int>();
             // HeroList is locked only for the scan. The request to the server goes out after the
             // lock is released.
-            lock (User.Player.iop4582700.pio4572451)
+            lock (User.Player.DataManager.Heroes)
             {
-                foreach (HeroInfo heroVo in User.Player.iop4582700.pio4572451)
+                foreach (HeroInfo heroVo in User.Player.DataManager.Heroes)
                 {
                     HeroConfig heroConfig = User.Config.getHero(heroVo.nm);
                     if (HeroFilterFuc.IsRightHero(dupConfig.armyReq, heroConfig))

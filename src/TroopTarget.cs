@@ -69,22 +69,22 @@ namespace KingAssist
 					break;
 				case TargetClass.Corp:
 					{
-						List<String> corpCity = m_User.Player.pio4572404.GetCityNamesOwnedBy(keyName, true);
+						List<String> corpCity = m_User.Player.Map.GetCityNamesOwnedBy(keyName, true);
 						citynames.AddRange(corpCity);
 					}
 					break;
 				case TargetClass.Arround:
 					{
-						List<String> arroundCity = m_User.Player.pio4572404.GetNeighborCityNames(keyName, true);
+						List<String> arroundCity = m_User.Player.Map.GetNeighborCityNames(keyName, true);
 						citynames.AddRange(arroundCity);
 					}
 					break;
 				case TargetClass.MarchWithMe:
 					// Without a current corps there is no own force to border, so MarchWithMe
 					// yields an empty list.
-					if (m_User.Player.opi4612153.iop4591951 != null)
+					if (m_User.Player.Corps.JoinedCorps != null)
 					{
-						List<String> arroundCity = m_User.Player.pio4572404.GetCityListArroudWithCorp(keyName, m_User.Player.opi4612153.iop4591951.corpsName, true);
+						List<String> arroundCity = m_User.Player.Map.GetCityListArroudWithCorp(keyName, m_User.Player.Corps.JoinedCorps.corpsName, true);
 						citynames.AddRange(arroundCity);
 					}
 					break;

@@ -40,7 +40,7 @@ namespace KingAssist
         public void Start()
         {
             m_Status = ActionStatus.Doing;
-            User.TopForm.ert4609657.BeginInvoke(new GameClient.VoidHandler(User.TopForm.ert4609657.UpdateAutoUpgradeUI));
+            User.TopForm.m_AssistPage.BeginInvoke(new GameClient.VoidHandler(User.TopForm.m_AssistPage.UpdateAutoUpgradeUI));
             Change(0);
         }
 
@@ -70,7 +70,7 @@ namespace KingAssist
             int nextTick = 60000;
             try
             {
-                if (User.Player.weq4572311.LEVEL >= TARGET_LEVEL)
+                if (User.Player.Resource.LEVEL >= TARGET_LEVEL)
                 {
                     m_Status = ActionStatus.Finished;
                     User.OnAutoUpgradeFinished();
@@ -94,7 +94,7 @@ namespace KingAssist
                 {
                     // 探索新区域
                     worldexploreConfig explore = User.Config.GetWorldExploreConfig(User.Player.m_curChapter + 1);
-                    if (explore != null && User.Player.weq4572311.LEVEL >= explore.needlv && User.Player.weq4572311.FOOD >= explore.needfood)
+                    if (explore != null && User.Player.Resource.LEVEL >= explore.needlv && User.Player.Resource.FOOD >= explore.needfood)
                     {
                         User.worldMessage.ExploreWorldArea();
                         nextTick = 3000;
@@ -102,7 +102,7 @@ namespace KingAssist
                 }
 
                 // 升级主将
-                User.UpgradeMainHeroes(User.Player.weq4572311.LEVEL, "初级经验书");
+                User.UpgradeMainHeroes(User.Player.Resource.LEVEL, "初级经验书");
                 User.UpgradeHeroesIfReady();
             }
             finally
@@ -121,12 +121,12 @@ namespace KingAssist
         // 已探索区域中可以开放、且等级已够的城市
         private CityInfo FindCityToOpen()
         {
-            foreach (CityInfo city in User.Player.pio4572404.m_CityDict.Values)
+            foreach (CityInfo city in User.Player.Map.m_CityDict.Values)
             {
                 if (city.openStatus == CityMap.OPEN_ENABLE
                     && city.openCityConfigs != null
                     && city.openProgress < city.openCityConfigs.Count
-                    && city.openCityConfigs[city.openProgress].openLevel <= User.Player.weq4572311.LEVEL)
+                    && city.openCityConfigs[city.openProgress].openLevel <= User.Player.Resource.LEVEL)
                 {
                     return city;
                 }

@@ -66,7 +66,7 @@ namespace KingAssist
             this.Text = GameUtils.GetActivityTypeName(this.BattleType);
             if (this.BattleType == "CITY_ROGUE")
             {
-                CityInfo city = m_User.Player.pio4572404.GetCityInfoByID(this.cityID);
+                CityInfo city = m_User.Player.Map.GetCityInfoByID(this.cityID);
                 if (city != null)
                 {
                     this.Text += " - " + city.name;
@@ -76,9 +76,9 @@ namespace KingAssist
 
             Formation oldSel = this.combZhenxing.SelectedItem as Formation;
             this.combZhenxing.Items.Clear();
-            lock (m_User.Player.iop4571749.ZhengxingListDict)
+            lock (m_User.Player.Formations.ZhengxingListDict)
             {
-                foreach (Formation z in m_User.Player.iop4571749.ZhengxingListDict.Values)
+                foreach (Formation z in m_User.Player.Formations.ZhengxingListDict.Values)
                 {
                     this.combZhenxing.Items.Add(z);
                     if (oldSel != null && z.name == oldSel.name)

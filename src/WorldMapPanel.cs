@@ -71,7 +71,7 @@ namespace KingAssist
             // The map is only told to re-layout after SetUser has bound a session.
             if (m_bInited)
             {
-                cityMap.yut4599315();
+                cityMap.ResetView();
             }
         }
 
@@ -85,7 +85,7 @@ namespace KingAssist
             cityMap.Focus();
         }
 
-        public void qwe4599455(int id)
+        public void SetCurrentCity(int id)
         {
             cityMap.CurCity = id;
         }
@@ -118,7 +118,7 @@ namespace KingAssist
         /// </summary>
         private void m_user_CityInfoUpdated(int n)
         {
-            this.cityMap.uty4594510();
+            this.cityMap.RefreshMap();
         }
 
         public void LoadFromXml(XmlDocument xmlDoc)
@@ -307,7 +307,7 @@ namespace KingAssist
             targetItem.keyName = ctInfo.name;
             targetItem.action = action;
 
-            m_user.TopForm.ert4609657.PersonalWarPage.AddPersonalTargetItem(targetItem);
+            m_user.TopForm.m_AssistPage.PersonalWarPage.AddPersonalTargetItem(targetItem);
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace KingAssist
             {
                 KingAssist.Game.FightResponseVo heroLeaderInfo = m_user.heroMessage.MatchHero(hvvo);
                 this.m_user.m_Logger.LogTips(string.Format("开始切磋英雄{0}", hvvo.heroName));
-                KingAssist.Game.RequestResult result = m_user.configUpdater.oui4602013("VISIT_HERO", heroLeaderInfo, currZX);
+                KingAssist.Game.RequestResult result = m_user.configUpdater.Process("VISIT_HERO", heroLeaderInfo, currZX);
                 if (result != KingAssist.Game.RequestResult.Success)
                 {
                     return;
@@ -385,7 +385,7 @@ namespace KingAssist
                 // Wraps the cursor to ID 0 before the lookup. After a full pass with no match, the
                 // cursor ends up back where it started.
                 if (m_nCurSearchCity >= 130) m_nCurSearchCity = 0;
-                CityInfo ctInfo = m_user.Player.pio4572404.GetCityInfoByID(m_nCurSearchCity);
+                CityInfo ctInfo = m_user.Player.Map.GetCityInfoByID(m_nCurSearchCity);
                 if (ctInfo == null || !ctInfo.ContainKeyword(currSearch))
                 {
                     m_nCurSearchCity++;
@@ -393,8 +393,8 @@ namespace KingAssist
                 }
                 // Selects the found city on the map and refreshes it. The cursor then moves past
                 // the city and the label shows its details.
-                this.cityMap.weq4600453(m_nCurSearchCity);
-                this.cityMap.uty4594510();
+                this.cityMap.CenterOnCity(m_nCurSearchCity);
+                this.cityMap.RefreshMap();
                 m_nCurSearchCity++;
                 OnCityEntered(ctInfo);
                 break;

@@ -75,7 +75,7 @@ namespace KingAssist.Tests
                 PageDailyAffairJobTests.Check(h, "chkLogResChange", false);
                 // off: the mail's gold and 烈酒 arrive unlogged
                 PageDailyAffairJobTests.Check(h, "chkAutoCollectEmail", true);
-                Assert.True(h.WaitUntil(() => h.Player.weq4572311.GOLD == 600 && h.Player.eqw4610765("烈酒") == 33), "mail taken");
+                Assert.True(h.WaitUntil(() => h.Player.Resource.GOLD == 600 && h.Player.GetItemCount("烈酒") == 33), "mail taken");
                 Assert.True(h.WaitForLog("成功收取邮件"));
                 Assert.Single(h.LogBox.Split('\n').Where(l => l.Contains(" + ")));
             }
@@ -163,8 +163,8 @@ namespace KingAssist.Tests
                 Assert.Equal("阵容1", h.Ui(() => name.Text));
                 h.Ui(() => { Click(editor, "btnSave"); return 0; });
                 h.Ui(() => { name.Text = "攻城"; Click(editor, "btnSaveAs"); return 0; });
-                Assert.Equal(new[] { "攻城" }, h.Player.iop4571749.ZhengxingListDict.Keys.ToArray());
-                Formation saved = h.Player.iop4571749.GetFormation("攻城");
+                Assert.Equal(new[] { "攻城" }, h.Player.Formations.ZhengxingListDict.Keys.ToArray());
+                Formation saved = h.Player.Formations.GetFormation("攻城");
                 Assert.Equal(dragged.idx, saved.chief);
                 Assert.Contains(saved.PosVoList, s => s.index == dragged.idx && s.x == to.x && s.y == to.y);
                 Assert.Equal(2, saved.PosVoList.Count);
@@ -172,15 +172,15 @@ namespace KingAssist.Tests
                 // 添加阵型 and save it, then 删除阵型 removes it again
                 h.Ui(() => { Click(editor, "btnAddNewZhen"); Click(editor, "btnAutoArrangeHero"); Click(editor, "btnSave"); return 0; });
                 Assert.Equal(new[] { "攻城", "阵容1" }, h.Ui(() => formations.Items.Cast<object>().Select(o => o.ToString()).ToArray()));
-                Assert.Equal(3, h.Player.iop4571749.GetFormation("阵容1").PosVoList.Count);
+                Assert.Equal(3, h.Player.Formations.GetFormation("阵容1").PosVoList.Count);
                 h.Ui(() => { Click(editor, "btnDeleteZhen"); return 0; });
-                Assert.Equal(new[] { "攻城" }, h.Player.iop4571749.ZhengxingListDict.Keys.ToArray());
+                Assert.Equal(new[] { "攻城" }, h.Player.Formations.ZhengxingListDict.Keys.ToArray());
 
                 h.Ui(() => { Click(editor, "btnClose"); return 0; });
                 Assert.True(h.WaitUntil(() => h.Ui(() => !Application.OpenForms.OfType<FormationForm>().Any())), "closed");
                 Assert.Empty(questions);
                 string[] pages = new string[0];
-                Assert.True(h.WaitUntil(() => (pages = h.Ui(() => h.Form.ert4609657.MainTab.TabPages.Cast<TabPage>()
+                Assert.True(h.WaitUntil(() => (pages = h.Ui(() => h.Form.m_AssistPage.MainTab.TabPages.Cast<TabPage>()
                     .Where(t => All(t).OfType<ComboBox>().Any(c => c.Items.Cast<object>().Any(i => i.ToString() == "攻城")))
                     .Select(t => t.Text).ToArray())).Length == 6), string.Join(",", pages));
                 Assert.Equal(new[] { "每日事务I", "每日事务II", "势力城战", "个人城战", "周游天下", "镖行四海" }, pages);
@@ -199,7 +199,7 @@ namespace KingAssist.Tests
                 int feast = h.Requests.Count(r => r.StartsWith("Hero.getFeastInfo"));
 
                 // the daily timer's callback, as at 05:00 Beijing time
-                h.Form.ert4609657.DailyCheckTimerCallback(null);
+                h.Form.m_AssistPage.DailyCheckTimerCallback(null);
                 Assert.True(h.WaitForLog("开启每日事务"), h.LogBox);
                 Assert.True(h.WaitUntil(() => h.Requests.Count(r => r.StartsWith("Email.openInBox")) > mail), "每日事务I: mail");
                 Assert.True(h.WaitUntil(() => h.Requests.Count(r => r.StartsWith("Hero.getFeastInfo")) > feast), "洛阳事务: free feasts");

@@ -104,7 +104,7 @@ namespace KingAssist.Tests
                 Assert.Empty(h.Requests);
                 // MainLoginPage, once the browser reaches the game's app address
                 h.Ui(() => { Field<GameClient>(h.Form, "m_User").NETConnect.QQWebLoginGame("uin=o10001", h.LaunchAddress); return 0; });
-                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
                 Assert.Equal("GET /game?logincode=" + h.LoginName, h.Requests[0]);
                 Assert.True(h.WaitForRequest("Login.loginFinish"));
             }
@@ -165,8 +165,8 @@ namespace KingAssist.Tests
             {
                 Assert.True(h.WaitForRequest("BossWar.openInfo"));
                 Assert.True(h.WaitUntil(() => h.LogBox.Contains("游戏服务返回错误")), h.LogBox);
-                Assert.Equal(3, h.Player.iop4582700.pio4572451.Count);
-                Assert.Empty(h.Player.sda4572358);
+                Assert.Equal(3, h.Player.DataManager.Heroes.Count);
+                Assert.Empty(h.Player.BagItems);
             }
         }
 
@@ -176,7 +176,7 @@ namespace KingAssist.Tests
         {
             using (ProgramHarness h = new ProgramHarness())
             {
-                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)));
+                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)));
                 Control page = Field<Control>(h.Form, "m_FlashPage");
                 TabControl tabs = Field<TabControl>(h.Form, "m_MainTab");
                 // the Flash tab as the user looks at it
@@ -188,7 +188,7 @@ namespace KingAssist.Tests
                 Action flashButton = () => h.Ui(() =>
                 {
                     tabs.SelectedIndex = 2;
-                    Find<Button>(h.Form.ert4609657, "m_btnOpenCloseFlash").PerformClick();
+                    Find<Button>(h.Form.m_AssistPage, "m_btnOpenCloseFlash").PerformClick();
                     return 0;
                 });
                 Func<string> answer = () => h.Ui(() => Field<string>(movie(), "m_ReturnValue"));
@@ -258,7 +258,7 @@ namespace KingAssist.Tests
             string settings;
             using (ProgramHarness h = new ProgramHarness(Level25))
             {
-                AssistPage panel = h.Form.ert4609657;
+                AssistPage panel = h.Form.m_AssistPage;
                 Assert.True(h.WaitUntil(() => h.Ui(() => Find<GroupBox>(panel, "grpAutoUpgrade").Visible && Find<Button>(panel, "btnAutoUpgrade").Text == "暂停升级")), "overlay");
                 Assert.True(h.WaitUntil(() => h.Sent("Task.getTaskTraceInfo").Length == 2), "levelling started");
                 Click(h, panel, "btnAutoUpgrade");
@@ -270,7 +270,7 @@ namespace KingAssist.Tests
                 Assert.Contains(h.Sent("Campaign.getAttFormation"), r => r.Contains("OPEN_CITY"));
                 Assert.Contains(h.Sent("World.doAttackCity"), r => r.Contains("\"cityId\":6"));
                 Assert.Contains(h.Sent("Bag.useItem"), r => r.Contains("\"index\":3"));
-                Assert.Equal(25, h.Player.iop4582700.tyu4578707(3).lv);
+                Assert.Equal(25, h.Player.DataManager.FindById(3).lv);
                 string log = h.LogBox;
                 Assert.DoesNotContain("was not present", log);
                 Assert.DoesNotContain("outside the bounds", log);
@@ -286,9 +286,9 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness(Level25, settingXml: settings))
             {
                 Assert.True(h.WaitForRequest("BossWar.openInfo"));
-                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)));
+                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)));
                 Assert.Equal(1, h.Sent("Task.getTaskTraceInfo").Length);
-                Assert.False(h.Ui(() => Find<GroupBox>(h.Form.ert4609657, "grpAutoUpgrade").Visible));
+                Assert.False(h.Ui(() => Find<GroupBox>(h.Form.m_AssistPage, "grpAutoUpgrade").Visible));
             }
         }
 
@@ -381,7 +381,7 @@ namespace KingAssist.Tests
                 Menu(h, "menuRechargeCorp");
                 Assert.True(h.WaitUntil(() => h.AssistLog.Contains("[assist] 13 CARD-2)本机测试_1)1)桃园")), h.AssistLog);
                 Assert.True(h.WaitUntil(() => h.Dialogs.FindAll(d => d.Contains("充值失败：充值卡无效")).Count == 2), "answer shown");
-                Assert.False(h.Ui(() => h.Form.ert4609657.Enabled));
+                Assert.False(h.Ui(() => h.Form.m_AssistPage.Enabled));
             }
         }
 
@@ -391,9 +391,9 @@ namespace KingAssist.Tests
         {
             using (ProgramHarness h = new ProgramHarness())
             {
-                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)));
+                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)));
                 h.Ui(() => { h.Client.SaveCurrentSetting(); return 0; });   // as 军府设置's 保存模板 does
-                CheckBox autoStart = Find<CheckBox>(h.Form.ert4609657, "chkAutoStartUpgradeManor");
+                CheckBox autoStart = Find<CheckBox>(h.Form.m_AssistPage, "chkAutoStartUpgradeManor");
                 Menu(h, "menuCloudUpload");
                 ListBox status = Find<ListBox>(OpenDialog<CloudSettingForm>(h), "lstStatus");
                 Func<string> last = () => h.Ui(() => status.Items.Count == 0 ? "" : (string)status.Items[status.Items.Count - 1]);

@@ -338,16 +338,16 @@ namespace KingAssist.Tests
         /// <summary>The assist panel's page of this type, its tab selected (a hidden tab's buttons take no clicks).</summary>
         public static T Open<T>(ProgramHarness h) where T : Control
         {
-            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
             return h.Ui(() =>
             {
-                foreach (TabPage tab in h.Form.ert4609657.MainTab.TabPages)
+                foreach (TabPage tab in h.Form.m_AssistPage.MainTab.TabPages)
                 {
                     foreach (Control c in tab.Controls)
                     {
                         if (c is T)
                         {
-                            h.Form.ert4609657.MainTab.SelectedTab = tab;
+                            h.Form.m_AssistPage.MainTab.SelectedTab = tab;
                             return (T)c;
                         }
                     }

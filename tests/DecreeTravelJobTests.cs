@@ -53,11 +53,11 @@ namespace KingAssist.Tests
                 Assert.Equal(new[] { "1 徐晃", "2 " }, Rows(h, page));
 
                 // 徐晃 twice among the 内政 offices blocks applying; 许褚 (otherwise only 军事) does not.
-                choose(1, h.Ui(() => hero.Items.IndexOf(h.Player.iop4582700.tyu4578707(1))));
+                choose(1, h.Ui(() => hero.Items.IndexOf(h.Player.DataManager.FindById(1))));
                 Assert.Equal("英雄<徐晃>出现重复：屯田令位置1;  屯田令位置2;", duplicate());
                 h.Ui(() => { PageJobs.Get<Button>(page, "btnApplySetting").PerformClick(); return 0; });
                 Assert.Contains(h.Dialogs, d => d.Contains("英雄<徐晃>出现重复"));
-                choose(1, h.Ui(() => hero.Items.IndexOf(h.Player.iop4582700.tyu4578707(2))));
+                choose(1, h.Ui(() => hero.Items.IndexOf(h.Player.DataManager.FindById(2))));
                 Assert.Equal("", duplicate());
                 h.Ui(() => { PageJobs.Get<Button>(page, "btnApplySetting").PerformClick(); return 0; });
                 Assert.True(h.WaitForRequest("Manor.appointHero"), "apply");
@@ -88,8 +88,8 @@ namespace KingAssist.Tests
 
                 // The harvest template chosen is put in before a harvest and the game's setting after it.
                 h.Ui(() => { PageJobs.Get<ComboBox>(page, "combHarvestSetting").SelectedIndex = 3; return 0; });
-                h.Form.ert4609657.JufuPage.UpdateHavestDecreeSetting();
-                h.Form.ert4609657.JufuPage.RestoreDecreeSetting();
+                h.Form.m_AssistPage.JufuPage.UpdateHavestDecreeSetting();
+                h.Form.m_AssistPage.JufuPage.RestoreDecreeSetting();
                 Assert.Contains("收获前替换军府设置：种田", h.LogBox);
                 Assert.Contains("收获后恢复军府设置", h.LogBox);
                 Assert.Equal(2, h.Sent("Manor.appointHero").Length);
@@ -102,7 +102,7 @@ namespace KingAssist.Tests
             using (ProgramHarness h = new ProgramHarness())
             {
                 Control page = PageJobs.Tab(h, "周游天下");
-                PageJobs.AddFormation(h, h.Player.iop4571749, "阵1", 3, 1);
+                PageJobs.AddFormation(h, h.Player.Formations, "阵1", 3, 1);
                 h.Ui(() =>
                 {
                     PageJobs.Get<ComboBox>(page, "combTravelBuzhen").SelectedIndex = 1;

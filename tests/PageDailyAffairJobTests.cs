@@ -17,15 +17,15 @@ namespace KingAssist.Tests
         /// <summary>The assist panel's control of that name, its own before its pages'.</summary>
         internal static T Find<T>(ProgramHarness h, string name) where T : Control
         {
-            Control[] own = h.Form.ert4609657.Controls.Find(name, false);
-            return (T)(own.Length > 0 ? own : h.Form.ert4609657.Controls.Find(name, true))[0];
+            Control[] own = h.Form.m_AssistPage.Controls.Find(name, false);
+            return (T)(own.Length > 0 ? own : h.Form.m_AssistPage.Controls.Find(name, true))[0];
         }
 
         /// <summary>The program on the scenario, once the assist panel has handed the pages the user.</summary>
         internal static ProgramHarness Start(string scenario = null, string setting = null)
         {
             ProgramHarness h = new ProgramHarness(scenario, settingXml: setting);
-            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
             Assert.True(h.WaitForLog("开启自动升级建筑"), "pages set up");
             return h;
         }
@@ -43,7 +43,7 @@ namespace KingAssist.Tests
                 Check(h, "chkAutoCollectEmail", true);
                 Assert.True(h.WaitForLog("成功收取邮件<每日登录奖励>"), h.LogBox);
                 Assert.Contains("Email.getAttachment {\"emailId\":31}", h.Requests);
-                Assert.True(h.WaitUntil(() => h.Player.weq4572311.GOLD == 600), "gold of the attachment");
+                Assert.True(h.WaitUntil(() => h.Player.Resource.GOLD == 600), "gold of the attachment");
 
                 // switched on again: the mail is read again, its attachment is taken already
                 Check(h, "chkAutoCollectEmail", false);
@@ -168,7 +168,7 @@ namespace KingAssist.Tests
                 string log = h.LogBox;
                 Assert.Contains("收获前替换军府设置：收获设置", log);
                 Assert.Contains("收获后恢复军府设置", log);
-                Assert.True(h.WaitUntil(() => h.Player.weq4572311.SILVER == 82500), "silver harvested");
+                Assert.True(h.WaitUntil(() => h.Player.Resource.SILVER == 82500), "silver harvested");
             }
         }
 

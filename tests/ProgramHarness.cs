@@ -180,7 +180,7 @@ namespace KingAssist.Tests
 
         public GameClient Client
         {
-            get { return Form.ert4609657.User; }
+            get { return Form.m_AssistPage.User; }
         }
 
         public PlayerState Player
@@ -230,7 +230,7 @@ namespace KingAssist.Tests
         /// <summary>The assist panel's log box, as the user reads it.</summary>
         public string LogBox
         {
-            get { return Ui(() => Form.ert4609657.Controls.Find("m_rchMessage", true)[0].Text); }
+            get { return Ui(() => Form.m_AssistPage.Controls.Find("m_rchMessage", true)[0].Text); }
         }
 
         /// <summary>Waits until the log box shows the text.</summary>

@@ -22,7 +22,7 @@ namespace KingAssist.Tests
         {
             using (ProgramHarness h = new ProgramHarness())
             {
-                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+                Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
 
                 int at = 0;
                 foreach (string line in h.Requests)
@@ -34,9 +34,9 @@ namespace KingAssist.Tests
                 }
                 Assert.True(at == LoginSequence.Length, "login sequence, missing " + (at < LoginSequence.Length ? LoginSequence[at] : ""));
                 Assert.Contains("[assist] 08 本机测试_)" + h.LoginName + ")1)", h.AssistLog);
-                Assert.Equal(45, h.Player.weq4572311.LEVEL);
-                Assert.Equal(3, h.Player.iop4582700.pio4572451.Count);
-                Assert.True(h.WaitUntil(() => h.Player.weq4572311.SILVER == 81000), "SCProp push folded in");
+                Assert.Equal(45, h.Player.Resource.LEVEL);
+                Assert.Equal(3, h.Player.DataManager.Heroes.Count);
+                Assert.True(h.WaitUntil(() => h.Player.Resource.SILVER == 81000), "SCProp push folded in");
                 Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.Text) == "刘玄德-一区 桃园--试用"), h.Ui(() => h.Form.Text));
                 Assert.Empty(h.Dialogs);
             }

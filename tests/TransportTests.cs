@@ -45,7 +45,7 @@ namespace KingAssist.Tests
             m_Server.Start();
             m_Link = new ResponseHandlers(m_Host);
             string launch = "http://127.0.0.1:" + m_Server.Port + "/game?logincode=abc";
-            m_Link.asd4581250(string.Empty, launch, launch, string.Empty);
+            m_Link.QQWebLoginGame(string.Empty, launch, launch, string.Empty);
         }
 
         public void Dispose()
@@ -57,7 +57,7 @@ namespace KingAssist.Tests
         void ConnectAndBind()
         {
             m_Link.ConnectTCP("127.0.0.1", new int[] { m_Server.PushPort });
-            m_Link.rte4591062("{\"session\":\"S1\"}");
+            m_Link.SendSessionData("{\"session\":\"S1\"}");
             for (int i = 0; i < 50 && !m_Server.Requests.Contains("push-in {\"session\":\"S1\"}"); i++)
             {
                 Thread.Sleep(100);

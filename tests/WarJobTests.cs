@@ -33,9 +33,9 @@ namespace KingAssist.Tests
         /// the player, then opens the tab and returns its page.</summary>
         public static Control Open(ProgramHarness h, string tab)
         {
-            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
-            Assert.True(h.WaitUntil(() => h.Player.pio4572404.GetCityInfoByID(129).citySituationVo != null
-                && h.Player.m_NationWarInfo.myTroops.Count >= 3 && h.Player.iop4582700.pio4572451.Count == 6), "war situations, troops and heroes pushed");
+            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
+            Assert.True(h.WaitUntil(() => h.Player.Map.GetCityInfoByID(129).citySituationVo != null
+                && h.Player.m_NationWarInfo.myTroops.Count >= 3 && h.Player.DataManager.Heroes.Count == 6), "war situations, troops and heroes pushed");
             return PageJobs.Tab(h, tab);
         }
 
@@ -84,7 +84,7 @@ namespace KingAssist.Tests
                 {
                     f.PosVoList.Add(new HeroSlotVo(-2 - i, 0, heroes[i]));
                 }
-                h.Player.iop4571749.SaveFormation(f);
+                h.Player.Formations.SaveFormation(f);
                 WarPages.Do(h, () =>
                 {
                     ((PageCorp)page).RefreshZhenCombos();
@@ -349,7 +349,7 @@ namespace KingAssist.Tests
 
                 // 董卓 takes 许昌: the corps' cities are read again on 刷新
                 h.Server.SendPush("{\"_type\":\"SCCitySituation\",\"st\":{\"id\":4,\"owner\":\"董卓\",\"st\":\"IDLE\",\"startT\":0}}");
-                Assert.True(h.WaitUntil(() => h.Player.pio4572404.GetCityInfoByID(4).citySituationVo.owner == "董卓"), "push");
+                Assert.True(h.WaitUntil(() => h.Player.Map.GetCityInfoByID(4).citySituationVo.owner == "董卓"), "push");
                 Assert.Equal("+防守|势力<董卓>所属的城|陈留, 宛城;+攻击|指定城市|陈留", rows());
                 WarPages.Do(h, () => click("btnRefresh"));
                 Assert.Equal("+防守|势力<董卓>所属的城|许昌, 陈留, 宛城;+攻击|指定城市|陈留", rows());

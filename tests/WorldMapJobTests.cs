@@ -33,11 +33,11 @@ namespace KingAssist.Tests
         /// <summary>Logs in, waits for the assist panel and shows the tab as a user clicks it.</summary>
         public static Control Tab(ProgramHarness h, string name)
         {
-            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.ert4609657.Enabled)), "assist panel enabled");
+            Assert.True(h.WaitUntil(() => h.Ui(() => h.Form.m_AssistPage.Enabled)), "assist panel enabled");
             return h.Ui(() =>
             {
-                TabPage page = h.Form.ert4609657.MainTab.TabPages.Cast<TabPage>().First(p => p.Text == name);
-                h.Form.ert4609657.MainTab.SelectedTab = page;
+                TabPage page = h.Form.m_AssistPage.MainTab.TabPages.Cast<TabPage>().First(p => p.Text == name);
+                h.Form.m_AssistPage.MainTab.SelectedTab = page;
                 return page.Controls[0];
             });
         }
@@ -53,7 +53,7 @@ namespace KingAssist.Tests
                 z.PosVoList.Add(new HeroSlotVo(-2 - i, 0, heroes[i]));
             }
             registry.SaveFormation(z);
-            h.Ui(() => { h.Form.ert4609657.buzhenDlg_ZhenxingListChanged(); return 0; });
+            h.Ui(() => { h.Form.m_AssistPage.buzhenDlg_ZhenxingListChanged(); return 0; });
         }
     }
 
@@ -128,9 +128,9 @@ namespace KingAssist.Tests
             {
                 WorldMapPanel page = (WorldMapPanel)PageJobs.Tab(h, "世界地图");
                 CityMapControl map = PageJobs.Get<CityMapControl>(page, "cityMap");
-                CityInfo luoyang = h.Player.pio4572404.GetCityInfoByID(1);
-                CityInfo xuchang = h.Player.pio4572404.GetCityInfoByID(4);
-                CityInfo chenliu = h.Player.pio4572404.GetCityInfoByID(5);
+                CityInfo luoyang = h.Player.Map.GetCityInfoByID(1);
+                CityInfo xuchang = h.Player.Map.GetCityInfoByID(4);
+                CityInfo chenliu = h.Player.Map.GetCityInfoByID(5);
 
                 Assert.Equal(7, h.Ui(() => PageJobs.Get<Dictionary<int, CityInfo>>(map, "m_CityDict").Count));
                 Near(Screen(map, luoyang), Centre(h, map, Red));
@@ -170,8 +170,8 @@ namespace KingAssist.Tests
             {
                 WorldMapPanel page = (WorldMapPanel)PageJobs.Tab(h, "世界地图");
                 CityMapControl map = PageJobs.Get<CityMapControl>(page, "cityMap");
-                CityInfo chenliu = h.Player.pio4572404.GetCityInfoByID(5);
-                PageJobs.AddFormation(h, h.Player.iop4571749, "阵1", 1, 2);
+                CityInfo chenliu = h.Player.Map.GetCityInfoByID(5);
+                PageJobs.AddFormation(h, h.Player.Formations, "阵1", 1, 2);
                 List<string> asked = new List<string>();
                 h.Answer = f =>
                 {
@@ -207,7 +207,7 @@ namespace KingAssist.Tests
 
                 ClickCity(h, map, chenliu);
                 ClickMenu(h, map, "添加个人城战(攻击)");
-                ListView targets = PageJobs.Get<ListView>(h.Form.ert4609657.PersonalWarPage, "lsvTarget");
+                ListView targets = PageJobs.Get<ListView>(h.Form.m_AssistPage.PersonalWarPage, "lsvTarget");
                 TroopTarget target = h.Ui(() => (TroopTarget)targets.Items[0].Tag);
                 Assert.Equal("陈留", target.keyName);
                 Assert.Equal(WarAction.Attack, target.action);

@@ -8,7 +8,7 @@
  *     JSON text, which goes to the host's OnActionResult (OnActionError when the post fails) before
  *     Send returns it.
  *   - ConnectTCP opens the push connection; every line on it (UTF-8, ended by '\n') is one JSON
- *     object whose "_type" names the push and goes to OnActionResult under that name. rte4591062
+ *     object whose "_type" names the push and goes to OnActionResult under that name. SendSessionData
  *     writes a line to it (the session bind). A drop calls ServerDisConnected, a failed write
  *     ReConectWar; while no push comes, the reading loop calls OnIdle about once a second.
  *   - The Flash proxy listens on loopback (its port is added to FlashVars as proxyPort) and relays
@@ -87,10 +87,10 @@ namespace KingAssist.FrameWork
         public void QQWebLoginGame(string cookies, string url)
         {
             // The app address was not loaded by the browser, so its page is fetched like any other.
-            asd4581250(cookies, url, url, string.Empty);
+            QQWebLoginGame(cookies, url, url, string.Empty);
         }
 
-        public void asd4581250(string cookies, string url, string browserUrl, string html)
+        public void QQWebLoginGame(string cookies, string url, string browserUrl, string html)
         {
             m_Cookies = cookies;
             string page = string.IsNullOrEmpty(html) ? GetText(url, browserUrl) : html;
@@ -157,13 +157,13 @@ namespace KingAssist.FrameWork
 
         #region HTTP
         // 版本文件
-        public byte[] weq4573855()
+        public byte[] GetConfigUrlData()
         {
-            return ert4573902(VersionUrl, string.Empty);
+            return GetRemoteHttpFileBytes(VersionUrl, string.Empty);
         }
 
         // 下载地址上的内容，失败时返回 null
-        public byte[] ert4573902(string url, string referer)
+        public byte[] GetRemoteHttpFileBytes(string url, string referer)
         {
             try
             {
@@ -194,7 +194,7 @@ namespace KingAssist.FrameWork
 
         private string GetText(string url, string referer)
         {
-            byte[] data = ert4573902(url, referer);
+            byte[] data = GetRemoteHttpFileBytes(url, referer);
             return data == null ? string.Empty : Encoding.UTF8.GetString(data);
         }
 
@@ -295,12 +295,12 @@ namespace KingAssist.FrameWork
             ConnectTCP(m_TcpHost, m_TcpPorts);
             if (!string.IsNullOrEmpty(Session))
             {
-                rte4591062("{\"session\":\"" + Session + "\"}");
+                SendSessionData("{\"session\":\"" + Session + "\"}");
             }
         }
 
         // 向推送连接写一行
-        public void rte4591062(string data)
+        public void SendSessionData(string data)
         {
             TcpClient client = m_TcpClient;
             if (client == null)
@@ -465,7 +465,7 @@ namespace KingAssist.FrameWork
                 {
                     TcpClient client = listener.AcceptTcpClient();
                     m_FlashClient = client;
-                    ReadLines(client, rte4591062, false);
+                    ReadLines(client, SendSessionData, false);
                     client.Close();
                 }
             }

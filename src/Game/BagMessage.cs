@@ -1,7 +1,7 @@
 /*
  * Sends bag requests and applies their responses to the player's bag. getBagInfo and UseItem only
  * send; the results come back through handlers registered per action name. OngetBagInfo rebuilds
- * Player.sda4572358 from scratch, and OnUseItem passes a bag update to GameContext.UpdateBagItem.
+ * Player.BagItems from scratch, and OnUseItem passes a bag update to GameContext.UpdateBagItem.
  * RegisterHTTPParse and UnRegisterHTTPParse bind and release both handlers as a pair.
  */
 using System;
@@ -50,9 +50,9 @@ namespace KingAssist.Game
 
             // Other code that also locks this list never sees it half rebuilt between Clear and
             // the last Add.
-            lock (GameContext.Player.sda4572358)
+            lock (GameContext.Player.BagItems)
             {
-                GameContext.Player.sda4572358.Clear();
+                GameContext.Player.BagItems.Clear();
                 foreach (object obj in resp.items)
                 {
                     // Every item is wrapped and added even when no config matches; in that case
@@ -65,7 +65,7 @@ namespace KingAssist.Game
                     {
                         bagItem.realName = itemInfo.showName;
                     }
-                    GameContext.Player.sda4572358.Add(bagItem);
+                    GameContext.Player.BagItems.Add(bagItem);
                 }
             }
         }

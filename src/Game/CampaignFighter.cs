@@ -3,8 +3,8 @@
  * the next enemies, picks or reuses a formation, checks food and saves the formation. It then
  * repeatedly asks to fight and waits for an SCWarReport message. The report arrives on another
  * thread through OnWarReport, which parses it into the shared m_Report and signals m_ReportEvent,
- * and Process (also called as oui4602013) blocks on that event for up to 120 seconds. A Mutex lets
- * only one battle use the shared report at a time.
+ * and Process blocks on that event for up to 120 seconds. A Mutex lets only one battle use the
+ * shared report at a time.
  */
 using System;
 using KingAssist.FrameWork;
@@ -121,7 +121,7 @@ namespace KingAssist.Game
                 }
 
                 // 判断粮草是否足够
-                if ( needFoodNum > m_User.Player.weq4572311.FOOD )
+                if ( needFoodNum > m_User.Player.Resource.FOOD )
                 {
                     m_User.m_Logger.LogImportant(stageName + "粮草不足");
                     m_User.campaignMessage.quitCampaign();
@@ -220,11 +220,6 @@ namespace KingAssist.Game
 
 
             return ret;
-        }
-
-        public RequestResult oui4602013(string stageType, FightResponseVo entVo, HeroTeamVo fightZhengxingVo)
-        {
-            return Process(stageType, entVo, fightZhengxingVo);
         }
     }
 }

@@ -4,7 +4,7 @@
  * base. It then either parses and returns the reply itself or leaves the parsing to a registered
  * handler. RegisterHTTPParse must run before the three handler-based actions work, because their
  * public methods drop Send's return. For those actions, only the registered On* handlers write
- * results into GameContext.Player.opi4612153.
+ * results into GameContext.Player.Corps.
  */
 namespace KingAssist.Game {
     using System;
@@ -42,7 +42,7 @@ namespace KingAssist.Game {
         private void OngetJoinedCorps(string result) {
             JoinedCorpsResponseVo vo = new JoinedCorpsResponseVo();
             vo.Parse(result);
-            GameContext.Player.opi4612153.UpdateJoinedCorps( vo );
+            GameContext.Player.Corps.UpdateJoinedCorps( vo );
         }
 
         // 获取军团消息数量
@@ -62,7 +62,7 @@ namespace KingAssist.Game {
             CorpsMessageNumResponseVo vo = new CorpsMessageNumResponseVo();
             vo.Parse(result);
             // Overwrites the stored total with the latest num rather than adding to it.
-            GameContext.Player.opi4612153._messageCountAll = vo.num;
+            GameContext.Player.Corps._messageCountAll = vo.num;
         }
 
         // 获取军团占领的城池
@@ -78,7 +78,7 @@ namespace KingAssist.Game {
         private void OncorpsOccupyCities(string result) {
             CorpsOccupyCitiesResponseVo vo2 = new CorpsOccupyCitiesResponseVo();
             vo2.Parse(result);
-            this.GameContext.Player.opi4612153.UpdateOccupyCities(vo2);
+            this.GameContext.Player.Corps.UpdateOccupyCities(vo2);
         }
         // 获取捐赠信息
         public DonateInfoResponseVo getDonateInfo() {

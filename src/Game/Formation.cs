@@ -31,7 +31,7 @@ namespace KingAssist.Game
             {
                 // A null result, meaning no such team hero, adds nothing, so an empty or stale
                 // formation gives 0.
-                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
+                HeroInfo heroVo = _user.Player.DataManager.FindById(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;
@@ -97,7 +97,7 @@ namespace KingAssist.Game
             List<string> nameList = new List<string>();
             foreach (HeroSlotVo posVo in PosVoList)
             {
-                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
+                HeroInfo heroVo = _user.Player.DataManager.FindById(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;
@@ -115,7 +115,7 @@ namespace KingAssist.Game
             List<string> nameList = new List<string>();
             foreach (HeroSlotVo posVo in PosVoList)
             {
-                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
+                HeroInfo heroVo = _user.Player.DataManager.FindById(posVo.index);
                 if (heroVo != null)
                 {
                     totalPower += heroVo.power;

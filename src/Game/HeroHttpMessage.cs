@@ -131,7 +131,7 @@ namespace KingAssist.Game
             msg.Parse(result);
             // Pushes the single refreshed hero into HeroManager, the same path the colour and star
             // upgrade handlers use.
-            GameContext.Player.iop4582700.uty4593901(msg.hero);
+            GameContext.Player.DataManager.UpdateHeroes(msg.hero);
         }
 
         /**
@@ -239,7 +239,7 @@ namespace KingAssist.Game
         {
             UpgradeHeroColorResponseVo upgradeHero = new UpgradeHeroColorResponseVo();
             upgradeHero.Parse(result);
-            GameContext.Player.iop4582700.uty4593901(upgradeHero.hero);
+            GameContext.Player.DataManager.UpdateHeroes(upgradeHero.hero);
         }
 
         /**
@@ -265,7 +265,7 @@ namespace KingAssist.Game
             heroes.Parse(result);
             // Hands the whole parsed hero list to HeroManager, unlike the upgrade handlers, which
             // pass a single hero.
-            GameContext.Player.iop4582700.uty4593901(heroes);
+            GameContext.Player.DataManager.UpdateHeroes(heroes);
         }
 
         private void OnGetVisitHeroInfoList(string result)
@@ -278,7 +278,7 @@ namespace KingAssist.Game
         {
             UpgradeHeroStarResponseVo msg = new UpgradeHeroStarResponseVo();
             msg.Parse(result);
-            this.GameContext.Player.iop4582700.uty4593901(msg.hero);
+            this.GameContext.Player.DataManager.UpdateHeroes(msg.hero);
         }
 
         public WineInfoResponseVo getWineInfo()

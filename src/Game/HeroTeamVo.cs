@@ -106,7 +106,7 @@ namespace KingAssist.Game
             foreach (Object heroObj in this.heros)
             {
                 HeroSlotVo posVo = heroObj as HeroSlotVo;
-                HeroInfo heroVo = _user.Player.iop4582700.tyu4578707(posVo.index);
+                HeroInfo heroVo = _user.Player.DataManager.FindById(posVo.index);
 
                 vs.Add(heroVo.nm);
             }

@@ -141,7 +141,7 @@ namespace KingAssist
         /// <summary>
         /// Heroes stationed in buildings, keyed by heroIndex; every entry is built with type 1.
         /// </summary>
-        public Dictionary<int, KingAssist.Game.SCManorHeroVo> ewq4593964 = new Dictionary<int, KingAssist.Game.SCManorHeroVo>();
+        public Dictionary<int, KingAssist.Game.SCManorHeroVo> HeroesByIndex = new Dictionary<int, KingAssist.Game.SCManorHeroVo>();
 
         /// <summary>
         /// Returns the first building whose type is exactly "OFFICE", or null when none has been
@@ -164,7 +164,7 @@ namespace KingAssist
         /// <summary>
         /// Linear search by plot number; returns the first match or null.
         /// </summary>
-        public ManorBuilding dsa4578598(int nField)
+        public ManorBuilding GetBuildingByField(int nField)
         {
             ManorBuilding findBuildVo = null;
             foreach (ManorBuilding buildingVo in buildingVos)
@@ -187,7 +187,7 @@ namespace KingAssist
             // Floors and heroes are fully replaced, but buildings are merged, so a building
             // missing from this response keeps its old data.
             fiefFloors.Clear();
-            ewq4593964.Clear();
+            HeroesByIndex.Clear();
 
             if (respVo.fields != null)
             {
@@ -252,7 +252,7 @@ namespace KingAssist
                             heroVo.field = bld.field;
                             heroVo.heroIndex = bld.heroIndex;
                             heroVo.type = 1;
-                            ewq4593964.Add(heroVo.heroIndex, heroVo);
+                            HeroesByIndex.Add(heroVo.heroIndex, heroVo);
                         }
                     }
 
@@ -306,13 +306,13 @@ namespace KingAssist
                         // Unlike the full update, this adds a hero only if the index is absent, so
                         // an existing entry is never replaced and no duplicate error can occur.
                         // Heroes who have left are not removed here.
-                        if (buildVo.heroIndex > 0 && !ewq4593964.ContainsKey(buildVo.heroIndex))
+                        if (buildVo.heroIndex > 0 && !HeroesByIndex.ContainsKey(buildVo.heroIndex))
                         {
                             KingAssist.Game.SCManorHeroVo heroVo = new KingAssist.Game.SCManorHeroVo();
                             heroVo.field = buildVo.field;
                             heroVo.heroIndex = buildVo.heroIndex;
                             heroVo.type = 1;
-                            ewq4593964.Add(buildVo.heroIndex, heroVo);
+                            HeroesByIndex.Add(buildVo.heroIndex, heroVo);
                         }
                         break;
                     }
@@ -1221,9 +1221,9 @@ namespace KingAssist.Game
                     // Each entry is expected to be a CitySituationVo; c.id is read right after the
                     // cast.
                     CitySituationVo c = o as CitySituationVo;
-                    if (GameContext.Player.pio4572404.m_CityDict.ContainsKey(c.id))
+                    if (GameContext.Player.Map.m_CityDict.ContainsKey(c.id))
                     {
-                        GameContext.Player.pio4572404.m_CityDict[c.id].citySituationVo = c;
+                        GameContext.Player.Map.m_CityDict[c.id].citySituationVo = c;
                     }
                 }
 

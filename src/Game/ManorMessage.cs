@@ -39,7 +39,7 @@ namespace KingAssist.Game
         {
             ManorProduceResponseVo vo = new ManorProduceResponseVo();
             vo.Parse(result);
-            GameContext.Player.rte4572701.UpdateFromResponse(vo, GameContext.Player.eqw4584713());
+            GameContext.Player.Buildings.UpdateFromResponse(vo, GameContext.Player.GetServerTime());
         }
 
         // 升级建筑
@@ -57,7 +57,7 @@ namespace KingAssist.Game
         {
             BuildingInfoResponseVo vo = new BuildingInfoResponseVo();
             vo.Parse(result);
-            GameContext.Player.rte4572701.UpdateBuilding(vo.building, GameContext.Player.eqw4584713());
+            GameContext.Player.Buildings.UpdateBuilding(vo.building, GameContext.Player.GetServerTime());
         }
 
         // 工匠坊军械生产信息

@@ -90,7 +90,7 @@ namespace KingAssist.Game
             NorthCitySituationResponseVo vo = new NorthCitySituationResponseVo();
             vo.Parse(result);
             // GetCityInfoByID must return a city, since its citySituationVo is dereferenced.
-            CityInfo city = GameContext.Player.pio4572404.GetCityInfoByID(129);
+            CityInfo city = GameContext.Player.Map.GetCityInfoByID(129);
             // The parsed st data is passed together with the cached city situation to
             // GameUtils.CopyMatchingMembers. The player's city status is then recomputed, and
             // listeners are notified with the city's id.

@@ -36,7 +36,7 @@ namespace KingAssist.Game
             PlayerPropertiesResponseVo vo = new PlayerPropertiesResponseVo();
             vo.Parse(result);
             string resChange;
-            GameContext.Player.weq4572311.Load(vo, out resChange);
+            GameContext.Player.Resource.Load(vo, out resChange);
         }
 
         // 保存新手引导进度

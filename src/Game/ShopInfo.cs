@@ -102,11 +102,11 @@ namespace KingAssist.Game
         public string GetListInfo()
         {
             StringBuilder b = new StringBuilder();
-            // Entry texts from das16274913 are appended with no separator between them.
+            // Entry texts from GetDisplayText are appended with no separator between them.
             b.AppendFormat("<{0}>商品列表：", GameUtils.GetShopName(type));
             foreach (ShopItemEntry item in ItemList)
             {
-                b.Append(item.das16274913());
+                b.Append(item.GetDisplayText());
             }
 
             return b.ToString();

@@ -35,7 +35,7 @@ namespace KingAssist.Game
                 && config.cost == target.ItemKey;
         }
 
-        public string das16274913()
+        public string GetDisplayText()
         {
             return string.Format("[{0}X{1} {2}{3}]", _item.showName, config.num, price, config.cost);
         }
