@@ -528,7 +528,7 @@ namespace KingAssist
                     this.btnAutoUpgrade.Text = "正在暂停";
                     break;
                 case ActionStatus.Finished:
-                    if (m_User.Player.Resource.LEVEL >= 30)
+                    if (m_User.Player.Resource.LEVEL >= UpgradeAction.TARGET_LEVEL)
                     {
                         grpAutoUpgrade.Visible = false;
                     }

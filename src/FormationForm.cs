@@ -481,7 +481,7 @@ namespace KingAssist
 			lock (pvtOwnHerosList = this.m_User.Player.DataManager.Heroes)
 			{
 				List<HeroInfo> list = new List<HeroInfo>();
-				for (int i = 0; i < 5 && i < this.m_User.Player.DataManager.Heroes.Count; i++)
+				for (int i = 0; i < HeroTeamVo.MaxHeroCount && i < this.m_User.Player.DataManager.Heroes.Count; i++)
 				{
 					HeroInfo heroInfo = this.m_User.Player.DataManager.Heroes[i];
 					HeroConfig heroConfig = this.m_User.Config.getHero(heroInfo.nm);

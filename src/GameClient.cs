@@ -1854,7 +1854,7 @@ namespace KingAssist
                 this.m_GuideAction.Start();
             }
             //小于30级  自动升级
-            else if (Player.Resource.LEVEL < 30)
+            else if (Player.Resource.LEVEL < UpgradeAction.TARGET_LEVEL)
             {
                 this.ConfirmAutoUpgrade();
             }

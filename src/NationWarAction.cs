@@ -665,11 +665,11 @@ namespace KingAssist
                             }
 
                             i++;
-                            if (idxs.Count == 5)
+                            if (idxs.Count == HeroTeamVo.MaxHeroCount)
                                 break;
                         }
 
-                        if (idxs.Count < 5)
+                        if (idxs.Count < HeroTeamVo.MaxHeroCount)
                         {
                             User.LogInfo("城战没有可以上阵的英雄了");
                             return bRet;
@@ -712,7 +712,7 @@ namespace KingAssist
                         return bRet;
                     }
 
-                    if (heroIdList.Count < 5)
+                    if (heroIdList.Count < HeroTeamVo.MaxHeroCount)
                     {
                         User.LogInfo("有英雄阵亡或已经上阵，该阵型不添加");
                         return bRet;

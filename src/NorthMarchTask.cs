@@ -152,12 +152,12 @@ namespace KingAssist
                                 && (dispVo == null || !dispVo.IsHeroInTroopList(vo.nm)))
                             {
                                 idxs.Add(vo.idx);
-                                if (idxs.Count == 5)
+                                if (idxs.Count == HeroTeamVo.MaxHeroCount)
                                     break;
                             }
                         }
 
-                        if (idxs.Count < 5)
+                        if (idxs.Count < HeroTeamVo.MaxHeroCount)
                         {
                             User.LogInfo("北伐没有可以上阵的英雄了");
                             return bRet;
