@@ -52,8 +52,7 @@ namespace KingAssist
 
         public static PlayerState Create()
         {
-            PlayerState state = new PlayerState();
-            return state;
+            return new PlayerState();
         }
 
         public int CurChapter
@@ -82,8 +81,7 @@ namespace KingAssist
         public long GetServerTime()
         {
             TimeSpan span = DateTime.UtcNow - BaseDate;
-            long time = (long)span.TotalMilliseconds + m_TimeDis;
-            return time;
+            return (long)span.TotalMilliseconds + m_TimeDis;
         }
 
         public int GetServerSecondTime()
@@ -95,15 +93,13 @@ namespace KingAssist
 
         public DateTime GetServerDateTime()
         {
-            DateTime time = DateTime.UtcNow.AddMilliseconds((double)m_TimeDis);
-            return time;
+            return DateTime.UtcNow.AddMilliseconds(m_TimeDis);
         }
 
         public DateTime GetBeijingServerDateTime()
         {
             DateTime utcNow = DateTime.UtcNow;
-            DateTime time = utcNow.AddHours(8d).AddMilliseconds((double)m_TimeDis);
-            return time;
+            return utcNow.AddHours(8d).AddMilliseconds(m_TimeDis);
         }
 
         public int GetUpgradingBuildingCount()

@@ -29,8 +29,7 @@ namespace NetConnect
 
         override protected NetSession CreateSession(Socket client)
         {
-            LegacyNetSession session = new LegacyNetSession(this, client);
-            return session;
+            return new LegacyNetSession(this, client);
         }
 
         /// <summary>

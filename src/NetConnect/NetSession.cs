@@ -127,8 +127,7 @@ namespace NetConnect
 
         public override string ToString()
         {
-            string s = string.Format("Session:{0},IP:{1}", _id, _client.RemoteEndPoint.ToString());
-            return s;
+            return string.Format("Session:{0},IP:{1}", _id, _client.RemoteEndPoint);
         }
 
         /// <summary>

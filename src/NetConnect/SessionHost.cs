@@ -58,8 +58,7 @@ namespace NetConnect
 
         protected virtual NetSession CreateSession(Socket client)
         {
-            NetSession session = new NetSession(this, client);
-            return session;
+            return new NetSession(this, client);
         }
 
         /// <summary>
